@@ -1,0 +1,16 @@
+using System.Windows.Controls;
+
+namespace JALRIVIO.JpegMini.UI.Views.SendCrashReport
+{
+    /// <summary>
+    /// Interaction logic for ResultStateViewModel.xaml
+    /// </summary>
+    public partial class ResultStateViewModel : UserControl
+    {
+        public ResultStateViewModel()
+        {
+            // Despite its name this is a view control for the crash-report result.
+            InitializeComponent();
+        }
+    }
+}
