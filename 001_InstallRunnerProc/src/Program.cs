@@ -57,6 +57,7 @@ namespace InstallRunnerProc
 
             procInstall.Start();
             procInstall.WaitForExit();
+            Logger.AddLogMsg("msiexec exit code : " + procInstall.ExitCode);
 
             // This needs at least one '*' in the arguments, or indexing the split result throws.
             RelaunchJpegmini(splitArgs[1]);
@@ -64,8 +65,8 @@ namespace InstallRunnerProc
 
         static void RelaunchJpegmini(string installDir)
         {
-            // TrimEnd removes the trailing space added by the join before the executable name is
-            // appended.
+            // TrimEnd removes the trailing space added by the join before the folder is used.
+            installDir = installDir.TrimEnd();
             var startInfo = new ProcessStartInfo(Path.Combine(installDir.TrimEnd(), "JPEGminiPro.exe"))
             {
                 WorkingDirectory = installDir
@@ -80,6 +81,7 @@ namespace InstallRunnerProc
             }
 
             var prcDialog = new Process { StartInfo = startInfo };
+            Logger.AddLogMsg("relaunch : " + startInfo.FileName);
 
             prcDialog.Start();
         }
