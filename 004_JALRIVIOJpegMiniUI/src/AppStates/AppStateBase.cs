@@ -58,14 +58,12 @@ namespace JALRIVIO.JpegMini.UI.AppStates
             Shell.SetProcessingState();
 
             // After two seconds, switch to the preflight screen only if preflight is still running
-            // and processing has not started.
+            // and processing has not started. The UI dispatcher is taken here, on the UI thread.
+            var uiDispatcher = Dispatcher.CurrentDispatcher;
             Task.Factory.StartNew(() =>
                                       {
                                           _preflightResetEvent.WaitOne(2000);
-                                          // This runs on a pool thread, so
-                                          // Dispatcher.CurrentDispatcher is that thread's own
-                                          // dispatcher, not the UI dispatcher.
-                                          Dispatcher.CurrentDispatcher.Invoke(() =>
+                                          uiDispatcher.Invoke(() =>
                                               {
                                                   if (_photoManager.IsPreflighting && !_photoManager.IsProcessing)
                                                       Shell.SetPreflightState();

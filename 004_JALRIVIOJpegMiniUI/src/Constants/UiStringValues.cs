@@ -45,7 +45,7 @@ namespace JALRIVIO.JpegMini.UI.Constants
         #region MessageView buttons
         public const string ButtonOkContent = "OK";
         public const string ButtonCancelContent = "Cancel";
-        public const string ButtonRemindLaterContent = "Remaind Me Later";
+        public const string ButtonRemindLaterContent = "Remind Me Later";
         public const string ButtonRelaunch = "Relaunch new version";
         #endregion
 

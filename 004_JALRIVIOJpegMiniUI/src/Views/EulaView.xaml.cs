@@ -23,17 +23,21 @@ namespace JALRIVIO.JpegMini.UI.Views
                 var txt = sr.ReadToEnd();
                 webBrowser.NavigateToString(txt);
 
-                // Hooked after the initial NavigateToString, so any later navigation, such as a
-                // clicked link, is cancelled and the agreement stays on screen.
+                // Hooked after the initial NavigateToString, so any later navigation to an address,
+                // such as a clicked link, is cancelled and the agreement stays on screen.
                 webBrowser.Navigating += new NavigatingCancelEventHandler(OnNavigating);
             }
 
             
         }
 
+        /// <summary>
+        /// NavigateToString raises Navigating with no Uri; only navigations to an address are cancelled.
+        /// </summary>
         void OnNavigating(object sender, NavigatingCancelEventArgs e)
         {
-            e.Cancel = true;   
+            if (e.Uri != null)
+                e.Cancel = true;   
         }
 
         /// <summary>

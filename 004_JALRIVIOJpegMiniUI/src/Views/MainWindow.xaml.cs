@@ -98,6 +98,12 @@ namespace JALRIVIO.JpegMini.UI.Views
             this.DragMove();
         }
 
+        private void OnDrop(object sender, DragEventArgs e)
+        {
+            if (e.Data.GetDataPresent(DataFormats.FileDrop))
+                ((MainWindowViewModel)DataContext).AddFiles((string[])e.Data.GetData(DataFormats.FileDrop));
+        }
+
         #region " Event handling "
 
         /// <summary>

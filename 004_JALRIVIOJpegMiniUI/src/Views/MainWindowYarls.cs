@@ -97,6 +97,12 @@ namespace JALRIVIO.JpegMini.UI.Views
             this.DragMove();
         }
 
+        private void OnDrop(object sender, DragEventArgs e)
+        {
+            if (e.Data.GetDataPresent(DataFormats.FileDrop))
+                ((MainWindowViewModel)DataContext).AddFiles((string[])e.Data.GetData(DataFormats.FileDrop));
+        }
+
         private void Window_Loaded(object sender, RoutedEventArgs e)
         {
             var mW = (MainWindowViewModel)DataContext;
@@ -115,13 +121,18 @@ namespace JALRIVIO.JpegMini.UI.Views
                 mW.IsAppDisabled = false;
             }
 
-            // These checks are not exclusive, so more than one licence message can be queued in a
-            // single load.
+            // Each licence message ends the load here; the start-up resumes from its callback.
             if (YL_ActivationManager.Current.YlLicenseInfo.IsNotValidForThisVersion)
+            {
                 mW.ShowLicenseBuyMessage(AfterActivationStage, this);
+                return;
+            }
 
             if (YL_ActivationManager.Current.YlLicenseInfo.IsActivated && YL_ActivationManager.Current.YlLicenseInfo.IsActivatedButExpired)
+            {
                 mW.ShowLicenseExpiredMessage(AfterActivationStage);
+                return;
+            }
 
             // A user activated from the trial in this session skips the activation prompt even
             // though IsActivated is still false.

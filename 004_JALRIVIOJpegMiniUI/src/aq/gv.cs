@@ -20,13 +20,13 @@ namespace aq
         private const string ScanKey = "scan";
         private static readonly List<string> SupportedVideoCodecs = new List<string> { "AVC1", "HEVC" };
         private static readonly List<string> AllowedAuxiliaryCodecs = new List<string> { "aac", "prog", "mebx", "tmcd", "mett" };
-        private const string ProgressKey = "Progress";
-        private const string PreviewKey = "Preview";
-        private const string StatisticsKey = "Statistics:";
-        private const string PreviewStoredKey = "Preview stored";
+        internal const string ProgressKey = "Progress";
+        internal const string PreviewKey = "Preview";
+        internal const string StatisticsKey = "Statistics:";
+        internal const string PreviewStoredKey = "Preview stored";
         private const string OptimizedMarker = "com.cyvonex.jpegmin";
         private const string NoLicenseResult = "No license(18)";
-        private const string TranscoderVersionPrefix = "Cyvonex Transcoder: Version: ";
+        internal const string TranscoderVersionPrefix = "Cyvonex Transcoder: Version: ";
         private const int RaceToEndExitCode = 20;
         private const int SuccessExitCode = 0;
 
@@ -50,7 +50,7 @@ namespace aq
 
         internal VideoFileSettings currentVideoSettings;
         internal DateTime compressStartTime;
-        internal q.mn analyticsEvent;
+        internal q.GA4AggregateData analyticsEvent;
         private string licenseFilePath = string.Empty;
 
         public gv()
@@ -67,6 +67,7 @@ namespace aq
 
             VideoFileSettings score = null;
 
+            var started = false;
             var network = 1;
             if (!ag.hv.CurrentState.YarlsPreferences.CollectStats)
                 network = 0;
@@ -135,6 +136,7 @@ namespace aq
 
                 dc.bah(LoggerService.Current, "Video process started ");
                 CurrentVideoProc.Start();
+                started = true;
                 dc.aul(CurrentVideoProc);
                 CurrentVideoProc.BeginOutputReadLine();
                 CurrentVideoProc.BeginErrorReadLine();
@@ -154,14 +156,18 @@ namespace aq
             {
                 // Kills a transcoder that is still running after an exception, so no orphan
                 // process keeps the input or output file open.
-                if (CurrentVideoProc != null
+                if (started
                     && !CurrentVideoProc.HasExited)
                     CurrentVideoProc?.Kill();
             }
 
-            // ExitCode throws if the process never started, for example when Start failed and the
-            // catch block ran. When CurrentVideoProc is null the comparison is true, and the
-            // access then throws on the property set.
+            // A transcoder that never started has no exit code; the catch has reported it.
+            if (!started)
+            {
+                CurrentVideoProc = null;
+                return score;
+            }
+
             if (CurrentVideoProc?.ExitCode != 0 && !SkipThisVideo && !AbortRequired)
             { 
                 analyticsEvent.Transe = CurrentVideoProc?.ExitCode.ToString();
@@ -180,6 +186,7 @@ namespace aq
             
             VideoFileSettings score = null;
 
+            var started = false;
             var network = 1;
             if (!ag.hv.CurrentState.YarlsPreferences.CollectStats)
                 network = 0;
@@ -242,6 +249,7 @@ namespace aq
 
                 dc.bah(LoggerService.Current, "Video process started ");
                 CurrentVideoProc.Start();
+                started = true;
                 dc.aul(CurrentVideoProc);
                 CurrentVideoProc.BeginOutputReadLine();
                 CurrentVideoProc.BeginErrorReadLine();
@@ -257,9 +265,16 @@ namespace aq
             }
             finally
             {
-                if (CurrentVideoProc != null
+                if (started
                     && !CurrentVideoProc.HasExited)
                     CurrentVideoProc?.Kill();
+            }
+
+            // A transcoder that never started has no exit code; the catch has reported it.
+            if (!started)
+            {
+                CurrentVideoProc = null;
+                return score;
             }
 
             if (CurrentVideoProc?.ExitCode != 0 && !SkipThisVideo && !AbortRequired)
@@ -486,6 +501,7 @@ namespace aq
             dc.bah(LoggerService.Current, "Video compress starts");
             bool compressVideoProcessEnded = true;
             var previewStored = false;
+            var started = false;
             var network = 1;
             if (!ag.hv.CurrentState.YarlsPreferences.CollectStats)
                 network = 0;
@@ -534,10 +550,7 @@ namespace aq
                         dc.ayc(LoggerService.Current, "Unsupported codec");
                         if (ErrorsProcessor != null)
                             dc.ayr(ErrorsProcessor, ErrorsProcessor.CurrentType.InvalidFormatFile, compressVideo.Path);
-                        // For an unknown codec CurrentVideoProc is not replaced here, so the code
-                        // below runs on the previous process or throws on null. Either way the
-                        // catch reports UnknownVideo.
-                        break;
+                        return false;
                 }
 
 
@@ -583,6 +596,7 @@ namespace aq
                 };
 
                 CurrentVideoProc.Start();
+                started = true;
                 dc.aul(CurrentVideoProc);
                 CurrentVideoProc.BeginOutputReadLine();
                 CurrentVideoProc.BeginErrorReadLine();
@@ -603,9 +617,15 @@ namespace aq
                 // settings controls are always reset.
                 SetVideoSettingsState?.Invoke(false, false);
 
-                if (CurrentVideoProc != null
+                if (started
                     && !CurrentVideoProc.HasExited)
                     CurrentVideoProc?.Kill();
+            }
+
+            if (!started)
+            {
+                CurrentVideoProc = null;
+                return false;
             }
 
             // Exit code 20 is checked first and reported even while a skip or abort is in
@@ -644,6 +664,7 @@ namespace aq
             dc.bah(LoggerService.Current, "Video compress starts");
             bool compressVideoProcessEnded = true;
             var previewStored = false;
+            var started = false;
             var network = 1;
             if (!ag.hv.CurrentState.YarlsPreferences.CollectStats)
                 network = 0;
@@ -692,7 +713,7 @@ namespace aq
                         dc.ayc(LoggerService.Current, "Unsupported codec");
                         if (ErrorsProcessor != null)
                             dc.ayr(ErrorsProcessor, ErrorsProcessor.CurrentType.InvalidFormatFile, compressVideo.Path);
-                        break;
+                        return false;
                 }
 
 
@@ -734,6 +755,7 @@ namespace aq
                 };
 
                 CurrentVideoProc.Start();
+                started = true;
                 dc.aul(CurrentVideoProc);
                 CurrentVideoProc.BeginOutputReadLine();
                 CurrentVideoProc.BeginErrorReadLine();
@@ -752,9 +774,15 @@ namespace aq
             {
                 SetVideoSettingsState?.Invoke(false, false);
 
-                if (CurrentVideoProc != null
+                if (started
                     && !CurrentVideoProc.HasExited)
                     CurrentVideoProc?.Kill();
+            }
+
+            if (!started)
+            {
+                CurrentVideoProc = null;
+                return false;
             }
 
             if (CurrentVideoProc?.ExitCode == RaceToEndExitCode)

@@ -184,7 +184,7 @@ namespace k
         public AnalyticsEventData SetMetric8(TimeSpan v)
         {
             // Sent as fractional seconds, so 1.5 minutes becomes "90", and 250 ms becomes "0.25".
-            dc.azd(this, "cm8", v.TotalSeconds.ToString());
+            dc.azd(this, "cm8", v.TotalSeconds.ToString(System.Globalization.CultureInfo.InvariantCulture));
             return this;
         }
 

@@ -41,12 +41,12 @@ namespace q
         /// <summary>
         /// 1280 × 720 = 921600 pixels.
         /// </summary>
-        private const int HdPixelCount = 921600;
+        internal const int HdPixelCount = 921600;
 
         /// <summary>
         /// 1920 × 1080 = 2073600 pixels.
         /// </summary>
-        private const int FullHdPixelCount = 2073600;
+        internal const int FullHdPixelCount = 2073600;
 
         public string Bpptier
         {

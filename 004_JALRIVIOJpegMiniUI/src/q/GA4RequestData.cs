@@ -17,9 +17,9 @@ namespace q
 
         private const string DisabledValue = "0";
 
-        private const string MeasurementIdA = "MEASUREMENT_ID_1";
+        internal const string MeasurementIdA = "MEASUREMENT_ID_1";
 
-        private const string MeasurementIdB = "MEASUREMENT_ID_2";
+        internal const string MeasurementIdB = "MEASUREMENT_ID_2";
 
         public NameValueCollection Data
         {

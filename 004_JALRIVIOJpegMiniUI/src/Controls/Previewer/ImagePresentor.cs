@@ -158,6 +158,19 @@ namespace JALRIVIO.JpegMini.UI.Controls.Previewer
         private DateTime _lastPreviewTime;
         private ItemFrame _videoFrame;
 
+        /// <summary>
+        /// This changes the default frame rate of every Timeline in the process, not only this
+        /// control's animations. Metadata can be overridden once per type, so it runs once for all
+        /// instances (main window and mini mode).
+        /// </summary>
+        static ImagePresentor()
+        {
+            Timeline.DesiredFrameRateProperty.OverrideMetadata(
+              typeof(Timeline),
+              new FrameworkPropertyMetadata { DefaultValue = 60 }
+            );
+        }
+
         public ImagePresentor()
         {
             // In the designer, no frames are built and no manager events are subscribed.
@@ -165,13 +178,6 @@ namespace JALRIVIO.JpegMini.UI.Controls.Previewer
             {
                 return;
             }
-
-            // This changes the default frame rate of every Timeline in the process, not only this
-            // control's animations.
-            Timeline.DesiredFrameRateProperty.OverrideMetadata(
-              typeof(Timeline),
-              new FrameworkPropertyMetadata { DefaultValue = 60 }
-            );
 
             // These starting z-indexes, 3 down to 0, are replaced by queue-order numbering as soon
             // as a photo or video arrives.

@@ -75,9 +75,9 @@ namespace JALRIVIO.JpegMini.UI.Controls.RollingCounter
             set { SetValue(ValueProperty, value); }
         }
 
-        public String Units
+        public Units Units
         {
-            get { return (String)GetValue(UnitsProperty); }
+            get { return (Units)GetValue(UnitsProperty); }
             set { SetValue(UnitsProperty, value); }
         }
 
@@ -133,7 +133,6 @@ namespace JALRIVIO.JpegMini.UI.Controls.RollingCounter
             ValueProperty = DependencyProperty.Register("Value", typeof(String), typeof(RollingCounter),
                                                         new PropertyMetadata("000.00", OnValueChangedCallback));
 
-            // Registered with the Units type while the wrapper property reads and writes String.
             UnitsProperty = DependencyProperty.Register("Units", typeof(Units), typeof(RollingCounter),
                                                         new PropertyMetadata(OnUnitsChangedCallback));
 

@@ -122,7 +122,7 @@ namespace JALRIVIO.JpegMini.UI.ViewModels.Preferences
         /// </summary>
         private void GetName()
         {
-            if (_exportOption.Name != string.Empty)
+            if (!string.IsNullOrEmpty(_exportOption.Name))
             {
                 DisplayedText = _exportOption.Name;
                 return;

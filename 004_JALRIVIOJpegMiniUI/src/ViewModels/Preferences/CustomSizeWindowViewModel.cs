@@ -660,9 +660,8 @@ namespace JALRIVIO.JpegMini.UI.ViewModels.Preferences
 
         private void SetButtonsState()
         {
-            // Uses <= so Remove stays enabled when the index equals the count; the Remove command
-            // itself returns early in that case.
-            if (ModesCollection.Count != 0 && SelectedModeIndex <= ModesCollection.Count && SelectedModeIndex >= 0)
+            // Remove is enabled only while the index points at a row.
+            if (ModesCollection.Count != 0 && SelectedModeIndex < ModesCollection.Count && SelectedModeIndex >= 0)
                 RemoveEnabled = true;
             else
                 RemoveEnabled = false;

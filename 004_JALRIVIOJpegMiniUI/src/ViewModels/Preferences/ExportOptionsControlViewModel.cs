@@ -287,9 +287,8 @@ namespace JALRIVIO.JpegMini.UI.ViewModels.Preferences
         {
             var random = new Random();
             int id = random.Next();
-            // The loop only retries when the id collides in both collections at once. A collision
-            // in just one of them is accepted.
-            while (YarlsPreferences.CurrentState.YarlsPreferences.ExportOptionsCollection.Any(item => item.Id.Equals(id)) &&
+            // Draws again while the id is taken in either collection.
+            while (YarlsPreferences.CurrentState.YarlsPreferences.ExportOptionsCollection.Any(item => item.Id.Equals(id)) ||
                    YarlsPreferences.CurrentState.YarlsPreferences.CustomDefaultOptionsCollection.Any(item => item.Id.Equals(id)))
             {
                 id = random.Next();
@@ -313,7 +312,7 @@ namespace JALRIVIO.JpegMini.UI.ViewModels.Preferences
 
             // The rebuild passes the current option so an unsaved custom option is re-added at the
             // end and can be selected again.
-            InitExportModes(exportOption);
+            InitExportModes(exportOption, IsVideoOptions);
             foreach (Control item in ItemsCollection)
             {
                 // Each item is turned into a comparable option. Items without a Tag, such as
@@ -394,6 +393,7 @@ namespace JALRIVIO.JpegMini.UI.ViewModels.Preferences
         public void InitData(ExportOption exportOption, bool isVideo = false)
         {
             ExportOption = exportOption;
+            IsVideoOptions = isVideo;
             // Only the video flag is passed here, so an unsaved custom ExportOption is not
             // appended on first load. It can only be matched if it is already in the saved
             // collections.

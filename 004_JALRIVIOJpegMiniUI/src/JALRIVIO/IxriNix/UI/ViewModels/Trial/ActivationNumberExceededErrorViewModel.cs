@@ -1,8 +1,10 @@
 using System;
 using System.Windows;
 using System.Windows.Input;
-using JALRIVIO.IxriNix.UI.Commands;
-using JALRIVIO.IxriNix.UI.Constants;
+using JALRIVIO.JpegMini.UI.Commands;
+using JALRIVIO.JpegMini.UI.Constants;
+using JALRIVIO.JpegMini.UI.ViewModels;
+using JALRIVIO.JpegMini.UI.ViewModels.Trial;
 
 namespace JALRIVIO.IxriNix.UI.ViewModels.Trial
 {
@@ -30,9 +32,9 @@ namespace JALRIVIO.IxriNix.UI.ViewModels.Trial
             }
         }
 
-        private ActivationCodeViewModel _activationCodeViewModel;
+        private ActivationViewModel _activationCodeViewModel;
 
-        public ActivationCodeViewModel ActivationCodeViewModel
+        public ActivationViewModel ActivationCodeViewModel
         {
             get
             {
@@ -45,7 +47,7 @@ namespace JALRIVIO.IxriNix.UI.ViewModels.Trial
         }
 
         /// <summary>
-        /// Defaults to retrying; only reading Cancel turns it off.
+        /// Defaults to retrying; only clicking Cancel turns it off.
         /// </summary>
         public ActivationNumberExceededErrorViewModel()
         {
@@ -56,11 +58,9 @@ namespace JALRIVIO.IxriNix.UI.ViewModels.Trial
         {
             get
             {
-                // Set inside the getter, so ShouldRetry becomes false as soon as a binding reads
-                // Cancel, even if it is never clicked.
-                ShouldRetry = false;
                 return new RelayCommand<object>( ( o ) =>
                 {
+                    ShouldRetry = false;
                     var win = o as Window;
                     if( o is Window )
                     {

@@ -4,14 +4,15 @@ using System.Linq;
 using System.Threading;
 using System.Windows;
 using System.Windows.Input;
-using JALRIVIO.IxriNix.Common;
-using JALRIVIO.IxriNix.Common.GoogleAnalytics;
-using JALRIVIO.IxriNix.Common.GoogleAnalytics.GA4;
-using JALRIVIO.IxriNix.UI.Commands;
-using JALRIVIO.IxriNix.UI.Constants;
-using JALRIVIO.IxriNix.UI.Utils;
-using JALRIVIO.IxriNix.UI.ViewModels.Trial.Interfaces;
-using JALRIVIO.IxriNix.UI.Views.Trial;
+using JALRIVIO.JPEGMini.Common;
+using JALRIVIO.JPEGMini.Common.GoogleAnalytics;
+using JALRIVIO.JPEGMini.Common.GoogleAnalytics.GA4;
+using JALRIVIO.JpegMini.UI.Commands;
+using JALRIVIO.JpegMini.UI.Constants;
+using JALRIVIO.JpegMini.UI.Utils;
+using JALRIVIO.JpegMini.UI.ViewModels.Trial;
+using JALRIVIO.JpegMini.UI.ViewModels.Trial.Interfaces;
+using JALRIVIO.JpegMini.UI.Views.Trial;
 
 namespace JALRIVIO.IxriNix.UI.ViewModels.Trial
 {
@@ -69,7 +70,7 @@ namespace JALRIVIO.IxriNix.UI.ViewModels.Trial
             }
             set
             {
-                if( !_waitTrialActivationHeader.Equals( value ) )
+                if( _waitTrialActivationHeader != value )
                 {
                     _waitTrialActivationHeader = value;
                     OnPropertyChanged( nameof( WaitTrialActivationHeader ) );

@@ -8,11 +8,12 @@ using System.Text;
 using System.Threading;
 using System.Windows;
 using System.Windows.Input;
-using JALRIVIO.IxriNix.Common;
-using JALRIVIO.IxriNix.Common.GoogleAnalytics.GA4;
-using JALRIVIO.IxriNix.UI.Commands;
-using JALRIVIO.IxriNix.UI.Constants;
-using JALRIVIO.IxriNix.UI.ViewModels.Trial.Interfaces;
+using JALRIVIO.JPEGMini.Common;
+using JALRIVIO.JPEGMini.Common.GoogleAnalytics.GA4;
+using JALRIVIO.JpegMini.UI.Commands;
+using JALRIVIO.JpegMini.UI.Constants;
+using JALRIVIO.JpegMini.UI.ViewModels.Trial;
+using JALRIVIO.JpegMini.UI.ViewModels.Trial.Interfaces;
 
 namespace JALRIVIO.IxriNix.UI.ViewModels.Trial
 {
@@ -22,8 +23,8 @@ namespace JALRIVIO.IxriNix.UI.ViewModels.Trial
     /// </summary>
     public sealed class TrialTipsViewModel : ViewModelBase, IDisposable, ITrialTipsViewModel
     {
-        private const string BaseUrl = "https://www.photo-optimizer.example/app_services/winapp/newsletter_signup";
-        private const string StagingUrl = "https://staging.photo-optimizer.example/app_services/winapp/newsletter_signup";
+        private static string BaseUrl => SharedServices.SharedServices.ServerAddress("app_services/winapp/newsletter_signup");
+        private static string StagingUrl => SharedServices.SharedServices.ServerAddress("staging/app_services/winapp/newsletter_signup");
         private static readonly string SUBMIT_TEXT = "Get Started!";
         private static readonly string SUBMIT_TEXT_WAITING = "Submiting...";
         private static readonly string CONNECTION_ERROR_HEADER = "Connection Error";
@@ -89,9 +90,8 @@ namespace JALRIVIO.IxriNix.UI.ViewModels.Trial
             }
             set
             {
-                // Equals is called on the stored field, which starts empty, so setting null leaves
-                // it unchanged instead of throwing.
-                if( !_name.Equals( value ) )
+                // Compared by value, so setting null stores null without throwing.
+                if( _name != value )
                 {
                     _name = value;
                     OnPropertyChanged( nameof( Name ) );
@@ -109,7 +109,7 @@ namespace JALRIVIO.IxriNix.UI.ViewModels.Trial
             }
             set
             {
-                if( !_email.Equals( value ) )
+                if( _email != value )
                 {
                     _email = value;
                     OnPropertyChanged( nameof( Email ) );
@@ -142,7 +142,7 @@ namespace JALRIVIO.IxriNix.UI.ViewModels.Trial
             }
             set
             {
-                if( !_appStartText.Equals( value ) )
+                if( _appStartText != value )
                 {
                     _appStartText = value;
                     OnPropertyChanged( nameof( AppStartText ) );
@@ -173,7 +173,7 @@ namespace JALRIVIO.IxriNix.UI.ViewModels.Trial
             }
             set
             {
-                if( !_errorHeader.Equals( value ) )
+                if( _errorHeader != value )
                 {
                     _errorHeader = value;
                     OnPropertyChanged( nameof( ErrorMessageHeader ) );
@@ -188,7 +188,7 @@ namespace JALRIVIO.IxriNix.UI.ViewModels.Trial
             }
             set
             {
-                if( !_errorText.Equals( value ) )
+                if( _errorText != value )
                 {
                     _errorText = value;
                     OnPropertyChanged( nameof( ErrorText ) );

@@ -108,7 +108,8 @@ namespace JALRIVIO.JPEGMini.Common.GoogleAnalytics.GA4
             system,
             open,
             undefined,
-            settings
+            settings,
+            free_activation
         }
 
         public enum EventType

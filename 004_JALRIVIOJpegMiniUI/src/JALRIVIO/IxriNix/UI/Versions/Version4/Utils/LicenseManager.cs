@@ -2,13 +2,13 @@ using System;
 using System.Collections.Generic;
 using System.Threading;
 using System.Windows;
-using JALRIVIO.IxriNix.Common;
-using JALRIVIO.IxriNix.Common.GoogleAnalytics;
-using JALRIVIO.IxriNix.Common.GoogleAnalytics.GA4;
-using JALRIVIO.IxriNix.Common.YarlsLicense;
-using JALRIVIO.IxriNix.UI.Versions.Version4.Managers;
+using JALRIVIO.JPEGMini.Common;
+using JALRIVIO.JPEGMini.Common.GoogleAnalytics;
+using JALRIVIO.JPEGMini.Common.GoogleAnalytics.GA4;
+using JALRIVIO.JPEGMini.Common.YarlsLicense;
+using JALRIVIO.JpegMini.UI.Versions.Version4.Managers;
 using JALRIVIO.IxriNix.UI.Versions.Version4.Utils.Variables;
-using JALRIVIO.IxriNix.UI.ViewModels.Trial.V2License;
+using JALRIVIO.JpegMini.UI.ViewModels.Trial.V2License;
 
 namespace JALRIVIO.IxriNix.UI.Versions.Version4.Utils
 {
@@ -20,6 +20,7 @@ namespace JALRIVIO.IxriNix.UI.Versions.Version4.Utils
     {
         private static readonly LicenseManager Instance = new LicenseManager();
         private string _currentActivationCode;
+        private string _activatedKey;
         public Action<MainManagerUtils.WindowPages, object> GoToNexStepAction;
 
         public static LicenseManager Current
@@ -47,6 +48,46 @@ namespace JALRIVIO.IxriNix.UI.Versions.Version4.Utils
             StopAll();
             RecheckThread = new Thread(Recheck) { IsBackground = true };
             RecheckThread.Start();
+        }
+
+        /// <summary>
+        /// Waits for a licence extension bought in the browser: asks the licence server about the key (by default the
+        /// one of the code entered last) every few seconds while it answers expired or can't be reached.
+        /// </summary>
+        public void WaitForLicenseExtension(string yarlsKey = null)
+        {
+            StopAll();
+            var key = yarlsKey ?? _activatedKey;
+            LicenseExtendThread = new Thread(() => LicenseExtend(key)) { IsBackground = true };
+            LicenseExtendThread.Start();
+        }
+
+        private void LicenseExtend(string key)
+        {
+            var result = YL_Defines.ResultCode.LICENSE_EXPIRED;
+            while (result == YL_Defines.ResultCode.LICENSE_EXPIRED ||
+                   result == YL_Defines.ResultCode.LICENSE_NOT_VALID_FOR_THIS_VERSION ||
+                   result == YL_Defines.ResultCode.NO_CONNECTION)
+            {
+                Thread.Sleep(5 * 1000);
+                var answered = new ManualResetEvent(false);
+                YL_ActivationManager.Current.Activate(key, code =>
+                {
+                    result = code;
+                    answered.Set();
+                });
+                answered.WaitOne();
+            }
+
+            if (result == YL_Defines.ResultCode.OK)
+            {
+                YL_ActivationManager.Current.SaveSettings();
+                GoToNexStepAction?.Invoke(MainManagerUtils.WindowPages.ActivationFromPreviousVersionFinish, null);
+            }
+            else
+            {
+                ShowErrorMessage(result);
+            }
         }
 
         private void Recheck()
@@ -86,6 +127,7 @@ namespace JALRIVIO.IxriNix.UI.Versions.Version4.Utils
 
         private void ActivateLicense(string code, LicenseHelper.LicenseType type)
         {
+            _activatedKey = code;
             YL_ActivationManager.Current.Activate(code, result =>
             {
                 var dispatcher = Application.Current.Dispatcher;

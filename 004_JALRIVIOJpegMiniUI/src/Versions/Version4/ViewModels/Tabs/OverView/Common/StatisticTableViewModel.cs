@@ -53,11 +53,12 @@ namespace JALRIVIO.JpegMini.UI.Versions.Version4.ViewModels.Tabs.OverView.Common
             {
                 Thread.Sleep(250);
                 if(_operationInProgress)
-                    foreach (var item in SummaryDetailCollection)
+                    // A copy: the UI thread may add rows meanwhile.
+                    foreach (var item in SummaryDetailCollection.ToList())
                     {
                         // Only rows whose run is still in progress are refreshed; finished rows
                         // keep the values set at completion.
-                        if (item.CurrentData.InProgress)
+                        if (item.CurrentData?.InProgress == true)
                             item.SetData();
                     }
             }
@@ -191,7 +192,7 @@ namespace JALRIVIO.JpegMini.UI.Versions.Version4.ViewModels.Tabs.OverView.Common
                 DefaultExt = ".csv",
                 InitialDirectory = AppDomain.CurrentDomain.BaseDirectory,
                 FileName =
-                String.Format("{0}_{1}_{2},{3}.{4}", DateTime.Now.Day, DateTime.Now.Month, DateTime.Now.Year,
+                String.Format("{0}_{1}_{2},{3}.{4:00}.csv", DateTime.Now.Day, DateTime.Now.Month, DateTime.Now.Year,
                     DateTime.Now.Hour, DateTime.Now.Minute)
             };
 

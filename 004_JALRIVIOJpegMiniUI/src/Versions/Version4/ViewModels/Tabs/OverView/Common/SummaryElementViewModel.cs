@@ -277,9 +277,8 @@ namespace JALRIVIO.JpegMini.UI.Versions.Version4.ViewModels.Tabs.OverView.Common
                             Value = "0%";
                         else
                         {
-                            // total / count is integer division before the cast, so savings 10 and
-                            // 15 give 12, not 12.5; "N0" then drops any fraction anyway.
-                            double avg = total / count;
+                            // Savings 10 and 15 average to 12.5, not 12.
+                            double avg = (double)total / count;
                             Value = Math.Round(avg, 2).ToString("N0") + "%";
                         }
 

@@ -54,13 +54,13 @@ namespace JALRIVIO.JpegMini.UI.Versions.Version4.Views.Tabs.OverView.Common
         }
 
         /// <summary>
-        /// Every column is compared with the Date sorter type, whatever the column holds.
+        /// Each column is compared by what it holds (date, count, size, percent, time).
         /// </summary>
         public static bool ApplySort(DataGrid grid, DataGridColumn column)
         {
             IComparer comparer = new TableSorter
             {
-                CurrentType = TableSorter.SorterType.Date,
+                CurrentType = TableSorter.GetSorterType(column.SortMemberPath),
                 SortDirection = column.SortDirection.GetValueOrDefault()
             };
             // CustomSort exists only on ListCollectionView, so any other view type is rejected.

@@ -1,4 +1,4 @@
-using JALRIVIO.IxriNix.UI.Versions.Version4.Managers;
+using JALRIVIO.JpegMini.UI.Versions.Version4.Managers;
 
 namespace JALRIVIO.IxriNix.UI.Versions.Version4.Utils.Variables
 {

@@ -5,10 +5,10 @@ using System.Reflection;
 using System.Text;
 using System.Threading;
 using System.Windows;
-using JALRIVIO.IxriNix.Common;
-using JALRIVIO.IxriNix.Common.GoogleAnalytics.GA4;
-using JALRIVIO.IxriNix.Common.YarlsLicense;
-using JALRIVIO.IxriNix.UI.Versions.Version4.Managers;
+using JALRIVIO.JPEGMini.Common;
+using JALRIVIO.JPEGMini.Common.GoogleAnalytics.GA4;
+using JALRIVIO.JPEGMini.Common.YarlsLicense;
+using JALRIVIO.JpegMini.UI.Versions.Version4.Managers;
 using Newtonsoft.Json;
 
 namespace JALRIVIO.IxriNix.UI.Versions.Version4.Utils.Variables
@@ -19,7 +19,7 @@ namespace JALRIVIO.IxriNix.UI.Versions.Version4.Utils.Variables
     /// </summary>
     public sealed class TrialManager : IDisposable
     {
-        private const string BaseUrl = "https://www.vendor.example/app_services/winapp/newsletter_signup";
+        private static string BaseUrl => SharedServices.SharedServices.ServerAddress("app_services/winapp/newsletter_signup");
    
         
         private Thread RegisterThread { get; set; }
@@ -125,20 +125,21 @@ namespace JALRIVIO.IxriNix.UI.Versions.Version4.Utils.Variables
                         {
                             LogWriter.WriteDebug(
                                 $"Trial - Error activating lic -{asyncResult.Result.Data} code = {resultActionCode}");
-                            // Each failed attempt shows the error screen, so it may be raised up
-                            // to three times.
-                            SetWaitScreenState();
+                            // The error screen is shown once, after the last attempt (below).
                         }
                     });
                 Thread.Sleep(3 * 1000);
                 if (success)
                     break;
             }
+
+            if (!success)
+                SetWaitScreenState();
         }
 
         private void
             SaveTrialVerificationStart(
-            System.Threading.Tasks.Task<JALRIVIO.IxriNix.Common.TrialLicense.ApiResult<string>> operationResult)
+            System.Threading.Tasks.Task<JALRIVIO.JPEGMini.Common.TrialLicense.ApiResult<string>> operationResult)
         {
             YL_ActivationManager.Current.YlLicenseInfo.TrialSettings.Email = Email;
             YL_ActivationManager.Current.YlLicenseInfo.TrialSettings.Name = Name;
@@ -221,12 +222,12 @@ namespace JALRIVIO.IxriNix.UI.Versions.Version4.Utils.Variables
             return Assembly.GetExecutingAssembly().GetName().Version.ToString();
         }
 
-        const string stagingUrl = "https://staging.vendor.example/app_services/winapp/newsletter_signup";
+        static string stagingUrl => SharedServices.SharedServices.ServerAddress("staging/app_services/winapp/newsletter_signup");
 
         private string GetCurrentUri()
         {
-            // Utils.IsStaging selects the staging endpoint instead of BaseUrl.
-            var uri = (Utils.IsStaging)
+            // TconfManager.IsStaging selects the staging endpoint instead of BaseUrl.
+            var uri = (TconfManager.IsStaging)
                 ? stagingUrl
                 : BaseUrl;
             return uri;

@@ -1,0 +1,147 @@
+using System;
+using System.Configuration;
+using System.IO;
+using System.Linq;
+using System.Threading;
+using System.Threading.Tasks;
+using System.Windows;
+using System.Windows.Threading;
+using JALRIVIO.IxriNix.UI.ViewModels.Trial;
+using JALRIVIO.JpegMini.Common;
+using JALRIVIO.JPEGmini.BL;
+using JALRIVIO.JPEGMini.Common;
+using JALRIVIO.JpegMini.UI.AppStates;
+using JALRIVIO.JpegMini.UI.Controls.Root;
+using JALRIVIO.JpegMini.UI.Utils;
+using JALRIVIO.JpegMini.UI.Versions.Version4.Managers;
+using JALRIVIO.JpegMini.UI.ViewModels;
+using JALRIVIO.JpegMini.UI.ViewModels.Trial;
+using JALRIVIO.JpegMini.UI.ViewModels.Trial.Interfaces;
+using JALRIVIO.JpegMini.UI.Views.SendCrashReport;
+
+namespace JALRIVIO.JpegMini.UI
+{
+    /// <summary>
+    /// The start: configures the log, loads the state, initialises the licence, registers the
+    /// shared objects, routes unhandled exceptions to the crash report, then builds and shows the
+    /// main window that App.config's "MainWindow" setting names (Version4, Yarls or Legacy).
+    /// </summary>
+    public partial class App : Application
+    {
+        private const string MainWindowSetting = "MainWindow";
+
+        private static int exitRequested;
+
+        private static IPhotoManager photoManager;
+
+        private int crashReported;
+
+        /// <summary>
+        /// Stops processing and shuts the program down (the state is saved in OnExit); a second
+        /// call, e.g. from a main window's Closed during the shutdown, does nothing.
+        /// </summary>
+        public static void ExitApp()
+        {
+            if (Interlocked.Exchange(ref exitRequested, 1) == 1)
+            {
+                return;
+            }
+
+            LoggerService.Current.Info("Exit requested");
+            photoManager?.StopProcessing();
+            Current.Dispatcher.BeginInvoke(new Action(() => Current.Shutdown()));
+        }
+
+        protected override void OnStartup(StartupEventArgs e)
+        {
+            base.OnStartup(e);
+            LoggerService.Configure();
+            LoggerService.Current.Info("Start, version " + TconfManager.CurrentVersion);
+            DispatcherUnhandledException += OnDispatcherUnhandledException;
+            AppDomain.CurrentDomain.UnhandledException += OnDomainUnhandledException;
+            TaskScheduler.UnobservedTaskException += OnUnobservedTaskException;
+
+            FullApplicationState.Load();
+            YL_ActivationManager.Current.Init(c_YL_LibPath.YL_LicenceProlongationLibPath_RT);
+            RegisterSharedObjects();
+
+            var windowName = ConfigurationManager.AppSettings[MainWindowSetting] ?? "Version4";
+            LoggerService.Current.Info("Main window: " + windowName);
+            switch (windowName)
+            {
+                case "Yarls":
+                    MainWindow = new Views.MainWindowYarls();
+                    break;
+                case "Legacy":
+                    MainWindow = new Views.MainWindow();
+                    break;
+                default:
+                    MainWindow = new Versions.Version4.Views.MainWindow.MainWindow();
+                    break;
+            }
+
+            MainWindow.Show();
+
+            // The older windows take the command-line files themselves (ProcessPreLoadedImages).
+            var files = e.Args.Where(path => File.Exists(path) || Directory.Exists(path)).ToArray();
+            if (MainWindow is Versions.Version4.Views.MainWindow.MainWindow && files.Length > 0)
+            {
+                MainManager.Current.CompressFiles(files);
+            }
+        }
+
+        protected override void OnExit(ExitEventArgs e)
+        {
+            FullApplicationState.CurrentState.Save();
+            LoggerService.Current.Info("Exit");
+            base.OnExit(e);
+        }
+
+        private static void RegisterSharedObjects()
+        {
+            photoManager = new PhotoManager();
+            FullDependencyResolver.Register(photoManager);
+            FullDependencyResolver.Register<IActivationViewModel>(new ActivationViewModel());
+            FullDependencyResolver.Register<IGracefulExitManager>(new GracefulExitManager());
+            FullDependencyResolver.Register<ITrialStartViewModel>(new TrialStartViewModel());
+            var trialTipsViewModel = new TrialTipsViewModel();
+            FullDependencyResolver.Register<ITrialTipsViewModel>(trialTipsViewModel);
+            FullDependencyResolver.Register(trialTipsViewModel);
+        }
+
+        private void OnDispatcherUnhandledException(object sender, DispatcherUnhandledExceptionEventArgs e)
+        {
+            e.Handled = true;
+            ReportCrash(e.Exception);
+        }
+
+        private void OnDomainUnhandledException(object sender, UnhandledExceptionEventArgs e)
+        {
+            ReportCrash(e.ExceptionObject as Exception ?? new Exception(Convert.ToString(e.ExceptionObject)));
+        }
+
+        private void OnUnobservedTaskException(object sender, UnobservedTaskExceptionEventArgs e)
+        {
+            e.SetObserved();
+            ReportCrash(e.Exception);
+        }
+
+        /// <summary>
+        /// Logs the exception and shows the crash report once, on the UI thread; the program then ends.
+        /// </summary>
+        private void ReportCrash(Exception exception)
+        {
+            LoggerService.Current.Error("Unhandled exception", exception);
+            if (Interlocked.Exchange(ref crashReported, 1) == 1)
+            {
+                return;
+            }
+
+            Dispatcher.Invoke(new Action(() =>
+            {
+                new SendCrashReportView(exception).ShowDialog();
+                ExitApp();
+            }));
+        }
+    }
+}

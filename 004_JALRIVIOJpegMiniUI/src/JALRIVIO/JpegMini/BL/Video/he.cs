@@ -1,0 +1,12 @@
+namespace JALRIVIO.JpegMini.BL.Video
+{
+    /// <summary>
+    /// One progress report of the transcoder: percent done and the time text it printed.
+    /// </summary>
+    public sealed class he
+    {
+        public double Progress { get; set; }
+
+        public string Time { get; set; }
+    }
+}

@@ -1,0 +1,9 @@
+namespace JALRIVIO.JPEGMini.Common.GoogleAnalytics
+{
+    /// <summary>
+    /// The older actions; no hit uses one yet.
+    /// </summary>
+    public enum EventActions
+    {
+    }
+}

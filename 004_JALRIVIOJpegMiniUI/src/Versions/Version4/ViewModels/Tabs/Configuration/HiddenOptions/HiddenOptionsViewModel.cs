@@ -1,0 +1,31 @@
+using JALRIVIO.JpegMini.Common.Entities;
+using JALRIVIO.JpegMini.UI.AppStates;
+
+namespace JALRIVIO.JpegMini.UI.Versions.Version4.ViewModels.Tabs.Configuration.HiddenOptions
+{
+    /// <summary>
+    /// The processor limit: the choice is kept here and written to the preferences on Save.
+    /// </summary>
+    public class HiddenOptionsViewModel
+    {
+        public CPULimit CpUlimit { get; private set; }
+
+        public void InitData()
+        {
+            CpUlimit = FullApplicationState.CurrentState.YarlsPreferences.CpuLimit;
+        }
+
+        public void SetCurrentCpuLimit(CPULimit limit)
+        {
+            CpUlimit = limit;
+        }
+
+        public void Save()
+        {
+            var preferences = FullApplicationState.CurrentState.YarlsPreferences;
+            preferences.CpuLimit = CpUlimit;
+            JALRIVIO.JpegMini.UI.ViewModels.Preferences.Helpers.SavePreferences();
+            preferences.ShouldPreferenceTextChange?.Invoke();
+        }
+    }
+}

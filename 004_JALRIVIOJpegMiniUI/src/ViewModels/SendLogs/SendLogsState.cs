@@ -1,0 +1,9 @@
+namespace JALRIVIO.JpegMini.UI.ViewModels.SendLogs
+{
+    public enum SendLogsState
+    {
+        Initial,
+        Sending,
+        Result
+    }
+}
