@@ -11,6 +11,7 @@ using JALRIVIO.JpegMini.UI.ViewModels.Trial;
 using JALRIVIO.JPEGMini.Common.Entities;
 using JALRIVIO.JPEGMini.Common.GoogleAnalytics;
 using JALRIVIO.JPEGMini.Common.GoogleAnalytics.GA4;
+using JALRIVIO.JPEGMini.Common.Statistic;
 using Xunit;
 using static JALRIVIO.JPEGMini.Common.GoogleAnalytics.GA4.GA4Parameters;
 
@@ -52,6 +53,7 @@ namespace JPEGmini.Tests
             state.EulaAccepted = true;
             state.YarlsPreferences.SaveAsNewFiles = true;
             state.YarlsPreferences.ExportOptionsCollection.Add(new ExportOption { Id = 2001, Name = "Mine", CurrentType = ExportOptionsConstants.ExportOptionsEnum.MaxWidth, Value = "1024", IsCustom = true });
+            state.AppStatistic.StatisticCollection.Add(new OperationStatistic { InProgress = true, PhotosProcessedCount = 3 });
             state.Save();
 
             var loaded = FullApplicationState.Load();
@@ -69,6 +71,10 @@ namespace JPEGmini.Tests
             Assert.Equal(2, loaded.YarlsPreferences.ExportOptionsCollection.Count);
             Assert.Equal("1024", loaded.YarlsPreferences.ExportOptionsCollection[1].Value);
             Assert.Equal(state.YarlsPreferences.CustomDefaultOptionsCollection.Count, loaded.YarlsPreferences.CustomDefaultOptionsCollection.Count);
+            // A run that the exit cut short is kept, but no longer in progress.
+            var run = Assert.Single(loaded.AppStatistic.StatisticCollection);
+            Assert.Equal(3, run.PhotosProcessedCount);
+            Assert.False(run.InProgress);
         }
 
         [Fact]
@@ -108,7 +114,7 @@ namespace JPEGmini.Tests
                 GA4.Current.SendEvent(EventType.activation_code_entered, new Dictionary<EventScopeDimensions, EventScopeDimensionsValues> { { EventScopeDimensions.sof, EventScopeDimensionsValues.failure } });
 
                 string path;
-                var form = server.NextPost(out path);
+                var form = server.NextPost("en", "activation_code_entered", out path);
                 Assert.Equal("/analytics/ga4", path);
                 Assert.Equal("2", form["v"]);
                 Assert.Equal("MEASUREMENT_ID_1", form["tid"]);
@@ -132,7 +138,7 @@ namespace JPEGmini.Tests
                 AnalyticsTracker.Current.TrackEvent(NewEventCategories.Acquisition, NewEventActions.ClickedUseIxrinix, "Buy", 0);
 
                 string path;
-                var form = server.NextPost(out path);
+                var form = server.NextPost("t", "event", out path);
                 Assert.Equal("/analytics/ua", path);
                 Assert.Equal("1", form["v"]);
                 Assert.Equal(FullApplicationState.CurrentState.ClientId, form["cid"]);
@@ -178,28 +184,36 @@ namespace JPEGmini.Tests
 
             public string BaseUrl { get; }
 
-            public NameValueCollection NextPost(out string path)
+            /// <summary>
+            /// The next post whose field key holds value; others (analytics of earlier tests that
+            /// are still on their way) are answered and passed over.
+            /// </summary>
+            public NameValueCollection NextPost(string key, string value, out string path)
             {
-                var contextTask = listener.GetContextAsync();
-                Assert.True(contextTask.Wait(TimeSpan.FromSeconds(10)), "nothing was posted");
-                var context = contextTask.Result;
-                string body;
-                using (var reader = new StreamReader(context.Request.InputStream))
+                while (true)
                 {
-                    body = reader.ReadToEnd();
-                }
+                    var contextTask = listener.GetContextAsync();
+                    Assert.True(contextTask.Wait(TimeSpan.FromSeconds(10)), "nothing was posted");
+                    var context = contextTask.Result;
+                    string body;
+                    using (var reader = new StreamReader(context.Request.InputStream))
+                    {
+                        body = reader.ReadToEnd();
+                    }
 
-                context.Response.StatusCode = 200;
-                context.Response.Close();
-                path = context.Request.Url.AbsolutePath;
-                var form = new NameValueCollection();
-                foreach (var pair in body.Split('&'))
-                {
-                    var parts = pair.Split('=');
-                    form[Decode(parts[0])] = Decode(parts[1]);
-                }
+                    context.Response.StatusCode = 200;
+                    context.Response.Close();
+                    path = context.Request.Url.AbsolutePath;
+                    var form = new NameValueCollection();
+                    foreach (var pair in body.Split('&'))
+                    {
+                        var parts = pair.Split('=');
+                        form[Decode(parts[0])] = Decode(parts[1]);
+                    }
 
-                return form;
+                    if (form[key] == value)
+                        return form;
+                }
             }
 
             public void Dispose()

@@ -117,22 +117,8 @@ namespace JPEGmini.Tests
         [Fact]
         public void Activate_ServerSendsALicence_StaysUnactivatedWhileTheReaderRefusesIt()
         {
-            // A server of the test's own that grants every key and sends a licence.
-            var port = FreePort();
-            using (var granting = new HttpListener())
+            using (GrantingServer())
             {
-                granting.Prefixes.Add("http://127.0.0.1:" + port + "/");
-                granting.Start();
-                new Thread(() =>
-                {
-                    var context = granting.GetContext();
-                    var answer = Encoding.UTF8.GetBytes("{\"result\":\"OK\",\"trial\":true,\"license\":\"" +
-                                                        Convert.ToBase64String(Encoding.UTF8.GetBytes("licence")) + "\"}");
-                    context.Response.OutputStream.Write(answer, 0, answer.Length);
-                    context.Response.Close();
-                }) { IsBackground = true }.Start();
-                SharedServices.SharedServices.ServerBaseUrl = "http://127.0.0.1:" + port + "/";
-
                 var result = Activate("ABCD-EFGH-JKLM-NPQR");
 
                 Assert.Equal(YL_Defines.ResultCode.INVALID_LICENSE, result);
@@ -140,6 +126,21 @@ namespace JPEGmini.Tests
                 Assert.False(info.IsActivated);
                 Assert.True(info.LicenseFileDoesntExist);
                 Assert.False(info.TrialSettings.IsTrial);
+            }
+        }
+
+        [Fact]
+        public void LicenseExtensionWait_LicenceTheReaderRefuses_EndsOnTheErrorPage()
+        {
+            using (GrantingServer())
+            {
+                var page = Navigation(action => LicenseManager.Current.GoToNexStepAction = action,
+                    () => LicenseManager.Current.WaitForLicenseExtension("V2-ABCDEFGHJKLMNPQRSTUV"));
+
+                // INVALID_LICENSE leaves the wait page for the error page, back to the code entry.
+                Assert.Equal(MainManagerUtils.WindowPages.ErrorInfoScreen, page.Item1);
+                Assert.Equal(MainManagerUtils.WindowPages.EnterActivationScreen, Assert.IsType<ErrorInfo>(page.Item2).ForwardPage);
+                Assert.False(YL_ActivationManager.Current.YlLicenseInfo.IsActivated);
             }
         }
 
@@ -189,6 +190,27 @@ namespace JPEGmini.Tests
             start();
             Assert.True(navigated.Wait(Wait));
             return page;
+        }
+
+        /// <summary>
+        /// A server of the test's own that grants the first key it is asked about and sends a licence.
+        /// </summary>
+        private static HttpListener GrantingServer()
+        {
+            var port = FreePort();
+            var granting = new HttpListener();
+            granting.Prefixes.Add("http://127.0.0.1:" + port + "/");
+            granting.Start();
+            new Thread(() =>
+            {
+                var context = granting.GetContext();
+                var answer = Encoding.UTF8.GetBytes("{\"result\":\"OK\",\"trial\":true,\"license\":\"" +
+                                                    Convert.ToBase64String(Encoding.UTF8.GetBytes("licence")) + "\"}");
+                context.Response.OutputStream.Write(answer, 0, answer.Length);
+                context.Response.Close();
+            }) { IsBackground = true }.Start();
+            SharedServices.SharedServices.ServerBaseUrl = "http://127.0.0.1:" + port + "/";
+            return granting;
         }
 
         private static int FreePort()

@@ -151,6 +151,33 @@ namespace JPEGmini.Tests
         }
 
         [Fact]
+        public void StopProcessing_PathsDroppedAfterTheStop_AreOptimizedInARunOfTheirOwn()
+        {
+            var first = MakePhoto("first", "a.jpg", 800, 600, 100);
+            var second = MakePhoto("second", "b.jpg", 800, 600, 100);
+            var before = new FileInfo(second).Length;
+            var photoManager = new PhotoManager();
+            ProcessResult last = null;
+            using (var completed = new CountdownEvent(2))
+            {
+                photoManager.ProcessingCompleted += result =>
+                {
+                    last = result;
+                    completed.Signal();
+                };
+
+                photoManager.AddPhotos(new[] { first }, false);
+                photoManager.StopProcessing();
+                photoManager.AddPhotos(new[] { second }, false);
+
+                Assert.True(completed.Wait(TimeSpan.FromMinutes(1)));
+            }
+
+            Assert.Equal(1, last.Photos);
+            Assert.True(new FileInfo(second).Length < before);
+        }
+
+        [Fact]
         public void AddPhotos_Video_EndsAsNoVideoLicenseThroughTheTranscoder()
         {
             var video = Path.Combine(folder, "clip.mp4");

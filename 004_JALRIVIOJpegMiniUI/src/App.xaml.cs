@@ -37,6 +37,16 @@ namespace JALRIVIO.JpegMini.UI
         private int crashReported;
 
         /// <summary>
+        /// The photos and folders given on the command line, as full paths.
+        /// </summary>
+        public static string[] CommandLineFiles { get; private set; } = new string[0];
+
+        /// <summary>
+        /// True once ExitApp has been asked, e.g. while the shutdown closes the main window.
+        /// </summary>
+        public static bool IsExiting => exitRequested == 1;
+
+        /// <summary>
         /// Stops processing and shuts the program down (the state is saved in OnExit); a second
         /// call, e.g. from a main window's Closed during the shutdown, does nothing.
         /// </summary>
@@ -55,6 +65,11 @@ namespace JALRIVIO.JpegMini.UI
         protected override void OnStartup(StartupEventArgs e)
         {
             base.OnStartup(e);
+            // Command-line paths may be relative to the folder the program was started from: they
+            // are made full before the program's own folder becomes the current directory, where
+            // aq.gv finds the transcoder.
+            var files = CommandLineFiles = e.Args.Where(path => File.Exists(path) || Directory.Exists(path)).Select(Path.GetFullPath).ToArray();
+            Environment.CurrentDirectory = AppDomain.CurrentDomain.BaseDirectory;
             LoggerService.Configure();
             LoggerService.Current.Info("Start, version " + TconfManager.CurrentVersion);
             DispatcherUnhandledException += OnDispatcherUnhandledException;
@@ -83,7 +98,6 @@ namespace JALRIVIO.JpegMini.UI
             MainWindow.Show();
 
             // The older windows take the command-line files themselves (ProcessPreLoadedImages).
-            var files = e.Args.Where(path => File.Exists(path) || Directory.Exists(path)).ToArray();
             if (MainWindow is Versions.Version4.Views.MainWindow.MainWindow && files.Length > 0)
             {
                 MainManager.Current.CompressFiles(files);

@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using JALRIVIO.JpegMini.Common;
 using JALRIVIO.JPEGMini.Common;
 using JALRIVIO.JPEGMini.Common.Entities;
 using JALRIVIO.JPEGMini.Common.GoogleAnalytics.GA4;
@@ -68,9 +69,9 @@ namespace JALRIVIO.JpegMini.UI.AppStates
         public bool HasRated { get; set; }
 
         /// <summary>
-        /// The saving, in bytes, past which the rating request shows next.
+        /// The saving, in bytes, past which the rating request shows next (at first the first step).
         /// </summary>
-        public long NextRatingNagCount { get; set; }
+        public long NextRatingNagCount { get; set; } = ValuesHelper.GetNextRatingNagCount(0);
 
         public bool EulaAccepted { get; set; }
 
@@ -143,7 +144,11 @@ namespace JALRIVIO.JpegMini.UI.AppStates
 
             try
             {
-                return JsonConvert.DeserializeObject<FullApplicationState>(File.ReadAllText(stateFilePath)) ?? new FullApplicationState();
+                var state = JsonConvert.DeserializeObject<FullApplicationState>(File.ReadAllText(stateFilePath)) ?? new FullApplicationState();
+                // A run that the last exit cut short is in progress no more; the overview takes the
+                // run in progress to be the one that has just started.
+                state.AppStatistic.StatisticCollection.ForEach(statistic => statistic.InProgress = false);
+                return state;
             }
             catch (Exception ex) when (ex is IOException || ex is UnauthorizedAccessException || ex is JsonException)
             {

@@ -17,6 +17,7 @@ using JALRIVIO.JpegMini.UI.Utils;
 using JALRIVIO.JpegMini.UI.ViewModels.CheckForUpdate;
 using JALRIVIO.JpegMini.UI.ViewModels.Trial;
 using JALRIVIO.JpegMini.UI.Views;
+using JALRIVIO.JpegMini.UI.Views.PreferencesPages;
 using Microsoft.Win32;
 
 namespace JALRIVIO.JpegMini.UI.ViewModels
@@ -157,14 +158,32 @@ namespace JALRIVIO.JpegMini.UI.ViewModels
         /// </summary>
         public UIElement PhotoQuota { get; set; }
 
+        /// <summary>
+        /// The previews and the running video that MainWindowYarls' ImagePresentor shows.
+        /// </summary>
+        public Versions.Version4.ViewModels.ProcessingDisplayViewModel Processing
+        {
+            get { return Versions.Version4.ViewModels.ProcessingDisplayViewModel.Current; }
+        }
+
         #endregion
 
         #region Commands
 
         public ICommand ChooseCmd => new RelayCommand<object>(_ => ChooseOrStop());
 
+        /// <summary>
+        /// Each older window opens the preferences of its generation: MainWindowYarls the paged
+        /// window, the oldest window the dialog with the send-logs button. With Shift held, either
+        /// opens on its processor page.
+        /// </summary>
         public ICommand PreferencesCmd => new RelayCommand<object>(_ =>
-            WindowManager.Current.ShowDialog(new PreferencesDialogView(IsTrial)));
+        {
+            var isShiftKeyDown = Keyboard.Modifiers.HasFlag(ModifierKeys.Shift);
+            WindowManager.Current.ShowDialog(Application.Current.MainWindow is MainWindowYarls
+                ? (Window)new MainPreferences(IsTrial, isShiftKeyDown)
+                : new PreferencesDialogView(IsTrial, isShiftKeyDown));
+        });
 
         public ICommand CheckUpdatesCmd => new RelayCommand<object>(_ => CheckUpdates(false));
 
@@ -207,11 +226,14 @@ namespace JALRIVIO.JpegMini.UI.ViewModels
 
         /// <summary>
         /// Photos given on the command line (opened from the file manager) are processed as if
-        /// dropped.
+        /// dropped. The window calls this once the licence allows it, while its input still waits
+        /// for the tip dialog, so the disabled window does not hold them back.
         /// </summary>
         public void ProcessPreLoadedImages()
         {
-            AddFiles(Environment.GetCommandLineArgs().Skip(1).Where(path => File.Exists(path) || Directory.Exists(path)).ToList());
+            var paths = App.CommandLineFiles.ToList();
+            if (paths.Count > 0)
+                _appState.StartProcessing(paths);
         }
 
         /// <summary>
@@ -302,6 +324,9 @@ namespace JALRIVIO.JpegMini.UI.ViewModels
         /// </summary>
         public void BeforeExitApplication()
         {
+            // The shutdown closes the main window again, which must not ask a second time.
+            if (App.IsExiting)
+                return;
             if (PhotoManager.IsProcessing || PhotoManager.IsPreflighting)
             {
                 var warning = new WarningViewModel(WarningsMessages.ClosingDuringProcessingTitle, WarningsMessages.ClosingDuringProcessing,

@@ -31,10 +31,10 @@ namespace JALRIVIO.JpegMini.UI.Views
             var tb = (TextBox)sender;
             if (e.Key == Key.Back && tb.Text.Length == 0)
             {
-                // Backspace in an empty block is swallowed. The parsed block index is not used
-                // further.
+                // Backspace in an empty block is swallowed; the view model moves back a block.
                 e.Handled = true;
                 var blockIndex = Int32.Parse(tb.Tag.ToString());
+                _vm.HandleDeleteKey(blockIndex);
             }
         }
 

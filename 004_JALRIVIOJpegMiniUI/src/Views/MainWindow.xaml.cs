@@ -150,10 +150,10 @@ namespace JALRIVIO.JpegMini.UI.Views
             bool show_debug_mode_throw_exception = debugging_mode_org_build_config || debugging_mode_env_var;
             if (show_debug_mode_throw_exception)
             {
-                // The item is created and given a command but never added to any menu, so it is
-                // not shown.
+                // The item throws on purpose, to try the crash report.
                 System.Windows.Controls.MenuItem menuItem = new System.Windows.Controls.MenuItem() { Header = "Throw Exception" };
                 menuItem.Command = mainWindowViewModel.TestExceptionCmd;
+                MainMenu.Items.Add(menuItem);
             }
         }
 

@@ -31,7 +31,7 @@ namespace JALRIVIO.JpegMini.UI.Views
         }
 
         /// <summary>
-        /// Marks Backspace as handled in an empty block so it has no effect there.
+        /// Backspace in an empty block is handled here and moves back to the block before.
         /// </summary>
         void OnKeyDownBlock(object sender, KeyEventArgs e)
         {
@@ -43,6 +43,7 @@ namespace JALRIVIO.JpegMini.UI.Views
                 e.Handled = true;
                 
                 int index = int.Parse(block.Tag.ToString());
+                _vm.HandleDeleteKey(index);
             }
         }
 

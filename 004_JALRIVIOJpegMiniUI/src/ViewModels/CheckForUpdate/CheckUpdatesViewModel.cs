@@ -92,10 +92,12 @@ namespace JALRIVIO.JpegMini.UI.ViewModels.CheckForUpdate
             }
 
             var message = UiStringValues.JpegNewVersionAvailable + " (" + update.Version + ")";
+            // The version's page is offered only when the server names one.
+            var versionsInfo = update.AdvertizeUrl == null ? ChkUpdatesButtons.None : ChkUpdatesButtons.GetVersionsInfo;
             if (update.IsPaid)
-                Show(message, ChkUpdatesButtons.Buy, ChkUpdatesButtons.GetVersionsInfo, ChkUpdatesButtons.UpdateLater);
+                Show(message, ChkUpdatesButtons.Buy, versionsInfo, ChkUpdatesButtons.UpdateLater);
             else
-                Show(message, ChkUpdatesButtons.InstallUpdates, ChkUpdatesButtons.GetVersionsInfo, ChkUpdatesButtons.UpdateLater);
+                Show(message, ChkUpdatesButtons.InstallUpdates, versionsInfo, ChkUpdatesButtons.UpdateLater);
             UpdateFound?.Invoke();
         }
 

@@ -57,7 +57,8 @@ namespace JALRIVIO.JpegMini.UI.ViewModels.Preferences
         {
             if (_update.IsPaid)
             {
-                BrowserHelper.NavigateTo(_update.AdvertizeUrl);
+                // A paid update without a page of its own is bought on the buy page.
+                BrowserHelper.NavigateTo(_update.AdvertizeUrl ?? UiStringValues.BuyProUrl);
                 return;
             }
 

@@ -1,9 +1,10 @@
+using System.Windows;
 using System.Windows.Input;
+using JALRIVIO.IxriNix.UI.ViewModels.Trial;
 using JALRIVIO.JPEGMini.Common.GoogleAnalytics.GA4;
 using JALRIVIO.JpegMini.UI.Commands;
-using JALRIVIO.JpegMini.UI.Constants;
 using JALRIVIO.JpegMini.UI.Controls.Root;
-using JALRIVIO.JpegMini.UI.Utils;
+using JALRIVIO.JpegMini.UI.ViewModels.Trial.V2License;
 
 namespace JALRIVIO.JpegMini.UI.ViewModels.Trial
 {
@@ -48,16 +49,20 @@ namespace JALRIVIO.JpegMini.UI.ViewModels.Trial
                 {
                     { GA4Parameters.EventScopeDimensions.bloc, GA4Parameters.EventScopeDimensionsValues.main_window }
                 });
-            BrowserHelper.NavigateTo(UiStringValues.BuyProUrl);
+            // BuyLimbo opens the purchase page; only a trial licence then waits there for the purchase.
+            var buyLimbo = new BuyLimboViewModel { IsFromBuyPage = true };
+            buyLimbo.ProcessUpgradeRequest("Buy");
+            if (buyLimbo.BtnBackVisibility == Visibility.Visible)
+                FullDependencyResolver.Resolve<INavigateWindowViewModel>().NavigateToView(buyLimbo);
         });
 
         /// <summary>
-        /// An older (V2) licence was found: the activation page opens with the key converted from it,
-        /// so that the licence server decides about it.
+        /// An older (V2) licence was found: the activation page opens with the V2 code the key was
+        /// converted from (the page converts V2 codes itself), so that the licence server decides about it.
         /// </summary>
         public void ShowOldLicenseExtendWindow(string yarlsKey)
         {
-            FullDependencyResolver.Resolve<IActivationViewModel>().ActivationCode = yarlsKey;
+            FullDependencyResolver.Resolve<IActivationViewModel>().ActivationCode = yarlsKey?.Replace(V2LicenseManager.V2KeyPrefix, string.Empty);
             ShowActivation();
         }
 

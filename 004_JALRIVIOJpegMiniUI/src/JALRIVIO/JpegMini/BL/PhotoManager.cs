@@ -34,6 +34,12 @@ namespace JALRIVIO.JPEGmini.BL
 
         private readonly object sync = new object();
 
+        /// <summary>
+        /// Workers pick a free export name and write it as one step, so two copies of one name never
+        /// take the same file.
+        /// </summary>
+        private readonly object exportNames = new object();
+
         private readonly Queue<Batch> pending = new Queue<Batch>();
 
         private readonly HashSet<string> seenPaths = new HashSet<string>(StringComparer.OrdinalIgnoreCase);
@@ -200,7 +206,7 @@ namespace JALRIVIO.JPEGmini.BL
 
         /// <summary>
         /// The preflight: the waiting paths, folders expanded, as the supported files not yet seen
-        /// in this run.
+        /// in this run. Paths dropped after a stop are left for a run of their own.
         /// </summary>
         private List<WorkItem> TakePending()
         {
@@ -210,7 +216,7 @@ namespace JALRIVIO.JPEGmini.BL
                 Batch batch;
                 lock (sync)
                 {
-                    if (pending.Count == 0)
+                    if (pending.Count == 0 || stopRequested)
                         return files;
                     batch = pending.Dequeue();
                 }
@@ -398,7 +404,11 @@ namespace JALRIVIO.JPEGmini.BL
                 }
 
                 Directory.CreateDirectory(folder);
-                File.WriteAllBytes(dc.bdn(folder, file.Name), output);
+                lock (exportNames)
+                {
+                    File.WriteAllBytes(dc.bdn(folder, file.Name), output);
+                }
+
                 return true;
             }
             catch (UnauthorizedAccessException)

@@ -114,7 +114,8 @@ namespace JALRIVIO.JpegMini.UI.Versions.Version4.Managers
 
         /// <summary>
         /// Every way into processing passes the licence gates of the drop handlers here. In the
-        /// Version4 window, paths given before the main screen shows (the start-up pages) wait for it.
+        /// Version4 window, paths given before the main screen shows (the start-up pages) wait for it;
+        /// mini mode, reached only from the main screen, takes drops whatever page the hidden window holds.
         /// </summary>
         public void CompressFiles(string[] paths)
         {
@@ -126,7 +127,7 @@ namespace JALRIVIO.JpegMini.UI.Versions.Version4.Managers
                 return;
             }
 
-            if (_mainWindowViewModel != null && CurrentPage != MainManagerUtils.WindowPages.MainScreen)
+            if (_mainWindowViewModel != null && CurrentPage != MainManagerUtils.WindowPages.MainScreen && !MinimiseHandlingManager.IsMini)
             {
                 _waitingPaths.AddRange(paths);
                 return;

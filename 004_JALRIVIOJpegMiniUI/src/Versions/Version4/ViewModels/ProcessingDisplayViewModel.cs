@@ -135,7 +135,12 @@ namespace JALRIVIO.JpegMini.UI.Versions.Version4.ViewModels
             {
                 { GA4Parameters.EventScopeDimensions.bloc, MainManager.Current.MinimiseHandlingManager.IsMini ? GA4Parameters.EventScopeDimensionsValues.mini : GA4Parameters.EventScopeDimensionsValues.main_window }
             });
-            BrowserHelper.NavigateTo(UiStringValues.BuyProUrl);
+            // As the pages' purchase: a trial is upgraded on its own page (with this machine's id),
+            // whose purchase BuyWait then sees in the licence.
+            var machineId = CommonHelpers.GetMachineId();
+            BrowserHelper.NavigateTo(YL_ActivationManager.Current.YlLicenseInfo.TrialSettings.IsTrial && machineId != null
+                ? string.Format(TconfManager.IsStaging ? UiStringValues.StagingTrialBuyUrl : UiStringValues.ProductionTrialBuyUrl, machineId)
+                : UiStringValues.BuyProUrl);
             MainManager.Current.GoToPage(MainManagerUtils.WindowPages.BuyWait);
         });
 

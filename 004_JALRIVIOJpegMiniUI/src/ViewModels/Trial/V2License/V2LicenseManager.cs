@@ -7,7 +7,7 @@ namespace JALRIVIO.JpegMini.UI.ViewModels.Trial.V2License
     /// </summary>
     public static class V2LicenseManager
     {
-        private const string V2KeyPrefix = "V2-";
+        public const string V2KeyPrefix = "V2-";
         private static readonly Regex V2Code = new Regex("[A-Z0-9]{5}(-?[A-Z0-9]{5}){3}", RegexOptions.IgnoreCase);
 
         public static string ConvertToYarls(string v2Code)

@@ -284,11 +284,17 @@ namespace JALRIVIO.IxriNix.UI.Versions.Version4.Utils
                         GoToNexStepAction?.Invoke(MainManagerUtils.WindowPages.ErrorInfoScreen, errorInfo);
                     }
                     break;
-                // These codes, and any not listed, produce no navigation at all.
+                // The other refusals leave the wait page for the error page too.
                 case YL_Defines.ResultCode.SERVER_ERROR:
                 case YL_Defines.ResultCode.INVALID_LICENSE:
                 case YL_Defines.ResultCode.LICENSE_NOT_BOUND:
                 case YL_Defines.ResultCode.LICENSE_EMPTY:
+                    {
+                        errorInfo.Body = "Could not activate IxriNix (" + result + ")." + Environment.NewLine +
+                                         "If the problem persists contact us at" + Environment.NewLine +
+                                         "support@vendor.example for assistance" + Environment.NewLine;
+                        GoToNexStepAction?.Invoke(MainManagerUtils.WindowPages.ErrorInfoScreen, errorInfo);
+                    }
                     break;
             }
         }

@@ -71,7 +71,8 @@ namespace JALRIVIO.JpegMini.UI.Versions.Version4.ViewModels.Tabs.OverView.Common
             // Cleared before the final SetData pass so the polling loop stops touching rows once
             // the run ends.
             _operationInProgress = false;
-            foreach (var item in SummaryDetailCollection)
+            // A copy: the UI thread may still be adding this run's row.
+            foreach (var item in SummaryDetailCollection.ToList())
             {
                 item.SetData();
 
@@ -86,6 +87,9 @@ namespace JALRIVIO.JpegMini.UI.Versions.Version4.ViewModels.Tabs.OverView.Common
 
         private void OnProcessingStarted()
         {
+            // The run that has just started, taken now: a short run may have ended before the UI
+            // thread adds its row.
+            var started = MainManager.PhotoManager.CurrentStatistic;
             // Runs on the UI thread because SummaryDetailCollection is bound to the grid and is
             // added to here.
             Application.Current.Dispatcher.BeginInvoke(new Action(() =>
@@ -93,15 +97,15 @@ namespace JALRIVIO.JpegMini.UI.Versions.Version4.ViewModels.Tabs.OverView.Common
                 var statistic = (object)UIAppSession.Current.CurrentState.AppStatistic.StatisticCollection.Where(key => key.InProgress) as OperationStatistic;
                 {
                     var inProgress = UIAppSession.Current.CurrentState.AppStatistic.StatisticCollection.Where(item => item.InProgress);
-                    // Takes the first in-progress statistic; if none is in progress the row is
-                    // added with a null CurrentData.
+                    // Takes the first in-progress statistic; if none is in progress any more the
+                    // row gets the run that started.
                     foreach (var processingStatistic in inProgress)
                     {
                         statistic = processingStatistic;
                         break;
                     }
                 }
-                SummaryDetailCollection.Add(new StatisticTableItemViewModel(){ CurrentData = statistic});
+                SummaryDetailCollection.Add(new StatisticTableItemViewModel(){ CurrentData = statistic ?? started});
 
                 // The History row is added only with the first run of the session (collection
                 // count of 1), so it appears once, after that first row.
