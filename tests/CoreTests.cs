@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Collections.Specialized;
 using System.IO;
 using System.Net;
-using System.Net.Sockets;
 using JALRIVIO.JpegMini.Common;
 using JALRIVIO.JpegMini.UI.AppStates;
 using JALRIVIO.JpegMini.UI.Controls.Root;
@@ -18,31 +17,11 @@ using static JALRIVIO.JPEGMini.Common.GoogleAnalytics.GA4.GA4Parameters;
 namespace JPEGmini.Tests
 {
     /// <summary>
-    /// The state and the analytics sender are process-wide; these tests point them at a folder
-    /// and a server of their own and put them back afterwards.
+    /// The state, the locator and the analytics sender; the analytics go to a server of the test's own.
     /// </summary>
     [Collection("Application state")]
-    public class CoreTests : IDisposable
+    public class CoreTests : StateTestBase
     {
-        private readonly string folder = Path.Combine(Path.GetTempPath(), "CoreTests-" + Guid.NewGuid().ToString("N"));
-
-        private readonly string previousStatePath = FullApplicationState.StateFilePath;
-
-        private readonly string previousServer = SharedServices.SharedServices.ServerBaseUrl;
-
-        public CoreTests()
-        {
-            Directory.CreateDirectory(folder);
-            FullApplicationState.StateFilePath = Path.Combine(folder, "Settings.json");
-        }
-
-        public void Dispose()
-        {
-            FullApplicationState.StateFilePath = previousStatePath;
-            SharedServices.SharedServices.ServerBaseUrl = previousServer;
-            Directory.Delete(folder, true);
-        }
-
         [Fact]
         public void State_SavedAndLoadedAgain_KeepsItsValues()
         {
@@ -173,11 +152,7 @@ namespace JPEGmini.Tests
 
             public CapturingServer()
             {
-                var probe = new TcpListener(IPAddress.Loopback, 0);
-                probe.Start();
-                var port = ((IPEndPoint)probe.LocalEndpoint).Port;
-                probe.Stop();
-                BaseUrl = "http://127.0.0.1:" + port + "/";
+                BaseUrl = "http://127.0.0.1:" + FreePort() + "/";
                 listener.Prefixes.Add(BaseUrl);
                 listener.Start();
             }

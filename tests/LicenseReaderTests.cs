@@ -6,27 +6,18 @@ namespace JPEGmini.Tests
     public class LicenseReaderTests
     {
         [Fact]
-        public void ParseLicense_RefusesTheLicence()
-        {
-            using (var reader = new License_Reader())
-            {
-                var result = reader.ParseLicense();
-
-                Assert.NotEqual(License_Reader.LROK, result);
-                Assert.NotEqual(License_Reader.LRBADEXPIRATION, result);
-            }
-        }
-
-        [Fact]
-        public void DeleteAndDispose_CanEachBeCalledTwice()
+        public void ParseLicense_RefusesTheLicence_ThenDeleteAndDisposeCanEachBeCalledTwice()
         {
             var reader = new License_Reader();
 
-            reader.Delete();
-            reader.Delete();
-            reader.Dispose();
-            reader.Dispose();
+            var result = reader.ParseLicense();
 
+            Assert.NotEqual(License_Reader.LROK, result);
+            Assert.NotEqual(License_Reader.LRBADEXPIRATION, result);
+            reader.Delete();
+            reader.Delete();
+            reader.Dispose();
+            reader.Dispose();
             Assert.True(reader.IsNull());
         }
     }

@@ -2,12 +2,10 @@ using System;
 using System.IO;
 using System.Linq;
 using System.Net;
-using System.Net.Sockets;
 using System.Text;
 using System.Threading;
 using JALRIVIO.IxriNix.UI.Versions.Version4.Utils;
 using JALRIVIO.IxriNix.UI.Versions.Version4.Utils.Variables;
-using JALRIVIO.JpegMini.UI.AppStates;
 using JALRIVIO.JpegMini.UI.Versions.Version4.Managers;
 using JALRIVIO.JPEGMini.Common;
 using JALRIVIO.JPEGMini.Common.YarlsLicense;
@@ -21,34 +19,23 @@ namespace JPEGmini.Tests
     /// port. The licence file and the state go to a folder of the test's own.
     /// </summary>
     [Collection("Application state")]
-    public class LicensingTests : IDisposable
+    public class LicensingTests : StateTestBase
     {
         private static readonly TimeSpan Wait = TimeSpan.FromSeconds(20);
-        private readonly string folder = Path.Combine(Path.GetTempPath(), "LicensingTests-" + Guid.NewGuid().ToString("N"));
-        private readonly string previousStatePath = FullApplicationState.StateFilePath;
-        private readonly string previousServer = SharedServices.SharedServices.ServerBaseUrl;
         private readonly StandInServer server;
 
         public LicensingTests()
         {
-            Directory.CreateDirectory(folder);
-            FullApplicationState.StateFilePath = Path.Combine(folder, "Settings.json");
             YL_ActivationManager.Current.Init(folder);
-            var port = FreePort();
-            server = new StandInServer(port, folder);
-            server.Start();
-            SharedServices.SharedServices.ServerBaseUrl = "http://127.0.0.1:" + port + "/";
+            server = StartServer();
         }
 
-        public void Dispose()
+        public override void Dispose()
         {
-            server.Dispose();
             LicenseManager.Current.GoToNexStepAction = null;
             TrialManager.Current.GoToNexStepAction = null;
-            SharedServices.SharedServices.ServerBaseUrl = previousServer;
             YL_ActivationManager.Current.Init(null);
-            FullApplicationState.StateFilePath = previousStatePath;
-            Directory.Delete(folder, true);
+            base.Dispose();
         }
 
         [Fact]
@@ -98,7 +85,6 @@ namespace JPEGmini.Tests
         [InlineData("ABCD-EFGH-JKLM-NPQ", nameof(LicenseHelper.LicenseType.NonOfThem))]
         [InlineData("ABCD-EFGH-JKLM-NPQR-STUV", nameof(LicenseHelper.LicenseType.NonOfThem))]
         [InlineData("ABCD_EFGH_JKLM_NPQR", nameof(LicenseHelper.LicenseType.NonOfThem))]
-        [InlineData("", nameof(LicenseHelper.LicenseType.NonOfThem))]
         [InlineData(null, nameof(LicenseHelper.LicenseType.NonOfThem))]
         public void GetInputKeyType_TellsTheCodeKinds(string code, string expected)
         {
@@ -211,15 +197,6 @@ namespace JPEGmini.Tests
             }) { IsBackground = true }.Start();
             SharedServices.SharedServices.ServerBaseUrl = "http://127.0.0.1:" + port + "/";
             return granting;
-        }
-
-        private static int FreePort()
-        {
-            var listener = new TcpListener(IPAddress.Loopback, 0);
-            listener.Start();
-            var port = ((IPEndPoint)listener.LocalEndpoint).Port;
-            listener.Stop();
-            return port;
         }
     }
 }

@@ -1,8 +1,6 @@
 using System;
 using System.IO;
 using System.Linq;
-using System.Net;
-using System.Net.Sockets;
 using System.Threading.Tasks;
 using JALRIVIO.JpegMini.BL;
 using JALRIVIO.JPEGmini.BL;
@@ -10,7 +8,6 @@ using JALRIVIO.JPEGMini.Common;
 using JALRIVIO.JpegMini.UI.AppStates;
 using JALRIVIO.JpegMini.UI.ViewModels.SendCrashReport;
 using JALRIVIO.JpegMini.UI.ViewModels.SendLogs;
-using ServerStandIn;
 using Xunit;
 
 namespace JPEGmini.Tests
@@ -20,61 +17,42 @@ namespace JPEGmini.Tests
     /// (started in this process on a free port). The state goes to a folder of the test's own.
     /// </summary>
     [Collection("Application state")]
-    public class OlderWindowsTests : IDisposable
+    public class OlderWindowsTests : StateTestBase
     {
-        private readonly string folder = Path.Combine(Path.GetTempPath(), "OlderWindowsTests-" + Guid.NewGuid().ToString("N"));
-        private readonly string previousStatePath = FullApplicationState.StateFilePath;
-        private readonly string previousServer = SharedServices.SharedServices.ServerBaseUrl;
         private readonly string logFile = Path.Combine(LoggerService.LogsFolder, "OlderWindowsTests-" + Guid.NewGuid().ToString("N") + ".log");
-        private readonly StandInServer server;
 
         public OlderWindowsTests()
         {
-            Directory.CreateDirectory(folder);
-            FullApplicationState.StateFilePath = Path.Combine(folder, "Settings.json");
-            var port = FreePort();
-            server = new StandInServer(port, folder);
-            server.Start();
-            SharedServices.SharedServices.ServerBaseUrl = "http://127.0.0.1:" + port + "/";
+            StartServer();
         }
 
-        public void Dispose()
+        public override void Dispose()
         {
-            server.Dispose();
-            SharedServices.SharedServices.ServerBaseUrl = previousServer;
-            FullApplicationState.StateFilePath = previousStatePath;
             File.Delete(logFile);
-            Directory.Delete(folder, true);
+            base.Dispose();
         }
 
         [Fact]
-        public void TrialQuota_CountsEachRun_RefusesPastTheLimit_AndARestartKeepsTheCount()
+        public void TrialQuota_CountsTheRunsOfBothWindows_RefusesPastTheLimit_AndARestartKeepsTheCount()
         {
             // As MainWindowYarls does when a run starts: check the quota, then count the run.
-            for (var run = 0; run < StatisticsManager.TrialPhotosLimit; run++)
+            for (var run = 0; run < StatisticsManager.TrialPhotosLimit - 1; run++)
             {
                 var statistics = new StatisticsManager();
                 Assert.True(statistics.IsAllowedTrialProcessImage());
                 statistics.IncreaseTrialPhotosCounter();
             }
 
-            Assert.False(new StatisticsManager().IsAllowedTrialProcessImage());
-
-            FullApplicationState.Load();
-            Assert.Equal(StatisticsManager.TrialPhotosLimit, new StatisticsManager().TrialPhotosCounter);
-            Assert.False(new StatisticsManager().IsAllowedTrialProcessImage());
-        }
-
-        [Fact]
-        public void OldestWindowScope_CountsWhenCompleted_AndStopsOnceTheQuotaIsUsed()
-        {
-            FullApplicationState.CurrentState.TrialPhotosCounter = StatisticsManager.TrialPhotosLimit - 1;
-
+            // The oldest window's run: checked while its scope is open, counted when it is completed.
             var scope = new ProcessingOperationsScope();
             Assert.True(PhotoManagerExtentions.AreAnyOperationsActive(scope));
             scope.Complete();
 
+            Assert.False(new StatisticsManager().IsAllowedTrialProcessImage());
             Assert.False(PhotoManagerExtentions.AreAnyOperationsActive(new ProcessingOperationsScope()));
+            FullApplicationState.Load();
+            Assert.Equal(StatisticsManager.TrialPhotosLimit, new StatisticsManager().TrialPhotosCounter);
+            Assert.False(new StatisticsManager().IsAllowedTrialProcessImage());
         }
 
         [Fact]
@@ -119,15 +97,6 @@ namespace JPEGmini.Tests
             Assert.Contains(crash.Message, body);
             Assert.True(vm.IsRuntimeMissing);
             Assert.False(new SendCrashReportViewModel(new InvalidOperationException("other"), () => { }).IsRuntimeMissing);
-        }
-
-        private static int FreePort()
-        {
-            var listener = new TcpListener(IPAddress.Loopback, 0);
-            listener.Start();
-            var port = ((IPEndPoint)listener.LocalEndpoint).Port;
-            listener.Stop();
-            return port;
         }
     }
 }

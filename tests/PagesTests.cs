@@ -1,9 +1,6 @@
 using System;
 using System.Collections.Generic;
-using System.IO;
 using System.Linq;
-using System.Net;
-using System.Net.Sockets;
 using System.Threading;
 using JALRIVIO.IxriNix.UI.Versions.Version4.Utils.Variables;
 using JALRIVIO.JpegMini.UI.AppStates;
@@ -22,47 +19,35 @@ using Xunit;
 namespace JPEGmini.Tests
 {
     /// <summary>
-    /// The Version4 page view models (no view, no WPF): the pages they go to and what they keep in the state. The
-    /// servers are the stand-in on a free port; the state and the licence go to a folder of the test's own.
+    /// The start-up licence routing (ActionTypes.CheckLicense) and the Version4 page view models (no view, no WPF):
+    /// the pages they go to and what they keep in the state. The servers are the stand-in on a free port; the licence
+    /// goes to the test's folder, and the licence reader refuses every licence.
     /// </summary>
     [Collection("Application state")]
-    public class PagesTests : IDisposable
+    public class PagesTests : StateTestBase
     {
         private const long Gigabyte = 1024L * 1024 * 1024;
-        private readonly string folder = Path.Combine(Path.GetTempPath(), "PagesTests-" + Guid.NewGuid().ToString("N"));
-        private readonly string previousStatePath = FullApplicationState.StateFilePath;
-        private readonly string previousServer = SharedServices.SharedServices.ServerBaseUrl;
         private readonly StandInServer server;
         private readonly List<Tuple<MainManagerUtils.WindowPages, object>> pages = new List<Tuple<MainManagerUtils.WindowPages, object>>();
         private readonly ManualResetEventSlim navigated = new ManualResetEventSlim();
 
         public PagesTests()
         {
-            Directory.CreateDirectory(folder);
-            FullApplicationState.StateFilePath = Path.Combine(folder, "Settings.json");
             YL_ActivationManager.Current.Init(folder);
-            var listener = new TcpListener(IPAddress.Loopback, 0);
-            listener.Start();
-            var port = ((IPEndPoint)listener.LocalEndpoint).Port;
-            listener.Stop();
-            server = new StandInServer(port, folder);
-            server.Start();
-            SharedServices.SharedServices.ServerBaseUrl = "http://127.0.0.1:" + port + "/";
+            server = StartServer();
         }
 
-        public void Dispose()
+        public override void Dispose()
         {
-            server.Dispose();
             TrialManager.Current.GoToNexStepAction = null;
-            SharedServices.SharedServices.ServerBaseUrl = previousServer;
             YL_ActivationManager.Current.Init(null);
-            FullApplicationState.StateFilePath = previousStatePath;
-            Directory.Delete(folder, true);
+            base.Dispose();
         }
 
         [Fact]
-        public void Eula_AcceptedOnlyOnceAgreed_ThenTheStartUpRoutingRunsAgain()
+        public void FirstRun_ShowsTheEula_AcceptedOnlyOnceAgreed_ThenTheTrialStartNeverTheMainScreen()
         {
+            Assert.Equal(MainManagerUtils.WindowPages.EulaScreen, MainManagerUtils.GetLicensePage());
             var eula = Page(new EulaViewModel());
 
             Assert.False(eula.Accept.CanExecute(null));
@@ -70,7 +55,9 @@ namespace JPEGmini.Tests
             eula.Accept.Execute(null);
 
             Assert.True(FullApplicationState.Load().EulaAccepted);
+            // The start-up routing runs again.
             Assert.Equal(MainManagerUtils.WindowPages.WorkflowScreen, pages.Single().Item1);
+            Assert.Equal(MainManagerUtils.WindowPages.TrialStartScreen, MainManagerUtils.GetLicensePage());
         }
 
         [Fact]

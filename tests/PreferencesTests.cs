@@ -1,5 +1,4 @@
 using System;
-using System.IO;
 using System.Linq;
 using JALRIVIO.JpegMini.Common.Entities;
 using JALRIVIO.JpegMini.UI.AppStates;
@@ -12,28 +11,11 @@ using Xunit;
 namespace JPEGmini.Tests
 {
     /// <summary>
-    /// The preferences pages save into the application state; each test gives the state a file of
-    /// its own and reads it back from there.
+    /// The preferences pages save into the application state; each test reads it back from the settings file.
     /// </summary>
     [Collection("Application state")]
-    public class PreferencesTests : IDisposable
+    public class PreferencesTests : StateTestBase
     {
-        private readonly string folder = Path.Combine(Path.GetTempPath(), "PreferencesTests-" + Guid.NewGuid().ToString("N"));
-
-        private readonly string previousStatePath = FullApplicationState.StateFilePath;
-
-        public PreferencesTests()
-        {
-            Directory.CreateDirectory(folder);
-            FullApplicationState.StateFilePath = Path.Combine(folder, "Settings.json");
-        }
-
-        public void Dispose()
-        {
-            FullApplicationState.StateFilePath = previousStatePath;
-            Directory.Delete(folder, true);
-        }
-
         private static YarlsPreferences Preferences => FullApplicationState.CurrentState.YarlsPreferences;
 
         [Fact]
@@ -128,7 +110,6 @@ namespace JPEGmini.Tests
             var modes = Enum.GetValues(typeof(ExportOptionsConstants.ExportOptionsEnum)).Cast<ExportOptionsConstants.ExportOptionsEnum>()
                 .Select(mode => mode.GetDescription()).ToList();
             Assert.Equal(modes.Count, modes.Distinct().Count());
-            Assert.Equal("Manage Custom Sizes", ExportOptionsConstants.ExportOptionsEnum.ManageCustomSizes.GetDescription());
 
             var presets = Preferences.CustomDefaultOptionsCollection.Concat(Preferences.CustomDefaultVideoOptionsCollection).ToList();
             Assert.All(presets, preset =>

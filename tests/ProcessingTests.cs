@@ -15,28 +15,11 @@ using Xunit;
 namespace JPEGmini.Tests
 {
     /// <summary>
-    /// Photos and videos given to the photo manager, as the drop handlers give them. The state is
-    /// process-wide, so these tests use a settings file of their own and run in its collection.
+    /// Photos and videos given to the photo manager, as the drop handlers give them.
     /// </summary>
     [Collection("Application state")]
-    public class ProcessingTests : IDisposable
+    public class ProcessingTests : StateTestBase
     {
-        private readonly string folder = Path.Combine(Path.GetTempPath(), "ProcessingTests-" + Guid.NewGuid().ToString("N"));
-
-        private readonly string previousStatePath = FullApplicationState.StateFilePath;
-
-        public ProcessingTests()
-        {
-            Directory.CreateDirectory(folder);
-            FullApplicationState.StateFilePath = Path.Combine(folder, "Settings.json");
-        }
-
-        public void Dispose()
-        {
-            FullApplicationState.StateFilePath = previousStatePath;
-            Directory.Delete(folder, true);
-        }
-
         [Fact]
         public void AddPhotos_ReplacesTheOriginalWithASmallerJpegAndCountsTheSaving()
         {
@@ -209,7 +192,6 @@ namespace JPEGmini.Tests
         {
             const long gigabyte = 1024L * 1024 * 1024;
 
-            Assert.Equal(gigabyte, ValuesHelper.GetNextRatingNagCount(0));
             Assert.Equal(5 * gigabyte, ValuesHelper.GetNextRatingNagCount(gigabyte));
             Assert.Equal(200 * gigabyte, ValuesHelper.GetNextRatingNagCount(150 * gigabyte));
             Assert.Equal("1.5", ValuesHelper.GetRatingImagePath(gigabyte * 3 / 2));

@@ -31,9 +31,6 @@ namespace JALRIVIO.JpegMini.UI.Views
             
         }
 
-        /// <summary>
-        /// NavigateToString raises Navigating with no Uri; only navigations to an address are cancelled.
-        /// </summary>
         void OnNavigating(object sender, NavigatingCancelEventArgs e)
         {
             if (e.Uri != null)

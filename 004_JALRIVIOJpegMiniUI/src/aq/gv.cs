@@ -21,7 +21,7 @@ namespace aq
         private static readonly List<string> SupportedVideoCodecs = new List<string> { "AVC1", "HEVC" };
         private static readonly List<string> AllowedAuxiliaryCodecs = new List<string> { "aac", "prog", "mebx", "tmcd", "mett" };
         internal const string ProgressKey = "Progress";
-        internal const string PreviewKey = "Preview";
+        private const string PreviewKey = "Preview";
         internal const string StatisticsKey = "Statistics:";
         internal const string PreviewStoredKey = "Preview stored";
         private const string OptimizedMarker = "com.cyvonex.jpegmin";
@@ -50,7 +50,7 @@ namespace aq
 
         internal VideoFileSettings currentVideoSettings;
         internal DateTime compressStartTime;
-        internal q.GA4AggregateData analyticsEvent;
+        internal q.mn analyticsEvent;
         private string licenseFilePath = string.Empty;
 
         public gv()
@@ -493,8 +493,8 @@ namespace aq
 
         /// <summary>
         /// Encodes at constant quality while resizing to targetSize, not at a bitrate. Returns
-        /// false on a missing transcoder, an exception, user abort, race-to-end or a non-zero exit
-        /// code.
+        /// false on a missing transcoder, an unsupported codec, an exception, user abort, race-to-end
+        /// or a non-zero exit code.
         /// </summary>
         internal bool CompressVideoToSize(VideoFileSettings compressVideo, ExportOption exportOption, am.gp targetSize)
         {

@@ -7,7 +7,7 @@ namespace q
     /// <summary>
     /// Holds session-level values as strings so they can be written unchanged as parameters.
     /// </summary>
-    public sealed class GA4AggregateData
+    public class GA4AggregateData
     {
         /// <summary>
         /// The three tier fields start as "unknown" so an unset tier is still reported with a

@@ -1,8 +1,8 @@
 using System;
-using System.Net.Mail;
 using System.Windows;
 using System.Windows.Input;
 using JALRIVIO.IxriNix.UI.Versions.Version4.Utils.Variables;
+using JALRIVIO.JPEGMini.Common;
 using JALRIVIO.JpegMini.UI.Commands;
 using JALRIVIO.JpegMini.UI.Controls.Root;
 using JALRIVIO.JpegMini.UI.ViewModels.Trial.Interfaces;
@@ -68,7 +68,7 @@ namespace JALRIVIO.JpegMini.UI.ViewModels.Trial
                 ErrorText = string.Empty;
                 IsWaiting = true;
             }),
-            o => !IsWaiting && !string.IsNullOrWhiteSpace(Name) && IsValidEmail(Email));
+            o => !IsWaiting && !string.IsNullOrWhiteSpace(Name) && CommonHelpers.IsValidEmail(Email));
 
         /// <summary>
         /// TrialManager ends on the error page (its ErrorInfo's text goes to callBack) or on a
@@ -90,21 +90,6 @@ namespace JALRIVIO.JpegMini.UI.ViewModels.Trial
                 FullDependencyResolver.Resolve<INavigateWindowViewModel>().NavigateToView(FullDependencyResolver.Resolve<ITrialTipsViewModel>());
             else
                 ErrorText = error;
-        }
-
-        private static bool IsValidEmail(string email)
-        {
-            if (string.IsNullOrWhiteSpace(email))
-                return false;
-            try
-            {
-                new MailAddress(email.Trim());
-                return true;
-            }
-            catch (FormatException)
-            {
-                return false;
-            }
         }
     }
 }

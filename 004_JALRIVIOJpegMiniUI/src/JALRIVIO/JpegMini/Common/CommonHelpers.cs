@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Net.Mail;
 using System.Security;
 using JALRIVIO.JPEGMini.Common.GoogleAnalytics;
 using JALRIVIO.JPEGMini.Common.GoogleAnalytics.GA4;
@@ -40,6 +41,24 @@ namespace JALRIVIO.JPEGMini.Common
         public static void RefreshLicense(YL_ActivationManager activationManager)
         {
             activationManager.RecheckImmediately();
+        }
+
+        /// <summary>
+        /// False for empty text and for any address MailAddress can't read.
+        /// </summary>
+        public static bool IsValidEmail(string email)
+        {
+            if (string.IsNullOrWhiteSpace(email))
+                return false;
+            try
+            {
+                new MailAddress(email.Trim());
+                return true;
+            }
+            catch (FormatException)
+            {
+                return false;
+            }
         }
 
         public static void LogInfo(LoggerService logger, string message)

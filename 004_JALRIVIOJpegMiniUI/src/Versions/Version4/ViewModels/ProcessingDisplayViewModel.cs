@@ -11,8 +11,8 @@ using JALRIVIO.JPEGMini.Common;
 using JALRIVIO.JPEGMini.Common.GoogleAnalytics.GA4;
 using JALRIVIO.JpegMini.UI.Commands;
 using JALRIVIO.JpegMini.UI.Constants;
-using JALRIVIO.JpegMini.UI.Utils;
 using JALRIVIO.JpegMini.UI.Versions.Version4.Managers;
+using JALRIVIO.JpegMini.UI.Versions.Version4.ViewModels.Hover_Panel;
 using JALRIVIO.JpegMini.UI.ViewModels.Trial;
 
 namespace JALRIVIO.JpegMini.UI.Versions.Version4.ViewModels
@@ -129,18 +129,14 @@ namespace JALRIVIO.JpegMini.UI.Versions.Version4.ViewModels
             MainManager.Current.GoToPage(MainManagerUtils.WindowPages.Summary, MainManager.PhotoManager.PreprocessedImages);
         });
 
+        /// <summary>
+        /// As the pages' purchase, whose completion BuyWait then sees in the licence.
+        /// </summary>
         public ICommand BuyCommand => new RelayCommand<object>(arg =>
         {
-            GA4.Current.SendEvent(GA4Parameters.EventType.buy_button_click, new Dictionary<GA4Parameters.EventScopeDimensions, GA4Parameters.EventScopeDimensionsValues>
-            {
-                { GA4Parameters.EventScopeDimensions.bloc, MainManager.Current.MinimiseHandlingManager.IsMini ? GA4Parameters.EventScopeDimensionsValues.mini : GA4Parameters.EventScopeDimensionsValues.main_window }
-            });
-            // As the pages' purchase: a trial is upgraded on its own page (with this machine's id),
-            // whose purchase BuyWait then sees in the licence.
-            var machineId = CommonHelpers.GetMachineId();
-            BrowserHelper.NavigateTo(YL_ActivationManager.Current.YlLicenseInfo.TrialSettings.IsTrial && machineId != null
-                ? string.Format(TconfManager.IsStaging ? UiStringValues.StagingTrialBuyUrl : UiStringValues.ProductionTrialBuyUrl, machineId)
-                : UiStringValues.BuyProUrl);
+            PageViewModel.OpenPurchasePage(MainManager.Current.MinimiseHandlingManager.IsMini
+                ? GA4Parameters.EventScopeDimensionsValues.mini
+                : GA4Parameters.EventScopeDimensionsValues.main_window);
             MainManager.Current.GoToPage(MainManagerUtils.WindowPages.BuyWait);
         });
 

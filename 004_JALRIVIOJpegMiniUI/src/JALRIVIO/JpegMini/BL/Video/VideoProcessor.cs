@@ -53,7 +53,7 @@ namespace JALRIVIO.JpegMini.BL.Video
                 ShowVideoPreview = (settings, preview) => PreviewReady?.Invoke(preview),
                 ReportVideoStatistic = (bytes, percent) => saved = bytes
             };
-            transcoder.analyticsEvent = new GA4AggregateData();
+            transcoder.analyticsEvent = new mn();
             transcoder.compressStartTime = DateTime.Now;
             lock (sync)
             {

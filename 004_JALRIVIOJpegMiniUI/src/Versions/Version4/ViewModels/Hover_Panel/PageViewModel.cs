@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.Net.Mail;
 using System.Windows.Input;
 using JALRIVIO.JPEGMini.Common;
 using JALRIVIO.JPEGMini.Common.GoogleAnalytics.GA4;
@@ -40,11 +39,21 @@ namespace JALRIVIO.JpegMini.UI.Versions.Version4.ViewModels.Hover_Panel
         }
 
         /// <summary>
+        /// The code entry, from the pages that offer "enter code".
+        /// </summary>
+        protected void GoToCodeEntry()
+        {
+            GA4.Current.SendEvent(GA4Parameters.EventType.enter_code_click);
+            GoTo(MainManagerUtils.WindowPages.EnterActivationScreen);
+        }
+
+        /// <summary>
         /// Opens the purchase page in the browser, as BuyLimboViewModel does: a trial licence gets the
         /// trial upgrade page with this machine's id, anything else the plain buy page. The purchase
-        /// itself is seen only through the licence (BuyWait).
+        /// itself is seen only through the licence (BuyWait). The display panels' buy button opens
+        /// it too.
         /// </summary>
-        protected static void OpenPurchasePage(GA4Parameters.EventScopeDimensionsValues location)
+        internal static void OpenPurchasePage(GA4Parameters.EventScopeDimensionsValues location)
         {
             SendEvent(GA4Parameters.EventType.buy_button_click, GA4Parameters.EventScopeDimensions.bloc, location);
             var machineId = CommonHelpers.GetMachineId();
@@ -62,24 +71,6 @@ namespace JALRIVIO.JpegMini.UI.Versions.Version4.ViewModels.Hover_Panel
             SendEvent(GA4Parameters.EventType.license_extension, GA4Parameters.EventScopeDimensions.let, reason);
             BrowserHelper.NavigateTo(UiStringValues.BuyFullUrl);
             GoTo(MainManagerUtils.WindowPages.LicenseExtensionWait, yarlsKey);
-        }
-
-        /// <summary>
-        /// False for empty text and for any address MailAddress can't read.
-        /// </summary>
-        protected static bool IsValidEmail(string email)
-        {
-            if (string.IsNullOrWhiteSpace(email))
-                return false;
-            try
-            {
-                new MailAddress(email.Trim());
-                return true;
-            }
-            catch (FormatException)
-            {
-                return false;
-            }
         }
     }
 }

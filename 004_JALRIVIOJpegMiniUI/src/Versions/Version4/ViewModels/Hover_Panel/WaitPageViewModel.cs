@@ -1,3 +1,8 @@
+using System;
+using System.Threading;
+using JALRIVIO.JPEGMini.Common;
+using JALRIVIO.JPEGMini.Common.YarlsLicense;
+
 namespace JALRIVIO.JpegMini.UI.Versions.Version4.ViewModels.Hover_Panel
 {
     /// <summary>
@@ -26,6 +31,22 @@ namespace JALRIVIO.JpegMini.UI.Versions.Version4.ViewModels.Hover_Panel
         /// </summary>
         protected virtual void OnBusyIndicatorChanged()
         {
+        }
+
+        /// <summary>
+        /// As BuyLimboViewModel.VerifyLicense: every 2 seconds the licence is read again while waiting
+        /// holds for it. False once the token is cancelled.
+        /// </summary>
+        protected static bool WaitForLicense(Func<YL_LicenseInfo, bool> waiting, CancellationToken token)
+        {
+            while (waiting(YL_ActivationManager.Current.YlLicenseInfo))
+            {
+                if (token.WaitHandle.WaitOne(2000))
+                    return false;
+                CommonHelpers.RefreshLicense(YL_ActivationManager.Current);
+            }
+
+            return !token.IsCancellationRequested;
         }
     }
 }

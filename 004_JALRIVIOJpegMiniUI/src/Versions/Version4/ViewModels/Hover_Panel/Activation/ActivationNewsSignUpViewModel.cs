@@ -76,7 +76,7 @@ namespace JALRIVIO.JpegMini.UI.Versions.Version4.ViewModels.Hover_Panel.Activati
                 }
             });
             GoTo(MainManagerUtils.WindowPages.WorkflowScreen);
-        }, () => !string.IsNullOrWhiteSpace(Name) && IsValidEmail(Email));
+        }, () => !string.IsNullOrWhiteSpace(Name) && CommonHelpers.IsValidEmail(Email));
 
         public ICommand Skip => Command(() => GoTo(MainManagerUtils.WindowPages.WorkflowScreen));
     }

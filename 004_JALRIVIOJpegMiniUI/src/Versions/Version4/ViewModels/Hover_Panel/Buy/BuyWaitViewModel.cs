@@ -37,20 +37,11 @@ namespace JALRIVIO.JpegMini.UI.Versions.Version4.ViewModels.Hover_Panel.Buy
         }
 
         /// <summary>
-        /// As BuyLimboViewModel.VerifyLicense: every 2 seconds the licence is read again, until it
-        /// is no trial and its file exists.
+        /// Until the licence is no trial and its file exists.
         /// </summary>
         private void WaitForPurchase(CancellationToken token)
         {
-            while (YL_ActivationManager.Current.YlLicenseInfo.TrialSettings.IsTrial
-                   || YL_ActivationManager.Current.YlLicenseInfo.LicenseFileDoesntExist)
-            {
-                if (token.WaitHandle.WaitOne(2000))
-                    return;
-                CommonHelpers.RefreshLicense(YL_ActivationManager.Current);
-            }
-
-            if (token.IsCancellationRequested)
+            if (!WaitForLicense(licenseInfo => licenseInfo.TrialSettings.IsTrial || licenseInfo.LicenseFileDoesntExist, token))
                 return;
             SendEvent(GA4Parameters.EventType.purchased_activation, GA4Parameters.EventScopeDimensions.pac,
                 _upgradeFromTrial ? GA4Parameters.EventScopeDimensionsValues.trial_activation : GA4Parameters.EventScopeDimensionsValues.free_activation);

@@ -20,10 +20,6 @@ namespace JALRIVIO.JpegMini.UI.Versions.Version4.ViewModels.Hover_Panel.Trial
             GoTo(MainManagerUtils.WindowPages.BuyWait);
         });
 
-        public ICommand EnterCode => Command(() =>
-        {
-            GA4.Current.SendEvent(GA4Parameters.EventType.enter_code_click);
-            GoTo(MainManagerUtils.WindowPages.EnterActivationScreen);
-        });
+        public ICommand EnterCode => Command(GoToCodeEntry);
     }
 }

@@ -75,12 +75,8 @@ namespace JALRIVIO.JpegMini.UI.Versions.Version4.ViewModels.Hover_Panel.Trial
             GA4.Current.SendEvent(GA4Parameters.EventType.trial_signup_start);
             GoTo(MainManagerUtils.WindowPages.TrialWaitScreen);
             TrialManager.Current.Register(Name.Trim(), email, SendNotifications, skipMailSend);
-        }, () => !string.IsNullOrWhiteSpace(Name) && IsValidEmail(Email));
+        }, () => !string.IsNullOrWhiteSpace(Name) && CommonHelpers.IsValidEmail(Email));
 
-        public ICommand EnterCode => Command(() =>
-        {
-            GA4.Current.SendEvent(GA4Parameters.EventType.enter_code_click);
-            GoTo(MainManagerUtils.WindowPages.EnterActivationScreen);
-        });
+        public ICommand EnterCode => Command(GoToCodeEntry);
     }
 }

@@ -1,7 +1,6 @@
 using System.Windows.Input;
 using JALRIVIO.JPEGMini.Common;
 using JALRIVIO.JPEGMini.Common.GoogleAnalytics.GA4;
-using JALRIVIO.JpegMini.UI.Versions.Version4.Managers;
 
 namespace JALRIVIO.JpegMini.UI.Versions.Version4.ViewModels.Hover_Panel.Activation.LicenseExtension
 {
@@ -19,10 +18,6 @@ namespace JALRIVIO.JpegMini.UI.Versions.Version4.ViewModels.Hover_Panel.Activati
         public ICommand Buy => Command(() => BuyExtension(GA4Parameters.EventScopeDimensionsValues.upgrade,
             YL_ActivationManager.Current.YlLicenseInfo.Key));
 
-        public ICommand EnterCode => Command(() =>
-        {
-            GA4.Current.SendEvent(GA4Parameters.EventType.enter_code_click);
-            GoTo(MainManagerUtils.WindowPages.EnterActivationScreen);
-        });
+        public ICommand EnterCode => Command(GoToCodeEntry);
     }
 }

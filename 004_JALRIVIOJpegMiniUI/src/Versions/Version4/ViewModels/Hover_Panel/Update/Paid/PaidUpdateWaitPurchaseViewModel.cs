@@ -46,17 +46,8 @@ namespace JALRIVIO.JpegMini.UI.Versions.Version4.ViewModels.Hover_Panel.Update.P
 
         private void WaitForPurchase(string key, CancellationToken token)
         {
-            var licenseInfo = YL_ActivationManager.Current.YlLicenseInfo;
-            while (licenseInfo.Key == key || !licenseInfo.IsActivated || licenseInfo.IsActivatedButExpired ||
-                   licenseInfo.IsNotValidForThisVersion || licenseInfo.TrialSettings.IsTrial)
-            {
-                if (token.WaitHandle.WaitOne(2000))
-                    return;
-                CommonHelpers.RefreshLicense(YL_ActivationManager.Current);
-                licenseInfo = YL_ActivationManager.Current.YlLicenseInfo;
-            }
-
-            if (!token.IsCancellationRequested)
+            if (WaitForLicense(licenseInfo => licenseInfo.Key == key || !licenseInfo.IsActivated || licenseInfo.IsActivatedButExpired ||
+                                              licenseInfo.IsNotValidForThisVersion || licenseInfo.TrialSettings.IsTrial, token))
                 GoTo(MainManagerUtils.WindowPages.PaidUpdatePurchaseCompleted, _updateInfo);
         }
     }

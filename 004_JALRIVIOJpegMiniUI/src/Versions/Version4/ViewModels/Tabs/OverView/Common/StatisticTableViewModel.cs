@@ -58,7 +58,7 @@ namespace JALRIVIO.JpegMini.UI.Versions.Version4.ViewModels.Tabs.OverView.Common
                     {
                         // Only rows whose run is still in progress are refreshed; finished rows
                         // keep the values set at completion.
-                        if (item.CurrentData?.InProgress == true)
+                        if (item.CurrentData.InProgress)
                             item.SetData();
                     }
             }
@@ -196,7 +196,7 @@ namespace JALRIVIO.JpegMini.UI.Versions.Version4.ViewModels.Tabs.OverView.Common
                 DefaultExt = ".csv",
                 InitialDirectory = AppDomain.CurrentDomain.BaseDirectory,
                 FileName =
-                String.Format("{0}_{1}_{2},{3}.{4:00}.csv", DateTime.Now.Day, DateTime.Now.Month, DateTime.Now.Year,
+                String.Format("{0}_{1}_{2},{3}.{4}.csv", DateTime.Now.Day, DateTime.Now.Month, DateTime.Now.Year,
                     DateTime.Now.Hour, DateTime.Now.Minute)
             };
 
