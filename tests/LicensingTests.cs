@@ -112,6 +112,8 @@ namespace JPEGmini.Tests
                 Assert.False(info.IsActivated);
                 Assert.True(info.LicenseFileDoesntExist);
                 Assert.False(info.TrialSettings.IsTrial);
+                // The answer doesn't say "trial": false, so the licence is kept as a trial's.
+                Assert.True(YL_Preferences.Current.LicenseIsTrial);
             }
         }
 
@@ -179,7 +181,8 @@ namespace JPEGmini.Tests
         }
 
         /// <summary>
-        /// A server of the test's own that grants the first key it is asked about and sends a licence.
+        /// A server of the test's own that grants the first key it is asked about and sends a licence, not saying whether
+        /// it is a trial's.
         /// </summary>
         private static HttpListener GrantingServer()
         {
@@ -190,7 +193,14 @@ namespace JPEGmini.Tests
             new Thread(() =>
             {
                 var context = granting.GetContext();
-                var answer = Encoding.UTF8.GetBytes("{\"result\":\"OK\",\"trial\":true,\"license\":\"" +
+                // Analytics of earlier tests that are still on their way are passed over.
+                while (!context.Request.Url.AbsolutePath.StartsWith("/license/"))
+                {
+                    context.Response.Close();
+                    context = granting.GetContext();
+                }
+
+                var answer = Encoding.UTF8.GetBytes("{\"result\":\"OK\",\"license\":\"" +
                                                     Convert.ToBase64String(Encoding.UTF8.GetBytes("licence")) + "\"}");
                 context.Response.OutputStream.Write(answer, 0, answer.Length);
                 context.Response.Close();

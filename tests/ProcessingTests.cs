@@ -134,6 +134,41 @@ namespace JPEGmini.Tests
         }
 
         [Fact]
+        public void AddPhotos_PngNamedJpg_IsLeftAsItIsAndRecordedAsInvalid()
+        {
+            var png = Path.Combine(folder, "in", "a.jpg");
+            Directory.CreateDirectory(Path.GetDirectoryName(png));
+            using (var bitmap = new Bitmap(300, 200))
+            {
+                bitmap.Save(png, ImageFormat.Png);
+            }
+
+            var original = File.ReadAllBytes(png);
+
+            var result = Run(png);
+
+            Assert.Equal(original, File.ReadAllBytes(png));
+            Assert.Equal(0, result.Photos);
+            Assert.Equal(ErrorsProcessor.CurrentType.InvalidImageFile, Assert.Single(result.Errors).Type);
+        }
+
+        [Fact]
+        public void AddPhotos_OriginalCantBeReplaced_IsRecordedAndLeavesNoTemporaryFile()
+        {
+            var photo = MakePhoto("in", "a.jpg", 400, 300, 100);
+
+            ProcessResult result;
+            // Held open for reading only, so the photo can be read but not written.
+            using (new FileStream(photo, FileMode.Open, FileAccess.Read, FileShare.Read))
+            {
+                result = Run(photo);
+            }
+
+            Assert.Equal(photo, Assert.Single(result.Errors).FilePath);
+            Assert.Equal(new[] { photo }, Directory.GetFiles(Path.Combine(folder, "in")));
+        }
+
+        [Fact]
         public void StopProcessing_PathsDroppedAfterTheStop_AreOptimizedInARunOfTheirOwn()
         {
             var first = MakePhoto("first", "a.jpg", 800, 600, 100);

@@ -14,6 +14,12 @@ namespace JPEGminiPro.Agent
         /// </summary>
         private DispatcherTimer _statusTimer;
         private string _logFilePath = string.Empty;
+        private const string AutoStartValueName = "JPEGminiPro Agent";
+
+        /// <summary>
+        /// The agent's settings, beside its Logs folder.
+        /// </summary>
+        private static string SettingsFilePath => System.IO.Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), "JPEGminiPro", "agent_settings.txt");
 
         /// <summary>
         /// InitializeLogging must run before the other steps so that _logFilePath is set before
@@ -69,6 +75,16 @@ namespace JPEGminiPro.Agent
                 AutoStartCheckBox.IsChecked = true;
                 MinimizeToTrayCheckBox.IsChecked = true;
                 ShowNotificationsCheckBox.IsChecked = true;
+
+                // Saved settings, written by SaveSettings_Click one per line, replace the defaults.
+                if (System.IO.File.Exists(SettingsFilePath))
+                {
+                    var lines = System.IO.File.ReadAllLines(SettingsFilePath);
+                    AutoStartCheckBox.IsChecked = lines[0] == bool.TrueString;
+                    MinimizeToTrayCheckBox.IsChecked = lines[1] == bool.TrueString;
+                    ShowNotificationsCheckBox.IsChecked = lines[2] == bool.TrueString;
+                    PipeNameTextBox.Text = lines[3];
+                }
                 
                 LogMessage("Settings loaded");
             }
@@ -154,8 +170,13 @@ namespace JPEGminiPro.Agent
         {
             try
             {
-                MessageBox.Show("Connection test would be implemented here", "Test Connection", MessageBoxButton.OK, MessageBoxImage.Information);
-                LogMessage("Test connection button clicked");
+                // An empty name or a pipe that doesn't answer within the timeout throws, and the catch below shows it.
+                using (var pipe = new System.IO.Pipes.NamedPipeClientStream(".", PipeNameTextBox.Text))
+                {
+                    pipe.Connect(3000);
+                }
+                MessageBox.Show($"Connected to pipe \"{PipeNameTextBox.Text}\"", "Test Connection", MessageBoxButton.OK, MessageBoxImage.Information);
+                LogMessage($"Test connection to pipe {PipeNameTextBox.Text} succeeded");
             }
             catch (Exception ex)
             {
@@ -206,6 +227,27 @@ namespace JPEGminiPro.Agent
         {
             try
             {
+                System.IO.File.WriteAllLines(SettingsFilePath, new[]
+                {
+                    (AutoStartCheckBox.IsChecked == true).ToString(),
+                    (MinimizeToTrayCheckBox.IsChecked == true).ToString(),
+                    (ShowNotificationsCheckBox.IsChecked == true).ToString(),
+                    PipeNameTextBox.Text
+                });
+
+                // "Start with Windows" runs the agent at the current user's sign-in.
+                using (var runKey = Microsoft.Win32.Registry.CurrentUser.CreateSubKey(@"Software\Microsoft\Windows\CurrentVersion\Run"))
+                {
+                    if (AutoStartCheckBox.IsChecked == true)
+                    {
+                        runKey.SetValue(AutoStartValueName, $"\"{System.Reflection.Assembly.GetEntryAssembly().Location}\"");
+                    }
+                    else
+                    {
+                        runKey.DeleteValue(AutoStartValueName, false);
+                    }
+                }
+
                 MessageBox.Show("Settings saved successfully", "Save Settings", MessageBoxButton.OK, MessageBoxImage.Information);
                 LogMessage("Settings saved");
             }

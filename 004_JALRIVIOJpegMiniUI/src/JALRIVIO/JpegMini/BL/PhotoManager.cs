@@ -397,9 +397,16 @@ namespace JALRIVIO.JPEGmini.BL
                     if (isOriginal)
                         return true;
                     var temporary = file.FullName + ".tmp";
-                    File.WriteAllBytes(temporary, output);
-                    File.Copy(temporary, file.FullName, true);
-                    File.Delete(temporary);
+                    try
+                    {
+                        File.WriteAllBytes(temporary, output);
+                        File.Copy(temporary, file.FullName, true);
+                    }
+                    finally
+                    {
+                        File.Delete(temporary);
+                    }
+
                     return true;
                 }
 

@@ -32,13 +32,15 @@ namespace JALRIVIO.JPEGmini.BL
 
         /// <summary>
         /// Throws ArgumentException (or OutOfMemoryException, ExternalException from GDI+) when the
-        /// bytes are not a photo that can be decoded.
+        /// bytes are not a JPEG photo that can be decoded.
         /// </summary>
         public static byte[] Optimize(byte[] source, ExportOption option, out bool resized)
         {
             using (var input = new MemoryStream(source))
             using (var image = Image.FromStream(input, true, true))
             {
+                if (image.RawFormat.Guid != ImageFormat.Jpeg.Guid)
+                    throw new ArgumentException("The photo is not a JPEG");
                 var size = GetTargetSize(image, option);
                 resized = size != image.Size;
                 if (!resized)
@@ -137,7 +139,7 @@ namespace JALRIVIO.JPEGmini.BL
                 {
                     result.SetPropertyItem(item);
                 }
-                catch (ArgumentException)
+                catch (Exception ex) when (ex is ArgumentException || ex is NotSupportedException)
                 {
                 }
             }

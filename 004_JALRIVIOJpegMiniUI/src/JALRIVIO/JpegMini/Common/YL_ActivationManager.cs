@@ -2,6 +2,7 @@ using System;
 using System.IO;
 using System.Threading;
 using JALRIVIO.JpegMini;
+using JALRIVIO.JpegMini.UI.AppStates;
 using JALRIVIO.JPEGMini.Common.YarlsLicense;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
@@ -17,7 +18,6 @@ namespace JALRIVIO.JPEGMini.Common
         private const string LicenseFileName = "JPEGminiPro.license";
         private static readonly YL_ActivationManager Instance = new YL_ActivationManager();
         private string _licenseFolder = DefaultFolder;
-        private bool _notValidForThisVersion;
         private Timer _syncTimer;
 
         private YL_ActivationManager()
@@ -52,6 +52,8 @@ namespace JALRIVIO.JPEGMini.Common
         {
             _licenseFolder = string.IsNullOrEmpty(licenseFolder) ? DefaultFolder : licenseFolder;
             LoadLicense();
+            if (!string.IsNullOrEmpty(YlLicenseInfo.Key))
+                StartSync();
         }
 
         public void Activate(string key, Action<YL_Defines.ResultCode> callback)
@@ -65,12 +67,12 @@ namespace JALRIVIO.JPEGMini.Common
         }
 
         /// <summary>
-        /// Rechecks the licence with the server every hour from now on.
+        /// Rechecks the licence with the server on the timer's thread: at once, then every hour.
         /// </summary>
         public void StartSync()
         {
             if (_syncTimer == null)
-                _syncTimer = new Timer(_ => RecheckImmediately(), null, TimeSpan.FromHours(1), TimeSpan.FromHours(1));
+                _syncTimer = new Timer(_ => RecheckImmediately(), null, TimeSpan.Zero, TimeSpan.FromHours(1));
         }
 
         /// <summary>
@@ -83,7 +85,10 @@ namespace JALRIVIO.JPEGMini.Common
             {
                 var result = AskServer("license/check", YlLicenseInfo.Key);
                 if (result != YL_Defines.ResultCode.NO_CONNECTION)
-                    _notValidForThisVersion = result == YL_Defines.ResultCode.LICENSE_NOT_VALID_FOR_THIS_VERSION;
+                {
+                    YL_Preferences.Current.LicenseNotValidForThisVersion = result == YL_Defines.ResultCode.LICENSE_NOT_VALID_FOR_THIS_VERSION;
+                    FullApplicationState.CurrentState.Save();
+                }
             }
             LoadLicense();
         }
@@ -128,7 +133,8 @@ namespace JALRIVIO.JPEGMini.Common
             Directory.CreateDirectory(_licenseFolder);
             File.WriteAllBytes(LicenseFilePath, Convert.FromBase64String(license));
             YL_Preferences.Current.LicenseKey = key;
-            YL_Preferences.Current.LicenseIsTrial = (bool?)json["trial"] == true;
+            YL_Preferences.Current.LicenseNotValidForThisVersion = false;
+            YL_Preferences.Current.LicenseIsTrial = (bool?)json["trial"] != false;
             LoadLicense();
             if (!YlLicenseInfo.IsActivated)
                 return YL_Defines.ResultCode.INVALID_LICENSE;
@@ -148,7 +154,7 @@ namespace JALRIVIO.JPEGMini.Common
             var preferences = YL_Preferences.Current;
             info.IsActivated = code == License_Reader.LROK || code == License_Reader.LRBADEXPIRATION;
             info.IsActivatedButExpired = code == License_Reader.LRBADEXPIRATION;
-            info.IsNotValidForThisVersion = info.IsActivated && _notValidForThisVersion;
+            info.IsNotValidForThisVersion = info.IsActivated && preferences.LicenseNotValidForThisVersion;
             info.LicenseFileDoesntExist = !info.IsActivated;
             info.Key = info.IsActivated ? preferences.LicenseKey : null;
             info.TrialSettings = preferences.YlTrialSettings;

@@ -31,6 +31,11 @@ namespace JALRIVIO.JPEGMini.Common.YarlsLicense
         /// </summary>
         public bool LicenseIsTrial { get; set; }
 
+        /// <summary>
+        /// The licence server's last answer on that key: the licence is not valid for this version.
+        /// </summary>
+        public bool LicenseNotValidForThisVersion { get; set; }
+
         public void SaveSettings(YL_LicenseInfo info)
         {
             YlTrialSettings = info.TrialSettings;

@@ -4,6 +4,7 @@ using System.Collections.Specialized;
 using System.Linq;
 using System.Net;
 using System.Threading.Tasks;
+using JALRIVIO.JpegMini.UI.AppStates;
 using JALRIVIO.JPEGMini.Common.YarlsLicense;
 using q;
 using static JALRIVIO.JPEGMini.Common.GoogleAnalytics.GA4.GA4Parameters;
@@ -87,10 +88,13 @@ namespace JALRIVIO.JPEGMini.Common.GoogleAnalytics.GA4
         }
 
         /// <summary>
-        /// Posts the pairs as a form to a route of the server, off the calling thread.
+        /// Posts the pairs as a form to a route of the server, off the calling thread; nothing is sent while the
+        /// "Send anonymous usage statistics" preference is off.
         /// </summary>
         internal static Task Post(string route, NameValueCollection data)
         {
+            if (!FullApplicationState.CurrentState.YarlsPreferences.CollectStats)
+                return Task.CompletedTask;
             return Task.Run(() =>
             {
                 try
