@@ -93,8 +93,10 @@ namespace JPEGmini.Tests
             Assert.False(Preferences.ExportToOriginalFolder);
             Assert.Equal(CPULimit.HalfPower, Preferences.CpuLimit);
             Assert.Equal(2, Preferences.ExportOptionsCollection.Count);
-            // The first folder keeps its original size row; the new one resizes into its own subfolder.
-            Assert.Equal(ExportOptionsConstants.ExportOptionsEnum.OriginalSize, Preferences.ExportOptionsCollection[0].CurrentType);
+            // The first folder's original size row takes the typed size too, and the dialog shows it again; the new
+            // row resizes into its own subfolder.
+            Assert.Equal(ExportOptionsConstants.ExportOptionsEnum.MaxLongEdge, Preferences.ExportOptionsCollection[0].CurrentType);
+            Assert.Equal("800", new PreferencesDialogViewModel().Size);
             var added = Preferences.ExportOptionsCollection[1];
             Assert.Equal(ExportOptionsConstants.ExportOptionsEnum.MaxLongEdge, added.CurrentType);
             Assert.Equal("800", added.Value);

@@ -97,7 +97,7 @@ namespace JALRIVIO.JpegMini.UI
 
             MainWindow.Show();
 
-            // The older windows take the command-line files themselves (ProcessPreLoadedImages).
+            // Of the older windows only Yarls takes the command-line files, itself (ProcessPreLoadedImages).
             if (MainWindow is Versions.Version4.Views.MainWindow.MainWindow && files.Length > 0)
             {
                 MainManager.Current.CompressFiles(files);

@@ -148,7 +148,8 @@ namespace JALRIVIO.JpegMini.UI.ViewModels
 
         /// <summary>
         /// A filled block moves the caret to the next one; more than a block's text (a pasted code)
-        /// is spread over all four.
+        /// is spread over all four. A fifth character in the last block belongs to a V2 code (four
+        /// groups of five) typed by hand, so the whole code typed so far is spread again.
         /// </summary>
         private void SetBlock(int blockId, string value)
         {
@@ -156,6 +157,12 @@ namespace JALRIVIO.JpegMini.UI.ViewModels
             if (value.Replace("-", string.Empty).Length > BlockLength + 1)
             {
                 ActivationCode = value;
+                return;
+            }
+
+            if (blockId == 4 && value.Length > BlockLength)
+            {
+                ActivationCode = _blocks[0] + _blocks[1] + _blocks[2] + value;
                 return;
             }
 

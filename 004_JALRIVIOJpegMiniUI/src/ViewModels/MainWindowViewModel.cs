@@ -247,17 +247,30 @@ namespace JALRIVIO.JpegMini.UI.ViewModels
         }
 
         /// <summary>
-        /// A trial whose quota is used up gets the quota overlay, when the window has one; otherwise
-        /// the activation dialog opens and done runs once the program is activated.
+        /// An expired trial is told so first. A trial whose quota is used up gets the quota overlay,
+        /// when the window has one; otherwise the activation dialog opens and done runs once the
+        /// program is activated.
         /// </summary>
         public void ShowActivation(Action done)
         {
-            if (PhotoQuota != null && YL_ActivationManager.Current.YlLicenseInfo.TrialSettings.IsTrial && !_statisticsManager.IsAllowedTrialProcessImage())
+            var trialSettings = YL_ActivationManager.Current.YlLicenseInfo.TrialSettings;
+            if (trialSettings.IsExpired)
+            {
+                ShowLicenseExpiredMessage(() => ShowActivationDialog(done));
+                return;
+            }
+
+            if (PhotoQuota != null && trialSettings.IsTrial && !_statisticsManager.IsAllowedTrialProcessImage())
             {
                 PhotoQuota.Visibility = Visibility.Visible;
                 return;
             }
 
+            ShowActivationDialog(done);
+        }
+
+        private void ShowActivationDialog(Action done)
+        {
             var vm = (ActivationViewModel)FullDependencyResolver.Resolve<IActivationViewModel>();
             ShowActivationWindow(new ActivationControl(vm), vm);
             if (IsActivated)
@@ -511,7 +524,7 @@ namespace JALRIVIO.JpegMini.UI.ViewModels
                 return;
             }
 
-            var dialog = new OpenFileDialog { Multiselect = true, Filter = "JPEG photos|*.jpg;*.jpeg|All files|*.*" };
+            var dialog = new OpenFileDialog { Multiselect = true, Filter = "JPEG photos|*.jpg;*.jpeg|All files|*.*", RestoreDirectory = true };
             if (dialog.ShowDialog() == true)
                 AddFiles(dialog.FileNames);
         }

@@ -48,8 +48,8 @@ namespace JALRIVIO.JpegMini.UI.ViewModels
         public bool ExportToFolder_4 { get => _exportToFolder[3]; set => SetExportToFolder(3, value, nameof(ExportToFolder_4)); }
 
         /// <summary>
-        /// The size of every checked folder whose row is not a named preset; new rows resize the
-        /// long edge.
+        /// The size of every checked folder whose row is not a named preset; new rows and Original
+        /// Size rows resize the long edge.
         /// </summary>
         public string Size
         {
@@ -90,6 +90,8 @@ namespace JALRIVIO.JpegMini.UI.ViewModels
                 var row = index < preferences.ExportOptionsCollection.Count
                     ? preferences.ExportOptionsCollection[index]
                     : new ExportOption { Id = new Random().Next(2000, int.MaxValue), CurrentType = ExportOptionsConstants.ExportOptionsEnum.MaxLongEdge, CustomFolder = $"Folder {index + 1}" };
+                if (!row.IsCustom && row.CurrentType == ExportOptionsConstants.ExportOptionsEnum.OriginalSize)
+                    row.CurrentType = ExportOptionsConstants.ExportOptionsEnum.MaxLongEdge;
                 if (HasOwnSize(row))
                 {
                     row.Value = Size;

@@ -110,6 +110,8 @@ namespace JALRIVIO.JpegMini.UI.Views
             // Input stays blocked until a licence path below re-enables it, or until the tip
             // dialog closes in AfterActivationStage.
             mW.IsAppDisabled = true; //disable user interrupt before we know what permissions to grant him
+            // A successful activation, in the activation dialog or in the trial window, enables it again.
+            ManageObjectFactory.Resolve<IActivationViewModel>().OnActivationSuccess += () => mW.IsAppDisabled = false;
 
             if (YL_ActivationManager.Current.YlLicenseInfo.TrialSettings.IsTrial)
             {

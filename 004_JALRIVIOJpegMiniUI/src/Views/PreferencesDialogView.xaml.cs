@@ -189,14 +189,15 @@ namespace JALRIVIO.JpegMini.UI.Views
             var vm = this.DataContext as PreferencesDialogViewModel;
             if (vm == null) return;
 
-            // In trial mode all four export-folder options are switched off and the add and remove
-            // buttons for the first folder are hidden.
+            // In trial mode all four export-folder options are switched off and can't be ticked, and
+            // the add and remove buttons for the first folder are hidden.
             if (_isInTrial)
             {
                 vm.ExportToFolder_1 = false;
                 vm.ExportToFolder_2 = false;
                 vm.ExportToFolder_3 = false;
                 vm.ExportToFolder_4 = false;
+                ExportFoldersPanel.IsEnabled = false;
                 ExportToFolder_1RemoveButton.Visibility = Visibility.Hidden;  
                 ExportToFolder_1AddButton.Visibility = Visibility.Hidden;                
             }

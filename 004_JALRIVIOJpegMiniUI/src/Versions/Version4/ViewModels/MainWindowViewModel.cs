@@ -112,7 +112,8 @@ namespace JALRIVIO.JpegMini.UI.Versions.Version4.ViewModels
             var dialog = new OpenFileDialog
             {
                 Multiselect = true,
-                Filter = "Photos and videos|*.jpg;*.jpeg;*.mp4;*.mov|All files|*.*"
+                Filter = "Photos and videos|*.jpg;*.jpeg;*.mp4;*.mov|All files|*.*",
+                RestoreDirectory = true
             };
             if (dialog.ShowDialog(_window) == true)
                 MainManager.Current.CompressFiles(dialog.FileNames);

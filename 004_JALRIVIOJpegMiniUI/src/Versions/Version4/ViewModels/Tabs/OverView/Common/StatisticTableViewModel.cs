@@ -195,6 +195,7 @@ namespace JALRIVIO.JpegMini.UI.Versions.Version4.ViewModels.Tabs.OverView.Common
                 Filter = "Log file (.csv)|*.csv",
                 DefaultExt = ".csv",
                 InitialDirectory = AppDomain.CurrentDomain.BaseDirectory,
+                RestoreDirectory = true,
                 FileName =
                 String.Format("{0}_{1}_{2},{3}.{4}.csv", DateTime.Now.Day, DateTime.Now.Month, DateTime.Now.Year,
                     DateTime.Now.Hour, DateTime.Now.Minute)
