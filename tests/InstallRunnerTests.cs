@@ -17,8 +17,7 @@ namespace JPEGmini.Tests
             var appData = Path.Combine(root, "appdata");
             try
             {
-                // The log folder is one the main program creates.
-                Directory.CreateDirectory(Path.Combine(appData, "JPEGmini_logs"));
+                // No log folder: the runner makes it, as on a machine where the main program never ran.
                 Directory.CreateDirectory(installDir);
                 // The installed main program: a script that records the folder and PATH it was started with.
                 var mainProgram = Path.Combine(installDir, "JPEGminiPro.exe");

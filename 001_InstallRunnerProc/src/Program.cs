@@ -13,6 +13,8 @@ namespace InstallRunnerProc
         public SmallLogger()
         {
             var filepath = Path.Combine(Path.Combine(Environment.GetFolderPath( Environment.SpecialFolder.ApplicationData), "JPEGmini_logs") , "InstallerLogs.log");
+            // The main program may never have run, so the log folder may not be there yet.
+            Directory.CreateDirectory(Path.GetDirectoryName(filepath));
             _fStream = new FileStream(filepath, FileMode.Create);
             _writer = new StreamWriter(_fStream, System.Text.Encoding.Default);
         }

@@ -82,6 +82,7 @@ namespace aq
                     return new VideoFileSettings { ResultCode = ErrorsProcessor.CurrentType.TranscoderFileMissing };
                 }
 
+                CurrentVideoProc?.Dispose();
                 CurrentVideoProc = new Process
                 {
                     StartInfo = new ProcessStartInfo
@@ -199,6 +200,7 @@ namespace aq
                     return new VideoFileSettings { ResultCode = ErrorsProcessor.CurrentType.TranscoderFileMissing };
                 }
 
+                CurrentVideoProc?.Dispose();
                 CurrentVideoProc = new Process
                 {
                     StartInfo = new ProcessStartInfo
@@ -516,6 +518,7 @@ namespace aq
                     return false;
                 }
 
+                CurrentVideoProc?.Dispose();
                 switch (compressVideo.CodecType)
                 {
                     case VideoFileSettings.SupportedCodecTypes.hevc:
@@ -646,7 +649,7 @@ namespace aq
                     dc.ayr(ErrorsProcessor, dc.atj((av.mp.mq)CurrentVideoProc.ExitCode), compressVideo.Path);
                 compressVideoProcessEnded = false;
             }
-            else
+            else if (compressVideoProcessEnded)
             {
                 dc.bah(LoggerService.Current, $"The video file {compressVideo.Path} has been successfully optimized");
             }
@@ -679,6 +682,7 @@ namespace aq
                     return false;
                 }
 
+                CurrentVideoProc?.Dispose();
                 switch (compressVideo.CodecType)
                 {
                     case VideoFileSettings.SupportedCodecTypes.hevc:
@@ -801,11 +805,10 @@ namespace aq
                     dc.ayr(ErrorsProcessor, dc.atj((av.mp.mq)CurrentVideoProc.ExitCode), compressVideo.Path);
                 compressVideoProcessEnded = false;
             }
-            else
+            else if (compressVideoProcessEnded)
             {
                 dc.bah(LoggerService.Current, $"The video file  {compressVideo.Path} has been successfully optimized");
-                // Runs only on the success branch, which is also reached when a skip or abort ends
-                // the process with a non-zero code.
+                // Not reached when a skip or abort has ended the process.
                 dc.azf("1", k.md.Current);
 
             }
@@ -814,8 +817,8 @@ namespace aq
         }
 
         /// <summary>
-        /// Moves the temporary output over the source file, or into the folder when there is more
-        /// than one file, then reports the bytes and percent saved.
+        /// Copies the temporary output over the source file, or moves it into the folder when there
+        /// is more than one file, then reports the bytes and percent saved.
         /// </summary>
         internal void SaveVideo(VideoFileSettings compressVideo, string folder,bool isMoreThanOneFile)
         {
@@ -858,11 +861,12 @@ namespace aq
                                                                                                                );
 
 
-                    // File.Move cannot overwrite, so the original is deleted first. If the move
-                    // then fails, the original is already gone.
+                    // File.Move cannot overwrite, so the original is overwritten by a copy, which
+                    // leaves it in place when it fails; Dispose removes the temporary file.
                     if (!isMoreThanOneFile)
-                        File.Delete(nameGen);
-                    File.Move(compressVideo.TempPath, nameGen);
+                        File.Copy(compressVideo.TempPath, nameGen, true);
+                    else
+                        File.Move(compressVideo.TempPath, nameGen);
 
                     var savedSize = compressVideo.Path.Length - tmpFileSize;
 

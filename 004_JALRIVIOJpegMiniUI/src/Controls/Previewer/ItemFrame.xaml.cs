@@ -112,9 +112,10 @@ namespace JALRIVIO.JpegMini.UI.Controls.Previewer
             set
             {
                 _progressValue = value;
-                // The stop button is enabled only below 100, so a value of 100 or more disables it
-                // and hides the video settings.
-                StopButtonEnabled = (_progressValue < 100);
+                // A value of 100 or more disables the stop button and hides the video settings;
+                // only the next video's start enables it again, so a stopped video stays stopped.
+                if (_progressValue >= 100)
+                    StopButtonEnabled = false;
                 OnPropertyChanged("ProgressValue");
             }
         }

@@ -73,12 +73,16 @@ namespace JALRIVIO.JpegMini.UI.Controls.RollingCounter
 
         /// <summary>
         /// Expects an index within the image list; a call during a roll changes the target and the
-        /// current roll carries on to it.
+        /// current roll carries on to it, or stops on the outgoing image when that is the target.
         /// </summary>
         public void SetIndex(int index)
         {
             if (_currentIndex == index)
+            {
+                _requiredIndex = index;
+                IsAnimating = false;
                 return;
+            }
 
             _requiredIndex = index;
             _nextIndex = GetNextIndex(_currentIndex);

@@ -517,7 +517,7 @@ namespace JALRIVIO.JpegMini.UI.ViewModels.Preferences
                     // edge.
                     case 0: // MaxWidth
                         maxWidthVisibility = Visibility.Visible;
-                        SizeEnabled = false;
+                        SizeEnabled = true;
                         SetCurrentModeState(ExportOptionsConstants.ExportOptionsEnum.MaxWidth);
                         Width = "WIDTH:";
                         break;
@@ -686,8 +686,8 @@ namespace JALRIVIO.JpegMini.UI.ViewModels.Preferences
         }
 
         /// <summary>
-        /// Draws random ids between 2000 and 1599999 until one is not used in the export or default
-        /// option lists; custom options are not searched.
+        /// Draws random ids between 2000 and 1599999 until one is not used in the export, default or
+        /// custom option lists, nor by a preset in this window that is not saved yet.
         /// </summary>
         private int GenerateNewId()
         {
@@ -695,7 +695,9 @@ namespace JALRIVIO.JpegMini.UI.ViewModels.Preferences
             var rnd = new System.Random();
             id = rnd.Next(2000, 1600000);
             while (AppManager.GetApplication.CurrentState.YarlsPreferences.ExportOptionsCollection.Any(item => item.Id.Equals(id))
-                   || AppManager.GetApplication.CurrentState.YarlsPreferences.CustomDefaultOptionsCollection.Any(item => item.Id.Equals(id)))
+                   || AppManager.GetApplication.CurrentState.YarlsPreferences.CustomDefaultOptionsCollection.Any(item => item.Id.Equals(id))
+                   || AppManager.GetApplication.CurrentState.YarlsPreferences.CustomOptionsCollection.Any(item => item.Id.Equals(id))
+                   || ModesCollection.Any(item => item.CustomModeItemViewModel.CurrentSettings.Id.Equals(id)))
             {
                 id = rnd.Next(2000, 1600000);
             }

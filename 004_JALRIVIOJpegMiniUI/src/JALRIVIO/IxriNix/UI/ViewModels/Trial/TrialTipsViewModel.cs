@@ -340,6 +340,7 @@ namespace JALRIVIO.IxriNix.UI.ViewModels.Trial
             }
             finally
             {
+                stream?.Close();
             }
 
             // The app restarts whether or not the post succeeded, so the error text passed to

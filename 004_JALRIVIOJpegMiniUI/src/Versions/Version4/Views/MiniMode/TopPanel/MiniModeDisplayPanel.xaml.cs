@@ -30,8 +30,8 @@ namespace JALRIVIO.JpegMini.UI.Versions.Version4.Views.MiniMode.TopPanel
 
             ViewModel.DisplayPanel = this;
             slideLeft = Resources["SlideLeft"] as System.Windows.Media.Animation.Storyboard;
-            // Presenter2 starts as the current presenter, so the first slide animates it out.
-            currentPresenter = Presenter2;
+            // Presenter1 holds the gauge, the page shown first, so the first slide animates it out.
+            currentPresenter = Presenter1;
 
             //default types
             _currentDisplayType = PageType.Gauge;//default is the Gauge.

@@ -125,8 +125,9 @@ namespace JALRIVIO.JpegMini.UI.Versions.Version4.ViewModels.Tabs.OverView.Common
                     }
                 }
                 // Set only after the new row is in the collection, so the polling loop never sees
-                // the flag without the row.
-                _operationInProgress = true;
+                // the flag without the row, and only while the run goes on: a run that has already
+                // completed has cleared it.
+                _operationInProgress = statistic != null;
                 this.SortByColumn?.Invoke();
             }));
         }
@@ -223,8 +224,10 @@ namespace JALRIVIO.JpegMini.UI.Versions.Version4.ViewModels.Tabs.OverView.Common
                 }
                 catch (Exception exception)
                 {
-                    // Write errors are logged, not rethrown; the file may be left partly written.
+                    // Write errors are logged and shown, not rethrown; the file may be left partly
+                    // written.
                     LoggerService.Current.Log(string.Format("Error saving summary file exception =[{0}]", exception));
+                    MessageBox.Show(exception.Message, "Error saving summary file");
                 }
                 finally
                 {
@@ -235,6 +238,8 @@ namespace JALRIVIO.JpegMini.UI.Versions.Version4.ViewModels.Tabs.OverView.Common
 
         public void Dispose()
         {
+            MainManager.PhotoManager.ProcessingStarted -= OnProcessingStarted;
+            MainManager.PhotoManager.ProcessingCompleted -= HandleComplete;
             // Aborts the polling thread, which otherwise loops forever.
             if (_displayThread.IsAlive)
                 _displayThread.Abort();

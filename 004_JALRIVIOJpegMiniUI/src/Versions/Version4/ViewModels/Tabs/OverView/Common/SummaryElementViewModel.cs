@@ -221,9 +221,9 @@ namespace JALRIVIO.JpegMini.UI.Versions.Version4.ViewModels.Tabs.OverView.Common
             switch (_currentType)
             {
                 case Type.TotalSavings:
-                    // Zero savings in this session shows "000 MB" even when savings from earlier
-                    // versions exist; the earlier total is added only in the non-zero branch.
-                    if (UIAppSession.Current.CurrentState.AppStatistic.TotalSaving == 0)
+                    // "000 MB" only while neither this version nor earlier versions have saved
+                    // anything.
+                    if (UIAppSession.Current.CurrentState.AppStatistic.TotalSaving + UIAppSession.Current.CurrentState.AppStatistic.TotalSavingFromPreviousVersions == 0)
                     {
                         Value = "000";
                         Dimension = "MB";
@@ -293,6 +293,8 @@ namespace JALRIVIO.JpegMini.UI.Versions.Version4.ViewModels.Tabs.OverView.Common
 
         public void Dispose()
         {
+            MainManager.PhotoManager.ProcessingCompleted -= HandleComplete;
+            MainManager.PhotoManager.ProcessingStarted -= OnProcessingStarted;
             if (_displayThread.IsAlive)
                 _displayThread.Abort();
         }
