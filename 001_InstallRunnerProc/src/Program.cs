@@ -1,6 +1,5 @@
 using System;
 using System.Diagnostics;
-using System.Diagnostics.Eventing.Reader;
 using System.IO;
 using System.Linq;
 namespace InstallRunnerProc
@@ -42,12 +41,12 @@ namespace InstallRunnerProc
         {
             // Arguments are rejoined with single spaces, so a path split across several arguments
             // by unquoted spaces is rebuilt, and the result always ends with a trailing space.
-            var concatstr = args.Aggregate(string.Empty, (current, s) => current+s+" ");
-            Logger.AddLogMsg("arguments : "+concatstr);
+            var joinedArgs = args.Aggregate(string.Empty, (current, s) => current+s+" ");
+            Logger.AddLogMsg("arguments : "+joinedArgs);
 
             // The joined text is split on '*', so the installer path comes before the first '*'
             // and the install folder after it.
-            var splitArgs = concatstr.Split('*');
+            var splitArgs = joinedArgs.Split('*');
 
             var installerPath = splitArgs[0];
             Logger.AddLogMsg("installerPath : " + installerPath);
@@ -69,7 +68,7 @@ namespace InstallRunnerProc
         {
             // TrimEnd removes the trailing space added by the join before the folder is used.
             installDir = installDir.TrimEnd();
-            var startInfo = new ProcessStartInfo(Path.Combine(installDir.TrimEnd(), "JPEGminiPro.exe"))
+            var startInfo = new ProcessStartInfo(Path.Combine(installDir, "JPEGminiPro.exe"))
             {
                 WorkingDirectory = installDir
             };
@@ -82,10 +81,10 @@ namespace InstallRunnerProc
                 Environment.SetEnvironmentVariable("PATH", path + ";" + installDir);
             }
 
-            var prcDialog = new Process { StartInfo = startInfo };
+            var procRelaunch = new Process { StartInfo = startInfo };
             Logger.AddLogMsg("relaunch : " + startInfo.FileName);
 
-            prcDialog.Start();
+            procRelaunch.Start();
         }
     }
 }
