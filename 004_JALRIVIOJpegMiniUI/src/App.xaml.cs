@@ -67,7 +67,7 @@ namespace JALRIVIO.JpegMini.UI
             base.OnStartup(e);
             // Command-line paths may be relative to the folder the program was started from: they
             // are made full before the program's own folder becomes the current directory, where
-            // aq.gv finds the transcoder.
+            // VideoTranscoder finds the transcoder.
             var files = CommandLineFiles = e.Args.Where(path => File.Exists(path) || Directory.Exists(path)).Select(Path.GetFullPath).ToArray();
             Environment.CurrentDirectory = AppDomain.CurrentDomain.BaseDirectory;
             LoggerService.Configure();

@@ -22,7 +22,7 @@ namespace JALRIVIO.JpegMini.UI.AppStates
 
         private static FullApplicationState currentState;
 
-        private static string stateFilePath = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData), al.kw.ProductName, StateFileName);
+        private static string stateFilePath = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData), ProductInfo.ProductName, StateFileName);
 
         /// <summary>
         /// The one state object; the first read loads it from the settings file.

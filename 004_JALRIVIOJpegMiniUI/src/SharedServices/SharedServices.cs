@@ -23,7 +23,7 @@ namespace SharedServices
         {
             get
             {
-                return al.kw.CurrentVersion;
+                return ProductInfo.CurrentVersion;
             }
         }
 

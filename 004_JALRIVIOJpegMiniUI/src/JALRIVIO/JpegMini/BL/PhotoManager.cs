@@ -14,6 +14,7 @@ using JALRIVIO.JpegMini.UI.AppStates;
 using JALRIVIO.JpegMini.UI.Utils;
 using JALRIVIO.JPEGMini.Common;
 using JALRIVIO.JPEGMini.Common.Entities;
+using JALRIVIO.JPEGMini.Common.GoogleAnalytics;
 using JALRIVIO.JPEGMini.Common.GoogleAnalytics.GA4;
 using JALRIVIO.JPEGMini.Common.Statistic;
 using static JALRIVIO.JPEGMini.Common.GoogleAnalytics.GA4.GA4Parameters;
@@ -413,7 +414,7 @@ namespace JALRIVIO.JPEGmini.BL
                 Directory.CreateDirectory(folder);
                 lock (exportNames)
                 {
-                    File.WriteAllBytes(dc.bdn(folder, file.Name), output);
+                    File.WriteAllBytes(InternalHelpers.UniqueFilePath(folder, file.Name), output);
                 }
 
                 return true;
@@ -460,12 +461,12 @@ namespace JALRIVIO.JPEGmini.BL
             var metrics = new Dictionary<EventsMetrics, string>
             {
                 { EventsMetrics.jpegc, statistic.PhotosProcessedCount.ToString() },
-                { EventsMetrics.videoc, k.md.Current.VideosOptimized.ToString() },
+                { EventsMetrics.videoc, OptimizationSession.Current.VideosOptimized.ToString() },
                 { EventsMetrics.skipc, statistic.SkippedCount.ToString() },
                 { EventsMetrics.savedb, statistic.SavedBytes.ToString() },
                 { EventsMetrics.duration, ((long)statistic.Runtime.TotalSeconds).ToString() }
             };
-            k.md.Current.VideosOptimized = 0;
+            OptimizationSession.Current.VideosOptimized = 0;
             GA4.Current.SendEvent(EventType.optimization_session_done, null, metrics);
         }
 

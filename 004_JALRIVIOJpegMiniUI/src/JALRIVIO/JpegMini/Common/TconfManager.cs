@@ -14,7 +14,7 @@ namespace JALRIVIO.JPEGMini.Common
         {
             get
             {
-                return al.kw.CurrentVersion;
+                return ProductInfo.CurrentVersion;
             }
         }
 

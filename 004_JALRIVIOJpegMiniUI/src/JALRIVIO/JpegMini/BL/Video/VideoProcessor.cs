@@ -2,17 +2,15 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
-using aq;
 using JALRIVIO.JPEGmini.BL;
 using JALRIVIO.JPEGMini.Common.Entities;
 using JALRIVIO.JPEGMini.Common.GoogleAnalytics.GA4;
-using q;
 using static JALRIVIO.JPEGMini.Common.GoogleAnalytics.GA4.GA4Parameters;
 
 namespace JALRIVIO.JpegMini.BL.Video
 {
     /// <summary>
-    /// Drives the transcoder wrapper aq.gv through one video: scan, check, compress (resized when
+    /// Drives VideoTranscoder through one video: scan, check, compress (resized when
     /// the video row says so), then replace the original or write it to the export folder.
     /// </summary>
     public sealed class VideoProcessor
@@ -21,7 +19,7 @@ namespace JALRIVIO.JpegMini.BL.Video
 
         private readonly object sync = new object();
 
-        private gv current;
+        private VideoTranscoder current;
 
         private bool aborted;
 
@@ -32,7 +30,7 @@ namespace JALRIVIO.JpegMini.BL.Video
 
         public Action<bool> StateChanged { get; set; }
 
-        public Action<he> ProgressChanged { get; set; }
+        public Action<VideoProgress> ProgressChanged { get; set; }
 
         public Action<byte[]> PreviewReady { get; set; }
 
@@ -45,7 +43,7 @@ namespace JALRIVIO.JpegMini.BL.Video
         {
             savedBytes = 0;
             long saved = 0;
-            var transcoder = new gv
+            var transcoder = new VideoTranscoder
             {
                 ErrorsProcessor = errors,
                 SetVideoSettingsState = (show, previewStored) => StateChanged?.Invoke(show),
@@ -53,7 +51,7 @@ namespace JALRIVIO.JpegMini.BL.Video
                 ShowVideoPreview = (settings, preview) => PreviewReady?.Invoke(preview),
                 ReportVideoStatistic = (bytes, percent) => saved = bytes
             };
-            transcoder.analyticsEvent = new mn();
+            transcoder.analyticsEvent = new GA4AggregateData();
             transcoder.compressStartTime = DateTime.Now;
             lock (sync)
             {
@@ -83,7 +81,7 @@ namespace JALRIVIO.JpegMini.BL.Video
                 else if (optimized)
                     transcoder.SaveVideo(info, folder, folder != null);
             }
-            catch (am.gt)
+            catch (ExportFolderException)
             {
                 // The folder could not be created; SaveVideo has reported it.
             }
@@ -132,7 +130,7 @@ namespace JALRIVIO.JpegMini.BL.Video
             return errors.Errors.Any(entry => entry.FilePath == file.FullName);
         }
 
-        private static VideoFileSettings CheckVideo(gv transcoder, VideoFileSettings scan, FileInfo file)
+        private static VideoFileSettings CheckVideo(VideoTranscoder transcoder, VideoFileSettings scan, FileInfo file)
         {
             // The scan's interlace flag chooses the decoder options of every later call.
             transcoder.currentVideoSettings = scan;
@@ -149,12 +147,12 @@ namespace JALRIVIO.JpegMini.BL.Video
         /// <summary>
         /// The even size the row resizes the video to, or null to keep its size.
         /// </summary>
-        private static am.gp GetTargetSize(VideoFileSettings info, ExportOption option)
+        private static VideoSize GetTargetSize(VideoFileSettings info, ExportOption option)
         {
             var scale = PhotoOptimizer.GetScale(info.Width, info.Height, option);
             if (scale >= 1)
                 return null;
-            return new am.gp { Width = Math.Max(2, (int)(info.Width * scale) / 2 * 2), Height = Math.Max(2, (int)(info.Height * scale) / 2 * 2) };
+            return new VideoSize { Width = Math.Max(2, (int)(info.Width * scale) / 2 * 2), Height = Math.Max(2, (int)(info.Height * scale) / 2 * 2) };
         }
 
         private static void SendAnalytics(GA4AggregateData data)

@@ -1,10 +1,9 @@
 using System;
-using k;
 
 namespace JALRIVIO.JPEGMini.Common.GoogleAnalytics
 {
     /// <summary>
-    /// Sends Universal Analytics event hits, built by k/AnalyticsEventData, through the analytics
+    /// Sends Universal Analytics event hits, built by AnalyticsEventData, through the analytics
     /// sender's post; a failure is logged and never reaches the caller.
     /// </summary>
     public sealed class AnalyticsTracker

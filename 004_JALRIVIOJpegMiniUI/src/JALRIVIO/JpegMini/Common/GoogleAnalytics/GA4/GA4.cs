@@ -6,7 +6,6 @@ using System.Net;
 using System.Threading.Tasks;
 using JALRIVIO.JpegMini.UI.AppStates;
 using JALRIVIO.JPEGMini.Common.YarlsLicense;
-using q;
 using static JALRIVIO.JPEGMini.Common.GoogleAnalytics.GA4.GA4Parameters;
 
 namespace JALRIVIO.JPEGMini.Common.GoogleAnalytics.GA4
@@ -43,19 +42,19 @@ namespace JALRIVIO.JPEGMini.Common.GoogleAnalytics.GA4
             try
             {
                 var request = new GA4RequestData();
-                dc.alv(dc.alw(ParameterKind.None, RequestParams.en), eventType.ToString(), request);
-                dc.alv(dc.alw(ParameterKind.UserProperty, UserScopeDimensions.schan), SalesChannelValues[SalesChannel.Retail], request);
-                dc.alv(dc.alw(ParameterKind.UserProperty, UserScopeDimensions.prod), al.kw.ProductName, request);
-                dc.alv(dc.alw(ParameterKind.UserProperty, UserScopeDimensions.vers), al.kw.CurrentVersion.ToString(), request);
-                dc.alv(dc.alw(ParameterKind.UserProperty, UserScopeDimensions.lstat), LicenseStatusValues[GetLicenseStatus(YL_ActivationManager.Current.YlLicenseInfo)], request);
+                request.Data.Set(InternalHelpers.ParameterKey(ParameterKind.None, RequestParams.en), eventType.ToString());
+                request.Data.Set(InternalHelpers.ParameterKey(ParameterKind.UserProperty, UserScopeDimensions.schan), SalesChannelValues[SalesChannel.Retail]);
+                request.Data.Set(InternalHelpers.ParameterKey(ParameterKind.UserProperty, UserScopeDimensions.prod), ProductInfo.ProductName);
+                request.Data.Set(InternalHelpers.ParameterKey(ParameterKind.UserProperty, UserScopeDimensions.vers), ProductInfo.CurrentVersion.ToString());
+                request.Data.Set(InternalHelpers.ParameterKey(ParameterKind.UserProperty, UserScopeDimensions.lstat), LicenseStatusValues[GetLicenseStatus(YL_ActivationManager.Current.YlLicenseInfo)]);
                 foreach (var dimension in dimensions ?? new Dictionary<EventScopeDimensions, string>())
                 {
-                    dc.alv(dc.alw(ParameterKind.EventParam, dimension.Key), dimension.Value, request);
+                    request.Data.Set(InternalHelpers.ParameterKey(ParameterKind.EventParam, dimension.Key), dimension.Value);
                 }
 
                 foreach (var metric in metrics ?? new Dictionary<EventsMetrics, string>())
                 {
-                    dc.alv(dc.alw(ParameterKind.EventParamNumber, metric.Key), metric.Value, request);
+                    request.Data.Set(InternalHelpers.ParameterKey(ParameterKind.EventParamNumber, metric.Key), metric.Value);
                 }
 
                 LoggerService.Current.Debug("Analytics event " + eventType);

@@ -3,42 +3,25 @@ using System.Diagnostics;
 using System.Globalization;
 using System.IO;
 using System.Linq;
-using aq;
 using JALRIVIO.JpegMini.BL;
 using JALRIVIO.JpegMini.BL.Video;
 using JALRIVIO.JpegMini.Common.Entities;
-using k;
-using q;
+using JALRIVIO.JpegMini.UI.AppStates;
 using static JALRIVIO.JPEGMini.Common.GoogleAnalytics.GA4.GA4Parameters;
 
 namespace JALRIVIO.JPEGMini.Common.GoogleAnalytics.GA4
 {
     /// <summary>
-    /// The helpers of the video wrapper aq.gv: logging, the transcoder's output parser, decoder
-    /// options, error mapping, analytics tiers, output names and temporary-file cleanup.
+    /// The helpers of the video transcoder: the transcoder's output parser, decoder options, error
+    /// mapping, analytics tiers, output names and temporary-file cleanup.
     /// </summary>
-    internal static partial class dc
+    internal static partial class InternalHelpers
     {
-        internal static void bah(LoggerService logger, string message)
-        {
-            logger.Info(message);
-        }
-
-        internal static void ayc(LoggerService logger, string message)
-        {
-            logger.Error(message);
-        }
-
-        internal static void bdm(LoggerService logger, string message)
-        {
-            logger.Warn(message);
-        }
-
         /// <summary>
         /// The decoder options of the input: interlaced video is deinterlaced. Ends in ";" so it
         /// sits before the next option; empty while the scan has not run.
         /// </summary>
-        internal static string att(gv transcoder)
+        internal static string DecoderOptions(VideoTranscoder transcoder)
         {
             return transcoder.currentVideoSettings != null && transcoder.currentVideoSettings.IsInterlaced ? "deinterlace=1;" : string.Empty;
         }
@@ -47,9 +30,9 @@ namespace JALRIVIO.JPEGMini.Common.GoogleAnalytics.GA4
         /// Runs a started transcoder below normal priority unless the preferences allow the whole
         /// processor. A process that has already ended is left alone.
         /// </summary>
-        internal static void aul(Process process)
+        internal static void SetTranscoderPriority(Process process)
         {
-            if (ag.hv.CurrentState.YarlsPreferences.CpuLimit == CPULimit.MaxPower)
+            if (FullApplicationState.CurrentState.YarlsPreferences.CpuLimit == CPULimit.MaxPower)
                 return;
             try
             {
@@ -57,26 +40,21 @@ namespace JALRIVIO.JPEGMini.Common.GoogleAnalytics.GA4
             }
             catch (Exception ex) when (ex is InvalidOperationException || ex is System.ComponentModel.Win32Exception)
             {
-                bdm(LoggerService.Current, "Transcoder priority not set: " + ex.Message);
+                LoggerService.Current.Warn("Transcoder priority not set: " + ex.Message);
             }
         }
 
-        internal static void ayr(ErrorsProcessor errorsProcessor, ErrorsProcessor.CurrentType type, FileInfo file)
-        {
-            errorsProcessor.Add(type, file);
-        }
-
-        internal static ErrorsProcessor.CurrentType atj(av.mp.mq code)
+        internal static ErrorsProcessor.CurrentType ToErrorType(TranscoderResult code)
         {
             switch (code)
             {
-                case av.mp.mq.Success:
+                case TranscoderResult.Success:
                     return ErrorsProcessor.CurrentType.Success;
-                case av.mp.mq.NoLicense:
+                case TranscoderResult.NoLicense:
                     return ErrorsProcessor.CurrentType.NoVideoLicense;
-                case av.mp.mq.RaceToEnd:
+                case TranscoderResult.RaceToEnd:
                     return ErrorsProcessor.CurrentType.VideoFileRaceToEnd;
-                case av.mp.mq.InvalidFormat:
+                case TranscoderResult.InvalidFormat:
                     return ErrorsProcessor.CurrentType.InvalidFormatFile;
                 default:
                     return ErrorsProcessor.CurrentType.UnknownVideo;
@@ -88,16 +66,16 @@ namespace JALRIVIO.JPEGMini.Common.GoogleAnalytics.GA4
         /// the percent and the time), a stored preview frame, or its statistics. Returns whether a
         /// preview has been stored.
         /// </summary>
-        internal static bool akd(bool previewStored, string line, VideoFileSettings settings, gv transcoder)
+        internal static bool ReadTranscoderOutputLine(bool previewStored, string line, VideoFileSettings settings, VideoTranscoder transcoder)
         {
             if (string.IsNullOrEmpty(line))
                 return previewStored;
 
-            if (line.StartsWith(gv.TranscoderVersionPrefix))
+            if (line.StartsWith(VideoTranscoder.TranscoderVersionPrefix))
             {
-                transcoder.CurrentTranscoderVersion = line.Substring(gv.TranscoderVersionPrefix.Length).Trim();
+                transcoder.CurrentTranscoderVersion = line.Substring(VideoTranscoder.TranscoderVersionPrefix.Length).Trim();
             }
-            else if (line.StartsWith(gv.PreviewStoredKey))
+            else if (line.StartsWith(VideoTranscoder.PreviewStoredKey))
             {
                 if (File.Exists(settings.PreviewTempPath))
                 {
@@ -105,19 +83,19 @@ namespace JALRIVIO.JPEGMini.Common.GoogleAnalytics.GA4
                     previewStored = true;
                 }
             }
-            else if (line.StartsWith(gv.ProgressKey))
+            else if (line.StartsWith(VideoTranscoder.ProgressKey))
             {
-                var words = line.Substring(gv.ProgressKey.Length).Split(new[] { ' ', '\t', '%', '=', ',' }, StringSplitOptions.RemoveEmptyEntries).Select(word => word.TrimStart(':')).ToList();
+                var words = line.Substring(VideoTranscoder.ProgressKey.Length).Split(new[] { ' ', '\t', '%', '=', ',' }, StringSplitOptions.RemoveEmptyEntries).Select(word => word.TrimStart(':')).ToList();
                 var percent = words.Select(word => double.TryParse(word, NumberStyles.Float, CultureInfo.InvariantCulture, out var value) ? (double?)value : null).FirstOrDefault(value => value != null);
                 if (percent != null)
                 {
                     transcoder.SetVideoSettingsState?.Invoke(true, previewStored);
-                    transcoder.ReportVideoProgressAction?.Invoke(settings, new he { Progress = percent.Value, Time = words.FirstOrDefault(word => word.Contains(":")) ?? string.Empty });
+                    transcoder.ReportVideoProgressAction?.Invoke(settings, new VideoProgress { Progress = percent.Value, Time = words.FirstOrDefault(word => word.Contains(":")) ?? string.Empty });
                 }
             }
-            else if (line.StartsWith(gv.StatisticsKey))
+            else if (line.StartsWith(VideoTranscoder.StatisticsKey))
             {
-                bah(LoggerService.Current, line);
+                LoggerService.Current.Info(line);
             }
 
             return previewStored;
@@ -126,7 +104,7 @@ namespace JALRIVIO.JPEGMini.Common.GoogleAnalytics.GA4
         /// <summary>
         /// Bits per pixel per frame: below 0.05 is low, below 0.1 medium.
         /// </summary>
-        internal static void auw(double bpp, GA4AggregateData data)
+        internal static void SetBppTier(double bpp, GA4AggregateData data)
         {
             data.Bpptier = (double.IsNaN(bpp) || double.IsInfinity(bpp) ? RtMetrics.unknown : bpp < 0.05 ? RtMetrics.low : bpp < 0.1 ? RtMetrics.medium : RtMetrics.high).ToString();
         }
@@ -134,7 +112,7 @@ namespace JALRIVIO.JPEGMini.Common.GoogleAnalytics.GA4
         /// <summary>
         /// Frame rate: up to 30 is low, up to 60 medium.
         /// </summary>
-        internal static void aml(double fps, GA4AggregateData data)
+        internal static void SetFrameRateTier(double fps, GA4AggregateData data)
         {
             data.Frt = (fps <= 30 ? RtMetrics.low : fps <= 60 ? RtMetrics.medium : RtMetrics.high).ToString();
         }
@@ -142,20 +120,15 @@ namespace JALRIVIO.JPEGMini.Common.GoogleAnalytics.GA4
         /// <summary>
         /// Resolution: up to HD is low, up to full HD medium.
         /// </summary>
-        internal static void aqx(GA4AggregateData data, int pixels)
+        internal static void SetResolutionTier(GA4AggregateData data, int pixels)
         {
             data.Rt = (pixels <= GA4AggregateData.HdPixelCount ? RtMetrics.low : pixels <= GA4AggregateData.FullHdPixelCount ? RtMetrics.medium : RtMetrics.high).ToString();
-        }
-
-        internal static void azf(string count, md session)
-        {
-            session.VideosOptimized += int.Parse(count, CultureInfo.InvariantCulture);
         }
 
         /// <summary>
         /// The path for name in folder that no file has yet: "a.mp4", else "a (1).mp4", "a (2).mp4"...
         /// </summary>
-        internal static string bdn(string folder, string name)
+        internal static string UniqueFilePath(string folder, string name)
         {
             var path = Path.Combine(folder, name);
             for (var number = 1; File.Exists(path); number++)
@@ -169,7 +142,7 @@ namespace JALRIVIO.JPEGMini.Common.GoogleAnalytics.GA4
         /// <summary>
         /// Deletes the temporary output and preview of a video, if they are still there.
         /// </summary>
-        internal static void asx(gv transcoder, VideoFileSettings settings)
+        internal static void DeleteTemporaryFiles(VideoTranscoder transcoder, VideoFileSettings settings)
         {
             foreach (var path in new[] { settings?.TempPath, settings?.PreviewTempPath })
             {
@@ -180,7 +153,7 @@ namespace JALRIVIO.JPEGMini.Common.GoogleAnalytics.GA4
                 }
                 catch (Exception ex) when (ex is IOException || ex is UnauthorizedAccessException)
                 {
-                    bdm(LoggerService.Current, "Temporary video file not deleted: " + ex.Message);
+                    LoggerService.Current.Warn("Temporary video file not deleted: " + ex.Message);
                 }
             }
         }

@@ -1,14 +1,14 @@
-namespace k
+namespace JALRIVIO.JPEGMini.Common.GoogleAnalytics
 {
     /// <summary>
     /// Counters of the current optimization session, sent with optimization_session_done and then
     /// cleared.
     /// </summary>
-    internal sealed class md
+    internal sealed class OptimizationSession
     {
-        private static readonly md current = new md();
+        private static readonly OptimizationSession current = new OptimizationSession();
 
-        public static md Current
+        public static OptimizationSession Current
         {
             get
             {

@@ -1,8 +1,9 @@
 using System;
 using System.Linq;
 using JALRIVIO.JPEGMini.Common.GoogleAnalytics.GA4;
+using JALRIVIO.JpegMini.UI.AppStates;
 
-namespace k
+namespace JALRIVIO.JPEGMini.Common.GoogleAnalytics
 {
     /// <summary>
     /// Collects the name/value pairs of one analytics hit; every setter returns this instance so
@@ -24,15 +25,15 @@ namespace k
         /// </summary>
         public AnalyticsEventData SetEvent(JALRIVIO.JPEGMini.Common.GoogleAnalytics.NewEventCategories eventCategories, JALRIVIO.JPEGMini.Common.GoogleAnalytics.NewEventActions eventActions, string label, int value)
         {
-            dc.azd(this, "t", "event");
-            dc.azd(this, "ec", eventCategories.ToString());
-            dc.azd(this, "ea", eventActions.ToString());
-            dc.azd(this, "av", al.kw.CurrentVersion.ToString());
+            data.Set("t", "event");
+            data.Set("ec", eventCategories.ToString());
+            data.Set("ea", eventActions.ToString());
+            data.Set("av", ProductInfo.CurrentVersion.ToString());
             if (!string.IsNullOrEmpty(label))
             {
-                dc.azd(this, "el", label);
+                data.Set("el", label);
             }
-            dc.azd(this, "ev", value.ToString());
+            data.Set("ev", value.ToString());
             return this;
         }
 
@@ -41,15 +42,15 @@ namespace k
         /// </summary>
         public AnalyticsEventData SetEvent(JALRIVIO.JPEGMini.Common.GoogleAnalytics.EventCategories eventCategories, JALRIVIO.JPEGMini.Common.GoogleAnalytics.EventActions eventActions, string label, int value)
         {
-            dc.azd(this, "t", "event");
-            dc.azd(this, "ec", eventCategories.ToString());
-            dc.azd(this, "ea", eventActions.ToString());
-            dc.azd(this, "av", al.kw.CurrentVersion.ToString());
+            data.Set("t", "event");
+            data.Set("ec", eventCategories.ToString());
+            data.Set("ea", eventActions.ToString());
+            data.Set("av", ProductInfo.CurrentVersion.ToString());
             if (!string.IsNullOrEmpty(label))
             {
-                dc.azd(this, "el", label);
+                data.Set("el", label);
             }
-            dc.azd(this, "ev", value.ToString());
+            data.Set("ev", value.ToString());
             return this;
         }
 
@@ -57,8 +58,8 @@ namespace k
         {
             // The cast applies to TotalDays before the division, so this is whole-day integer
             // division that truncates: 20.9 days gives 20 / 7 = 2 weeks.
-            int num = (int)(DateTime.Now - dc.apu()).TotalDays / 7;
-            dc.azd(this, "cd3", num.ToString());
+            int weeks = (int)(DateTime.Now - FullApplicationState.CurrentState.FirstUse).TotalDays / 7;
+            data.Set("cd3", weeks.ToString());
             return this;
         }
 
@@ -68,149 +69,150 @@ namespace k
         /// </summary>
         public AnalyticsEventData SetExportOptionsType()
         {
-            var text = string.Empty;
+            var exportOptionsType = string.Empty;
             // Any count other than one, including zero, takes the "multiple" branch.
-            if (ag.hv.CurrentState.YarlsPreferences.ExportOptionsCollection.Count == 1)
+            if (FullApplicationState.CurrentState.YarlsPreferences.ExportOptionsCollection.Count == 1)
             {
-                var item = ag.hv.CurrentState.YarlsPreferences.ExportOptionsCollection[0];
+                var item = FullApplicationState.CurrentState.YarlsPreferences.ExportOptionsCollection[0];
                 // OriginalSize is checked first, so it reports "single-none" even when the option
                 // also matches a factory default or is custom.
                 if (item.CurrentType == JALRIVIO.JPEGMini.Common.Entities.ExportOptionsConstants.ExportOptionsEnum.OriginalSize)
                 {
-                    text = "single-none";
+                    exportOptionsType = "single-none";
                 }
-                else if (ag.hv.CurrentState.YarlsPreferences.CustomDefaultOptionsCollection.Any((JALRIVIO.JPEGMini.Common.Entities.ExportOption t) => t.Id == item.Id))
+                else if (FullApplicationState.CurrentState.YarlsPreferences.CustomDefaultOptionsCollection.Any(t => t.Id == item.Id))
                 {
-                    text = "single-factory";
+                    exportOptionsType = "single-factory";
                 }
                 else if (item.IsCustom)
                 {
-                    text = "single-custom";
+                    exportOptionsType = "single-custom";
                 }
                 else
                 {
-                    text = "single-adhoc";
+                    exportOptionsType = "single-adhoc";
                 }
             }
             else
             {
-                // num counts ad hoc options, num2 factory-default matches, num3 custom ones, using
-                // the same precedence as the single case.
-                var num = 0;
-                var num2 = 0;
-                var num3 = 0;
-                foreach (var exportOption in ag.hv.CurrentState.YarlsPreferences.ExportOptionsCollection)
+                // Counted with the same precedence as the single case.
+                var adhocCount = 0;
+                var factoryCount = 0;
+                var customCount = 0;
+                foreach (var exportOption in FullApplicationState.CurrentState.YarlsPreferences.ExportOptionsCollection)
                 {
-                    if (ag.hv.CurrentState.YarlsPreferences.CustomDefaultOptionsCollection.Any((JALRIVIO.JPEGMini.Common.Entities.ExportOption t) => t.Id == exportOption.Id))
+                    if (FullApplicationState.CurrentState.YarlsPreferences.CustomDefaultOptionsCollection.Any(t => t.Id == exportOption.Id))
                     {
-                        num2++;
+                        factoryCount++;
                     }
                     else if (exportOption.IsCustom)
                     {
-                        num3++;
+                        customCount++;
                     }
                     else
                     {
-                        num++;
+                        adhocCount++;
                     }
                 }
 
                 // A label is chosen only on a strict majority; any tie at the top, such as 2
                 // factory and 2 custom, falls through to "multiple-custom".
-                if (num2 > num3 && num2 > num)
+                if (factoryCount > customCount && factoryCount > adhocCount)
                 {
-                    text = "multiple-factory";
+                    exportOptionsType = "multiple-factory";
                 }
-                else if (num3 > num2 && num3 > num)
+                else if (customCount > factoryCount && customCount > adhocCount)
                 {
-                    text = "multiple-custom";
+                    exportOptionsType = "multiple-custom";
                 }
-                else if (num > num3 && num > num2)
+                else if (adhocCount > customCount && adhocCount > factoryCount)
                 {
-                    text = "multiple-adhoc";
+                    exportOptionsType = "multiple-adhoc";
                 }
                 else
                 {
-                    text = "multiple-custom";
+                    exportOptionsType = "multiple-custom";
                 }
             }
 
-            dc.azd(this, "cd5", text);
+            data.Set("cd5", exportOptionsType);
             return this;
         }
 
         public AnalyticsEventData SetMetric1(int v)
         {
-            dc.azd(this, "cm1", v.ToString());
+            data.Set("cm1", v.ToString());
             return this;
         }
 
         public AnalyticsEventData SetMetric2(int v)
         {
-            dc.azd(this, "cm2", v.ToString());
+            data.Set("cm2", v.ToString());
             return this;
         }
 
         public AnalyticsEventData SetMetric3(int v)
         {
-            dc.azd(this, "cm3", v.ToString());
+            data.Set("cm3", v.ToString());
             return this;
         }
 
         public AnalyticsEventData SetMetric4(int v)
         {
-            dc.azd(this, "cm4", v.ToString());
+            data.Set("cm4", v.ToString());
             return this;
         }
 
         public AnalyticsEventData SetMetric5(int v)
         {
-            dc.azd(this, "cm5", v.ToString());
+            data.Set("cm5", v.ToString());
             return this;
         }
 
         public AnalyticsEventData SetMetric6(int v)
         {
-            dc.azd(this, "cm6", v.ToString());
+            data.Set("cm6", v.ToString());
             return this;
         }
 
         public AnalyticsEventData SetMetric7(int v)
         {
-            dc.azd(this, "cm7", v.ToString());
+            data.Set("cm7", v.ToString());
             return this;
         }
 
         public AnalyticsEventData SetMetric8(TimeSpan v)
         {
             // Sent as fractional seconds, so 1.5 minutes becomes "90", and 250 ms becomes "0.25".
-            dc.azd(this, "cm8", v.TotalSeconds.ToString(System.Globalization.CultureInfo.InvariantCulture));
+            data.Set("cm8", v.TotalSeconds.ToString(System.Globalization.CultureInfo.InvariantCulture));
             return this;
         }
 
         public AnalyticsEventData SetMetric9(int v)
         {
-            dc.azd(this, "cm9", v.ToString());
+            data.Set("cm9", v.ToString());
             return this;
         }
 
         public AnalyticsEventData SetMetric10(int v)
         {
-            dc.azd(this, "cm10", v.ToString());
+            data.Set("cm10", v.ToString());
             return this;
         }
 
         public AnalyticsEventData SetMetric11(int v)
         {
-            dc.azd(this, "cm11", v.ToString());
+            data.Set("cm11", v.ToString());
             return this;
         }
 
         public AnalyticsEventData SetMetric12(int v)
         {
-            dc.azd(this, "cm12", v.ToString());
+            data.Set("cm12", v.ToString());
             return this;
         }
+
+        private const string TrackingId = "TRACKING_ID";
 
         internal readonly System.Collections.Specialized.NameValueCollection data = new System.Collections.Specialized.NameValueCollection();
 
@@ -218,12 +220,11 @@ namespace k
 
         internal AnalyticsEventData()
         {
-            dc.azd(this, "v", "1");
-            dc.azd(this, "tid", dc.aoy());
-            // The client id source depends on the result of dc.bdz for the current activation
-            // manager.
-            var value = dc.bdz(JALRIVIO.JPEGMini.Common.YL_ActivationManager.Current) ? dc.ali() : dc.anm();
-            dc.azd(this, "cid", value);
+            data.Set("v", "1");
+            data.Set("tid", TrackingId);
+            // An activated licence sends the machine's id as the client id.
+            var value = YL_ActivationManager.Current.YlLicenseInfo.IsActivated ? InternalHelpers.MachineIdOrClientId() : FullApplicationState.CurrentState.ClientId;
+            data.Set("cid", value);
         }
 
         static AnalyticsEventData()

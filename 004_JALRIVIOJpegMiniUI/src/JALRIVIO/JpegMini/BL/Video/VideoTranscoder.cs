@@ -4,16 +4,17 @@ using System.Diagnostics;
 using System.IO;
 using System.Linq;
 using JALRIVIO.JpegMini.BL;
-using JALRIVIO.JpegMini.BL.Video;
 using JALRIVIO.JPEGMini.Common;
 using JALRIVIO.JPEGMini.Common.Entities;
+using JALRIVIO.JPEGMini.Common.GoogleAnalytics;
 using JALRIVIO.JPEGMini.Common.GoogleAnalytics.GA4;
+using JALRIVIO.JpegMini.UI.AppStates;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 
-namespace aq
+namespace JALRIVIO.JpegMini.BL.Video
 {
-    public sealed class gv : IDisposable
+    public sealed class VideoTranscoder : IDisposable
     {
         private const string TranscoderExe = "BMTranscoder-Release.exe";
         private const string ProgressiveScan = "Progressive";
@@ -36,7 +37,7 @@ namespace aq
 
         public Action<bool, bool> SetVideoSettingsState { get; set; }
 
-        public Action<VideoFileSettings, he> ReportVideoProgressAction { get; set; }
+        public Action<VideoFileSettings, VideoProgress> ReportVideoProgressAction { get; set; }
 
         public Action<VideoFileSettings, byte[]> ShowVideoPreview { get; set; }
 
@@ -50,26 +51,26 @@ namespace aq
 
         internal VideoFileSettings currentVideoSettings;
         internal DateTime compressStartTime;
-        internal q.mn analyticsEvent;
+        internal GA4AggregateData analyticsEvent;
         private string licenseFilePath = string.Empty;
 
-        public gv()
+        public VideoTranscoder()
         {
             // The license file path is fixed per user profile and is passed to every transcoder
             // call.
-            var appDataFolder = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData), al.kw.ProductName);
+            var appDataFolder = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData), ProductInfo.ProductName);
             licenseFilePath = Path.Combine(appDataFolder, "CurrentVideoLicense.dat");
         }
 
         public VideoFileSettings GetVideoScanInfo(string fileName)
         {
-            dc.bah(LoggerService.Current, "Video get info starts");
+            LoggerService.Current.Info("Video get info starts");
 
-            VideoFileSettings score = null;
+            VideoFileSettings videoInfo = null;
 
             var started = false;
             var network = 1;
-            if (!ag.hv.CurrentState.YarlsPreferences.CollectStats)
+            if (!FullApplicationState.CurrentState.YarlsPreferences.CollectStats)
                 network = 0;
 
             try
@@ -78,7 +79,7 @@ namespace aq
                 // check and Start depend on it being the application folder.
                 if (!File.Exists(TranscoderExe))
                 {
-                    dc.ayc(LoggerService.Current, "Transcoder exe file is missing (Probably antivirus)");
+                    LoggerService.Current.Error("Transcoder exe file is missing (Probably antivirus)");
                     return new VideoFileSettings { ResultCode = ErrorsProcessor.CurrentType.TranscoderFileMissing };
                 }
 
@@ -88,7 +89,7 @@ namespace aq
                     StartInfo = new ProcessStartInfo
                     {
                         FileName = TranscoderExe,
-                        Arguments = string.Format("streaminfo -i \"file={0};container.strict.enable=0;{1}decoder.*.mode=strict\" -sm \"license.file ={2};reporting.user_send={3}; \"   -json -notitle", fileName, dc.att(this), licenseFilePath, network),
+                        Arguments = string.Format("streaminfo -i \"file={0};container.strict.enable=0;{1}decoder.*.mode=strict\" -sm \"license.file ={2};reporting.user_send={3}; \"   -json -notitle", fileName, InternalHelpers.DecoderOptions(this), licenseFilePath, network),
                         UseShellExecute = false,
                         RedirectStandardOutput = true,
                         RedirectStandardError = true,
@@ -96,62 +97,62 @@ namespace aq
                     }
                 };
 
-                dc.bah(LoggerService.Current, "Video codec get info :  " + CurrentVideoProc.StartInfo.Arguments);
+                LoggerService.Current.Info("Video codec get info :  " + CurrentVideoProc.StartInfo.Arguments);
 
-                CurrentVideoProc.OutputDataReceived += (a, b) =>
+                CurrentVideoProc.OutputDataReceived += (sender, e) =>
                 {
                     // Only the first non-empty output line is parsed. A result set by the error
-                    // handler first also blocks any later parse, because score is then no longer
+                    // handler first also blocks any later parse, because videoInfo is then no longer
                     // null.
-                    if (score == null && !string.IsNullOrEmpty(b.Data))
+                    if (videoInfo == null && !string.IsNullOrEmpty(e.Data))
                     {
-                        score = ParseScanInfo(b.Data);
+                        videoInfo = ParseScanInfo(e.Data);
                     }
                 };
 
-                CurrentVideoProc.ErrorDataReceived += (a, b) =>
+                CurrentVideoProc.ErrorDataReceived += (sender, e) =>
                 {
-                    if (b.Data == null)
+                    if (e.Data == null)
                         return;
 
-                    dc.ayc(LoggerService.Current, "Video codec error :  " + b.Data);
+                    LoggerService.Current.Error("Video codec error :  " + e.Data);
 
                     // Takes the text between the first pair of single quotes. A line with no quote
                     // throws IndexOutOfRangeException on the reader thread.
-                    if(b.Data.Contains("Unknown box"))
-                        analyticsEvent.Uatom = b.Data.Split('\'')[1];
+                    if(e.Data.Contains("Unknown box"))
+                        analyticsEvent.Uatom = e.Data.Split('\'')[1];
 
 
-                    // This result can replace a score already parsed from standard output, because
+                    // This result can replace one already parsed from standard output, because
                     // the two readers run on separate threads and this handler does not check for
                     // null.
-                    if (b.Data.EndsWith("Result=Invalid format(27)"))
+                    if (e.Data.EndsWith("Result=Invalid format(27)"))
                     {
-                        score = new VideoFileSettings { ResultCode = ErrorsProcessor.CurrentType.InvalidFormatFile };
+                        videoInfo = new VideoFileSettings { ResultCode = ErrorsProcessor.CurrentType.InvalidFormatFile };
                         return;
                     }
 
-                    if (b.Data.EndsWith(NoLicenseResult))
-                        score = new VideoFileSettings { ResultCode = ErrorsProcessor.CurrentType.NoVideoLicense};
+                    if (e.Data.EndsWith(NoLicenseResult))
+                        videoInfo = new VideoFileSettings { ResultCode = ErrorsProcessor.CurrentType.NoVideoLicense};
                 };
 
-                dc.bah(LoggerService.Current, "Video process started ");
+                LoggerService.Current.Info("Video process started ");
                 CurrentVideoProc.Start();
                 started = true;
-                dc.aul(CurrentVideoProc);
+                InternalHelpers.SetTranscoderPriority(CurrentVideoProc);
                 CurrentVideoProc.BeginOutputReadLine();
                 CurrentVideoProc.BeginErrorReadLine();
 
                 // WaitForExit with no timeout also waits for the redirected streams to reach end
-                // of file, so score is final once this returns.
+                // of file, so videoInfo is final once this returns.
                 CurrentVideoProc.WaitForExit();
 
             }
             catch (Exception err)
             {
                 if (ErrorsProcessor != null)
-                    dc.ayr(ErrorsProcessor, ErrorsProcessor.CurrentType.UnknownVideo, new FileInfo(fileName));
-                dc.ayc(LoggerService.Current, "Error checking video file validation : " + err.Message);
+                    ErrorsProcessor.Add(ErrorsProcessor.CurrentType.UnknownVideo, new FileInfo(fileName));
+                LoggerService.Current.Error("Error checking video file validation : " + err.Message);
             }
             finally
             {
@@ -166,16 +167,16 @@ namespace aq
             if (!started)
             {
                 CurrentVideoProc = null;
-                return score;
+                return videoInfo;
             }
 
             if (CurrentVideoProc?.ExitCode != 0 && !SkipThisVideo && !AbortRequired)
             { 
                 analyticsEvent.Transe = CurrentVideoProc?.ExitCode.ToString();
-                dc.ayc(LoggerService.Current, $"Transcoder exit code : {CurrentVideoProc?.ExitCode}");
+                LoggerService.Current.Error($"Transcoder exit code : {CurrentVideoProc?.ExitCode}");
             }
 
-            return score;
+            return videoInfo;
 
 
         }
@@ -183,20 +184,20 @@ namespace aq
 
         public VideoFileSettings GetVideoInfo(string fileName)
         {
-            dc.bah(LoggerService.Current, "Video get info starts");
+            LoggerService.Current.Info("Video get info starts");
             
-            VideoFileSettings score = null;
+            VideoFileSettings videoInfo = null;
 
             var started = false;
             var network = 1;
-            if (!ag.hv.CurrentState.YarlsPreferences.CollectStats)
+            if (!FullApplicationState.CurrentState.YarlsPreferences.CollectStats)
                 network = 0;
 
             try
             {
                 if (!File.Exists(TranscoderExe))
                 {
-                    dc.ayc(LoggerService.Current, "Transcoder exe file is missing (Probably antivirus)");
+                    LoggerService.Current.Error("Transcoder exe file is missing (Probably antivirus)");
                     return new VideoFileSettings { ResultCode = ErrorsProcessor.CurrentType.TranscoderFileMissing };
                 }
 
@@ -206,7 +207,7 @@ namespace aq
                     StartInfo = new ProcessStartInfo
                     {
                         FileName = TranscoderExe,
-                        Arguments = string.Format("streaminfo -i \"file={0};container.strict.enable=1;{1}decoder.*.mode=strict\" -sm \"license.file ={2};reporting.user_send={3}; \"   -json -notitle", fileName, dc.att(this), licenseFilePath, network),
+                        Arguments = string.Format("streaminfo -i \"file={0};container.strict.enable=1;{1}decoder.*.mode=strict\" -sm \"license.file ={2};reporting.user_send={3}; \"   -json -notitle", fileName, InternalHelpers.DecoderOptions(this), licenseFilePath, network),
                         UseShellExecute = false,
                         RedirectStandardOutput = true,
                         RedirectStandardError = true,
@@ -214,45 +215,45 @@ namespace aq
                     }
                 };
 
-                dc.bah(LoggerService.Current, "Video codec get info :  " + CurrentVideoProc.StartInfo.Arguments);
+                LoggerService.Current.Info("Video codec get info :  " + CurrentVideoProc.StartInfo.Arguments);
 
-                CurrentVideoProc.OutputDataReceived += (a, b) =>
+                CurrentVideoProc.OutputDataReceived += (sender, e) =>
                 {
                     // The first non-empty line wins; Path is set only on a successful parse, so
                     // error results come back without a Path.
-                    if (score == null && !string.IsNullOrEmpty(b.Data))
+                    if (videoInfo == null && !string.IsNullOrEmpty(e.Data))
                     {
-                        score = ParseVideoInfo(b.Data);
-                        if (score.ResultCode != ErrorsProcessor.CurrentType.Success)
+                        videoInfo = ParseVideoInfo(e.Data);
+                        if (videoInfo.ResultCode != ErrorsProcessor.CurrentType.Success)
                             return;
-                        score.Path = new FileInfo(fileName);
+                        videoInfo.Path = new FileInfo(fileName);
                     }
                 };
 
-                CurrentVideoProc.ErrorDataReceived += (a, b) =>
+                CurrentVideoProc.ErrorDataReceived += (sender, e) =>
                 {
-                    if (b.Data == null)
+                    if (e.Data == null)
                         return;
 
-                    dc.ayc(LoggerService.Current, "Video codec error :  " + b.Data);
+                    LoggerService.Current.Error("Video codec error :  " + e.Data);
 
-                    if (b.Data.Contains("Unknown box"))
-                        analyticsEvent.Uatom = b.Data.Split('\'')[1];
+                    if (e.Data.Contains("Unknown box"))
+                        analyticsEvent.Uatom = e.Data.Split('\'')[1];
 
-                    if (b.Data.EndsWith("Result=Invalid format(27)"))
+                    if (e.Data.EndsWith("Result=Invalid format(27)"))
                     {
-                        score = new VideoFileSettings { ResultCode = ErrorsProcessor.CurrentType.InvalidFormatFile };
+                        videoInfo = new VideoFileSettings { ResultCode = ErrorsProcessor.CurrentType.InvalidFormatFile };
                         return;
                     }
 
-                    if (b.Data.EndsWith(NoLicenseResult))
-                        score = new VideoFileSettings { ResultCode = ErrorsProcessor.CurrentType.NoVideoLicense };       
+                    if (e.Data.EndsWith(NoLicenseResult))
+                        videoInfo = new VideoFileSettings { ResultCode = ErrorsProcessor.CurrentType.NoVideoLicense };       
                 };
 
-                dc.bah(LoggerService.Current, "Video process started ");
+                LoggerService.Current.Info("Video process started ");
                 CurrentVideoProc.Start();
                 started = true;
-                dc.aul(CurrentVideoProc);
+                InternalHelpers.SetTranscoderPriority(CurrentVideoProc);
                 CurrentVideoProc.BeginOutputReadLine();
                 CurrentVideoProc.BeginErrorReadLine();
 
@@ -262,8 +263,8 @@ namespace aq
             catch (Exception err)
             {
                 if (ErrorsProcessor != null)
-                    dc.ayr(ErrorsProcessor, ErrorsProcessor.CurrentType.UnknownVideo, new FileInfo(fileName));
-                dc.ayc(LoggerService.Current, "Error checking video file validation : " + err.Message);
+                    ErrorsProcessor.Add(ErrorsProcessor.CurrentType.UnknownVideo, new FileInfo(fileName));
+                LoggerService.Current.Error("Error checking video file validation : " + err.Message);
             }
             finally
             {
@@ -276,16 +277,16 @@ namespace aq
             if (!started)
             {
                 CurrentVideoProc = null;
-                return score;
+                return videoInfo;
             }
 
             if (CurrentVideoProc?.ExitCode != 0 && !SkipThisVideo && !AbortRequired)
             {
                 analyticsEvent.Transe = CurrentVideoProc?.ExitCode.ToString();
-                dc.ayc(LoggerService.Current, $"Transcoder exit code : {CurrentVideoProc?.ExitCode}");
+                LoggerService.Current.Error($"Transcoder exit code : {CurrentVideoProc?.ExitCode}");
             }
 
-            return score;
+            return videoInfo;
 
 
         }
@@ -309,7 +310,7 @@ namespace aq
             }
             catch (Exception ex)
             {
-                dc.ayc(LoggerService.Current, "Error parsing video json : " + ex.Message + "  line : " + jsonToParse);
+                LoggerService.Current.Error("Error parsing video json : " + ex.Message + "  line : " + jsonToParse);
             }
 
             if (o == null)
@@ -321,9 +322,9 @@ namespace aq
 
                 foreach (var jStream in jStreams)
                 {
-                    var index = ((JObject)jStream)["codec"].ToString().ToLower();
+                    var codec = ((JObject)jStream)["codec"].ToString().ToLower();
 
-                    if (SupportedVideoCodecs.Any(s => s.ToLower().Equals(index)))
+                    if (SupportedVideoCodecs.Any(s => s.ToLower().Equals(codec)))
                     {
 
                         return new VideoFileSettings
@@ -335,7 +336,7 @@ namespace aq
             }
             catch (Exception ex)
             {
-                dc.ayc(LoggerService.Current, "Error reading data from video json : " + ex.Message + "  line : " + jsonToParse);
+                LoggerService.Current.Error("Error reading data from video json : " + ex.Message + "  line : " + jsonToParse);
             }
 
             return new VideoFileSettings { ResultCode = ErrorsProcessor.CurrentType.InvalidFormatFile };
@@ -357,13 +358,13 @@ namespace aq
             // parse.
             if (jsonToParse.Contains(OptimizedMarker))
             {
-                dc.bah(LoggerService.Current, "Video file was already optimized");
+                LoggerService.Current.Info("Video file was already optimized");
                 return new VideoFileSettings { ResultCode = ErrorsProcessor.CurrentType.VideoFileAlreadyBeenOptimize }
 ;            }
 
             if (jsonToParse.Contains(NoLicenseResult))
             {
-                dc.ayc(LoggerService.Current, "Your license doesn't support video");
+                LoggerService.Current.Error("Your license doesn't support video");
                 return new VideoFileSettings { ResultCode = ErrorsProcessor.CurrentType.NoVideoLicense}
 ;
             }
@@ -376,7 +377,7 @@ namespace aq
             }
             catch (Exception ex)
             {
-                dc.ayc(LoggerService.Current, "Error parsing video json : " + ex.Message + "  line : " + jsonToParse);
+                LoggerService.Current.Error("Error parsing video json : " + ex.Message + "  line : " + jsonToParse);
             }
 
             if (o == null)
@@ -391,11 +392,11 @@ namespace aq
 
                 foreach (var jStream in jStreams)
                 {
-                    var index = ((JObject)jStream)["codec"].ToString().ToLower();
+                    var codec = ((JObject)jStream)["codec"].ToString().ToLower();
 
                     // Only the first supported stream with 8 data bits is used; a file whose only
                     // video stream has another bit depth falls through to InvalidFormatFile.
-                    if (SupportedVideoCodecs.Any(s => s.ToLower().Equals(index)) && ((JObject)jStream)["databits"].ToString().ToLower() == "8")
+                    if (SupportedVideoCodecs.Any(s => s.ToLower().Equals(codec)) && ((JObject)jStream)["databits"].ToString().ToLower() == "8")
                     {
                         // Rounds the target up to whole thousands before dividing, so any
                         // fractional remainder counts as one more unit: a target of 4,500,001
@@ -418,15 +419,15 @@ namespace aq
                         // double.
                         var bpp = br / (w * h * fps);
 
-                        dc.auw(bpp, analyticsEvent);
-                        dc.aml(fps, analyticsEvent);
-                        dc.aqx(analyticsEvent, w * h);
+                        InternalHelpers.SetBppTier(bpp, analyticsEvent);
+                        InternalHelpers.SetFrameRateTier(fps, analyticsEvent);
+                        InternalHelpers.SetResolutionTier(analyticsEvent, w * h);
                         analyticsEvent.Duration = TimeSpan.Parse(((JObject)o)["duration_str"].ToString()).TotalSeconds.ToString();
 
                         // The lowered codec name must match an enum member exactly ("avc1" or
                         // "hevc"); any other spelling throws here and is caught below as
                         // InvalidFormatFile.
-                        var videoSupportedCodec = (VideoFileSettings.SupportedCodecTypes)Enum.Parse(typeof(VideoFileSettings.SupportedCodecTypes), index);
+                        var videoSupportedCodec = (VideoFileSettings.SupportedCodecTypes)Enum.Parse(typeof(VideoFileSettings.SupportedCodecTypes), codec);
 
 
                         return new VideoFileSettings
@@ -443,7 +444,7 @@ namespace aq
             }
             catch (Exception ex)
             {
-                dc.ayc(LoggerService.Current, "Error reading data from video json : " + ex.Message + "  line : " + jsonToParse);
+                LoggerService.Current.Error("Error reading data from video json : " + ex.Message + "  line : " + jsonToParse);
             }
 
             return new VideoFileSettings { ResultCode = ErrorsProcessor.CurrentType.InvalidFormatFile };
@@ -463,21 +464,21 @@ namespace aq
 
             foreach (var jStream in jStreams)
             {
-                var index = ((JObject)jStream)["codec"].ToString().ToLower();
+                var codec = ((JObject)jStream)["codec"].ToString().ToLower();
 
-                if (index.Equals("avc1"))
+                if (codec.Equals("avc1"))
                 
                     h264numOfStreams++;
                 
-                else if (index.Equals("hevc"))
+                else if (codec.Equals("hevc"))
                 
                     hevcnumOfStreams++;
                 
-                else if (!AllowedAuxiliaryCodecs.Any(s => s.Equals((index))))
+                else if (!AllowedAuxiliaryCodecs.Any(s => s.Equals(codec)))
                 {
-                    dc.bdm(LoggerService.Current, "Video file will be skipped. Unsupported codec : " + index);
+                    LoggerService.Current.Warn("Video file will be skipped. Unsupported codec : " + codec);
                     unsupNumOfStreams++;
-                    analyticsEvent.Ucodec = index;
+                    analyticsEvent.Ucodec = codec;
                 }   
             }
 
@@ -498,23 +499,23 @@ namespace aq
         /// false on a missing transcoder, an unsupported codec, an exception, user abort, race-to-end
         /// or a non-zero exit code.
         /// </summary>
-        internal bool CompressVideoToSize(VideoFileSettings compressVideo, ExportOption exportOption, am.gp targetSize)
+        internal bool CompressVideoToSize(VideoFileSettings compressVideo, ExportOption exportOption, VideoSize targetSize)
         {
-            dc.bah(LoggerService.Current, "Video compress starts");
+            LoggerService.Current.Info("Video compress starts");
             bool compressVideoProcessEnded = true;
             var previewStored = false;
             var started = false;
             var network = 1;
-            if (!ag.hv.CurrentState.YarlsPreferences.CollectStats)
+            if (!FullApplicationState.CurrentState.YarlsPreferences.CollectStats)
                 network = 0;
 
             try
             {
                 if (!File.Exists(TranscoderExe))
                 {
-                    dc.ayc(LoggerService.Current, "Transcoder exe file is missing (Probably antivirus)");
+                    LoggerService.Current.Error("Transcoder exe file is missing (Probably antivirus)");
                     if (ErrorsProcessor != null)
-                        dc.ayr(ErrorsProcessor, ErrorsProcessor.CurrentType.TranscoderFileMissing, compressVideo.Path);
+                        ErrorsProcessor.Add(ErrorsProcessor.CurrentType.TranscoderFileMissing, compressVideo.Path);
                     return false;
                 }
 
@@ -527,7 +528,7 @@ namespace aq
                             StartInfo = new ProcessStartInfo
                             {
                                 FileName = TranscoderExe,
-                                Arguments = string.Format("-i \"file={0};container.strict.enable=1;{1}decoder.*.mode=strict\" -o \"{2}\" -sm \"license.file ={3};reporting.user_send={4}; \"  -v hevc -vbm CSQ -vcsq 21  -vtr {5} {6} -vs 3 -pi -vsc 0 -tfs  \"video.preserve_frame_types=I;video.populate_source_xps=0;video.infolevel=4;\" -vasd \"psy_strength=50;rc.qp_modulation=1;me.scene_change=0;me.weighted_pred_flag=1;me.weighted_bipred_flag=1;me.multi_weight_fading_detection=1;params.pps_cb_qp_offset=-6;params.pps_cr_qp_offset=-6;gop.intra_period=0;gop.min_intra_period=1;gop.idr_period=1;rc.flags=0x200400;gop.minigop_size=8;rc.qp_delta[0]=5;rc.qp_delta[1]=6;rc.qp_delta[2]=7;rc.qp_delta[3]=8;rc.qp_delta[4]=8;dyn_params.default_complexity=17;dyn_params.qp_modulation_scale=50;\" -smk \"com.cyvonex.jpegmini = Optimized By JPEGmini {7};\" -preview \"file={8};period=0.3;notify=1;\"  -pi -service -log \"level=1;infolevel=2;\" -notitle", compressVideo.Path, dc.att(this), compressVideo.TempPath, licenseFilePath, network, targetSize.Width, targetSize.Height, al.kw.CurrentVersion, compressVideo.PreviewTempPath),
+                                Arguments = string.Format("-i \"file={0};container.strict.enable=1;{1}decoder.*.mode=strict\" -o \"{2}\" -sm \"license.file ={3};reporting.user_send={4}; \"  -v hevc -vbm CSQ -vcsq 21  -vtr {5} {6} -vs 3 -pi -vsc 0 -tfs  \"video.preserve_frame_types=I;video.populate_source_xps=0;video.infolevel=4;\" -vasd \"psy_strength=50;rc.qp_modulation=1;me.scene_change=0;me.weighted_pred_flag=1;me.weighted_bipred_flag=1;me.multi_weight_fading_detection=1;params.pps_cb_qp_offset=-6;params.pps_cr_qp_offset=-6;gop.intra_period=0;gop.min_intra_period=1;gop.idr_period=1;rc.flags=0x200400;gop.minigop_size=8;rc.qp_delta[0]=5;rc.qp_delta[1]=6;rc.qp_delta[2]=7;rc.qp_delta[3]=8;rc.qp_delta[4]=8;dyn_params.default_complexity=17;dyn_params.qp_modulation_scale=50;\" -smk \"com.cyvonex.jpegmini = Optimized By JPEGmini {7};\" -preview \"file={8};period=0.3;notify=1;\"  -pi -service -log \"level=1;infolevel=2;\" -notitle", compressVideo.Path, InternalHelpers.DecoderOptions(this), compressVideo.TempPath, licenseFilePath, network, targetSize.Width, targetSize.Height, ProductInfo.CurrentVersion, compressVideo.PreviewTempPath),
                                 UseShellExecute = false,
                                 RedirectStandardOutput = true,
                                 RedirectStandardError = true,
@@ -541,7 +542,7 @@ namespace aq
                             StartInfo = new ProcessStartInfo
                             {
                                 FileName = TranscoderExe,
-                                Arguments = string.Format("-i \"file={0};container.strict.enable=1;{1}decoder.*.mode=strict\" -o \"{2}\" -sm \"license.file ={3};reporting.user_send={4}; \"  -v h264 -vbm CSQ -vcsq 18  -vtr {5} {6} -vs 2 -pi -vsc 0 -tfs  \"video.preserve_frame_types=I;video.populate_source_xps=1;video.infolevel=4;\" -vasd \"chroma_qp_offset=-4;weighted_pred_flag=1;weighted_bipred_idc=2;frext.transform_8x8=1;gop.keyframes=0;rc.mb_update=0;sym_mode=1;rc.vbv_length=5000;qe.transcode.cabr_optimization=0;rc.max_kbps=800000;qe.transcode.preserve_pb=0;\" -smk \"com.cyvonex.jpegmini = Optimized By JPEGmini {7};\" -preview \"file={8};period=0.3;notify=1;\"  -pi -service -log \"level=1;infolevel=2;\" -notitle", compressVideo.Path, dc.att(this), compressVideo.TempPath, licenseFilePath, network, targetSize.Width, targetSize.Height, al.kw.CurrentVersion, compressVideo.PreviewTempPath),
+                                Arguments = string.Format("-i \"file={0};container.strict.enable=1;{1}decoder.*.mode=strict\" -o \"{2}\" -sm \"license.file ={3};reporting.user_send={4}; \"  -v h264 -vbm CSQ -vcsq 18  -vtr {5} {6} -vs 2 -pi -vsc 0 -tfs  \"video.preserve_frame_types=I;video.populate_source_xps=1;video.infolevel=4;\" -vasd \"chroma_qp_offset=-4;weighted_pred_flag=1;weighted_bipred_idc=2;frext.transform_8x8=1;gop.keyframes=0;rc.mb_update=0;sym_mode=1;rc.vbv_length=5000;qe.transcode.cabr_optimization=0;rc.max_kbps=800000;qe.transcode.preserve_pb=0;\" -smk \"com.cyvonex.jpegmini = Optimized By JPEGmini {7};\" -preview \"file={8};period=0.3;notify=1;\"  -pi -service -log \"level=1;infolevel=2;\" -notitle", compressVideo.Path, InternalHelpers.DecoderOptions(this), compressVideo.TempPath, licenseFilePath, network, targetSize.Width, targetSize.Height, ProductInfo.CurrentVersion, compressVideo.PreviewTempPath),
                                 UseShellExecute = false,
                                 RedirectStandardOutput = true,
                                 RedirectStandardError = true,
@@ -550,57 +551,57 @@ namespace aq
                         };
                         break;
                     default:
-                        dc.ayc(LoggerService.Current, "Unsupported codec");
+                        LoggerService.Current.Error("Unsupported codec");
                         if (ErrorsProcessor != null)
-                            dc.ayr(ErrorsProcessor, ErrorsProcessor.CurrentType.InvalidFormatFile, compressVideo.Path);
+                            ErrorsProcessor.Add(ErrorsProcessor.CurrentType.InvalidFormatFile, compressVideo.Path);
                         return false;
                 }
 
 
 
-                dc.bah(LoggerService.Current, "Video codec compress call :  " + CurrentVideoProc.StartInfo.Arguments);
+                LoggerService.Current.Info("Video codec compress call :  " + CurrentVideoProc.StartInfo.Arguments);
 
-                CurrentVideoProc.OutputDataReceived += (a, b) =>
+                CurrentVideoProc.OutputDataReceived += (sender, e) =>
                 {
                     // Abort and skip are only checked when a line of output arrives, so a
                     // transcoder that has gone quiet is not stopped until it writes again.
                     if (!AbortRequired && !SkipThisVideo)
                     {
-                        previewStored = dc.akd(previewStored, b.Data, compressVideo, this);
+                        previewStored = InternalHelpers.ReadTranscoderOutputLine(previewStored, e.Data, compressVideo, this);
                     }
                     else
                     {
                         // The compressVideoProcessEnded flag makes sure termination by the user is
                         // reported only once, however many lines arrive after the abort.
                         if (compressVideoProcessEnded && ErrorsProcessor != null)
-                            dc.ayr(ErrorsProcessor, ErrorsProcessor.CurrentType.CompressionTerminatedByUser, compressVideo.Path);
+                            ErrorsProcessor.Add(ErrorsProcessor.CurrentType.CompressionTerminatedByUser, compressVideo.Path);
                         compressVideoProcessEnded = false;
                         if (!CurrentVideoProc.HasExited)
                             CurrentVideoProc?.Kill();
                     }
                 };
 
-                CurrentVideoProc.ErrorDataReceived += (a, b) =>
+                CurrentVideoProc.ErrorDataReceived += (sender, e) =>
                 {
-                    if (b.Data == null)
+                    if (e.Data == null)
                         return;
 
-                    dc.bah(LoggerService.Current, b.Data);
+                    LoggerService.Current.Info(e.Data);
 
-                    // Only stderr lines whose whole text parses as an av.mp.mq name or number are
+                    // Only stderr lines whose whole text parses as an TranscoderResult name or number are
                     // reported as errors; all other lines are only logged.
-                    if (Enum.TryParse(b.Data, out av.mp.mq result))
+                    if (Enum.TryParse(e.Data, out TranscoderResult result))
                     {
-                        dc.ayc(LoggerService.Current, "Video codec error :  " + b.Data);
+                        LoggerService.Current.Error("Video codec error :  " + e.Data);
                         if (ErrorsProcessor != null)
-                            dc.ayr(ErrorsProcessor, dc.atj(result), compressVideo.Path);
+                            ErrorsProcessor.Add(InternalHelpers.ToErrorType(result), compressVideo.Path);
                     }
                     
                 };
 
                 CurrentVideoProc.Start();
                 started = true;
-                dc.aul(CurrentVideoProc);
+                InternalHelpers.SetTranscoderPriority(CurrentVideoProc);
                 CurrentVideoProc.BeginOutputReadLine();
                 CurrentVideoProc.BeginErrorReadLine();
 
@@ -609,9 +610,9 @@ namespace aq
             }
             catch (Exception ex)
             {
-                dc.ayc(LoggerService.Current, "Error compressing video file validation : " + ex.Message);
+                LoggerService.Current.Error("Error compressing video file validation : " + ex.Message);
                 if (ErrorsProcessor != null)
-                    dc.ayr(ErrorsProcessor, ErrorsProcessor.CurrentType.UnknownVideo, compressVideo.Path);
+                    ErrorsProcessor.Add(ErrorsProcessor.CurrentType.UnknownVideo, compressVideo.Path);
                 compressVideoProcessEnded = false;
             }
             finally
@@ -636,22 +637,22 @@ namespace aq
             if (CurrentVideoProc?.ExitCode == RaceToEndExitCode)
             {
                 analyticsEvent.Transe = CurrentVideoProc?.ExitCode.ToString();
-                dc.ayc(LoggerService.Current, $"Transcoder exit code : {CurrentVideoProc?.ExitCode}");    
+                LoggerService.Current.Error($"Transcoder exit code : {CurrentVideoProc?.ExitCode}");    
                 if (ErrorsProcessor != null)
-                    dc.ayr(ErrorsProcessor, ErrorsProcessor.CurrentType.VideoFileRaceToEnd, compressVideo.Path);
+                    ErrorsProcessor.Add(ErrorsProcessor.CurrentType.VideoFileRaceToEnd, compressVideo.Path);
                 compressVideoProcessEnded = false;
             }
             else if (CurrentVideoProc?.ExitCode != SuccessExitCode && !SkipThisVideo && !AbortRequired)
             {
                 analyticsEvent.Transe = CurrentVideoProc?.ExitCode.ToString();
-                dc.ayc(LoggerService.Current, $"Transcoder exit code : {CurrentVideoProc?.ExitCode}");
+                LoggerService.Current.Error($"Transcoder exit code : {CurrentVideoProc?.ExitCode}");
                 if (ErrorsProcessor != null)
-                    dc.ayr(ErrorsProcessor, dc.atj((av.mp.mq)CurrentVideoProc.ExitCode), compressVideo.Path);
+                    ErrorsProcessor.Add(InternalHelpers.ToErrorType((TranscoderResult)CurrentVideoProc.ExitCode), compressVideo.Path);
                 compressVideoProcessEnded = false;
             }
             else if (compressVideoProcessEnded)
             {
-                dc.bah(LoggerService.Current, $"The video file {compressVideo.Path} has been successfully optimized");
+                LoggerService.Current.Info($"The video file {compressVideo.Path} has been successfully optimized");
             }
 
             return compressVideoProcessEnded;
@@ -664,21 +665,21 @@ namespace aq
         /// </summary>
         internal bool CompressVideo(VideoFileSettings compressVideo, ExportOption exportOption)
         {
-            dc.bah(LoggerService.Current, "Video compress starts");
+            LoggerService.Current.Info("Video compress starts");
             bool compressVideoProcessEnded = true;
             var previewStored = false;
             var started = false;
             var network = 1;
-            if (!ag.hv.CurrentState.YarlsPreferences.CollectStats)
+            if (!FullApplicationState.CurrentState.YarlsPreferences.CollectStats)
                 network = 0;
 
             try
             {
                 if (!File.Exists(TranscoderExe))
                 {
-                    dc.ayc(LoggerService.Current, "Transcoder exe file is missing (Probably antivirus)");
+                    LoggerService.Current.Error("Transcoder exe file is missing (Probably antivirus)");
                     if (ErrorsProcessor != null)
-                        dc.ayr(ErrorsProcessor, ErrorsProcessor.CurrentType.TranscoderFileMissing, compressVideo.Path);
+                        ErrorsProcessor.Add(ErrorsProcessor.CurrentType.TranscoderFileMissing, compressVideo.Path);
                     return false;
                 }
 
@@ -691,7 +692,7 @@ namespace aq
                             StartInfo = new ProcessStartInfo
                             {
                                 FileName = TranscoderExe,
-                                Arguments = string.Format("-i \"file={0};container.strict.enable=1;{1}decoder.*.mode=strict\" -o \"{2}\" -sm \"license.file ={3};reporting.user_send={4}; \"  -v hevc -vbm CABR -vb {5} -vs 3 -pi -vsc 0 -tfs  \"video.cabr.monitor.infolevel=4;video.cabr.monitor.mode=advanced;video.cabr.monitor.hrd=1;video.cabr.monitor.save=2.5;video.preserve_frame_types=All;video.populate_source_xps=0;\" -vasd \"psy_strength=50;rc.qp_modulation=1;me.scene_change=0;me.weighted_pred_flag=1;me.weighted_bipred_flag=1;me.multi_weight_fading_detection=1;params.pps_cb_qp_offset=-6;params.pps_cr_qp_offset=-6;gop.intra_period=0;gop.min_intra_period=1;gop.idr_period=1;rc.flags=0x200400;gop.minigop_size=8;rc.qp_delta[0]=5;rc.qp_delta[1]=6;rc.qp_delta[2]=7;rc.qp_delta[3]=8;rc.qp_delta[4]=8;dyn_params.default_complexity=17;dyn_params.qp_modulation_scale=50;\" -smk \"com.cyvonex.jpegmini = Optimized By JPEGmini {6};\" -preview \"file={7};period=0.3;notify=1;\" -service -log \"level=1;infolevel=2;\" -notitle", compressVideo.Path, dc.att(this), compressVideo.TempPath, licenseFilePath, network,compressVideo.Vb, al.kw.CurrentVersion,compressVideo.PreviewTempPath),
+                                Arguments = string.Format("-i \"file={0};container.strict.enable=1;{1}decoder.*.mode=strict\" -o \"{2}\" -sm \"license.file ={3};reporting.user_send={4}; \"  -v hevc -vbm CABR -vb {5} -vs 3 -pi -vsc 0 -tfs  \"video.cabr.monitor.infolevel=4;video.cabr.monitor.mode=advanced;video.cabr.monitor.hrd=1;video.cabr.monitor.save=2.5;video.preserve_frame_types=All;video.populate_source_xps=0;\" -vasd \"psy_strength=50;rc.qp_modulation=1;me.scene_change=0;me.weighted_pred_flag=1;me.weighted_bipred_flag=1;me.multi_weight_fading_detection=1;params.pps_cb_qp_offset=-6;params.pps_cr_qp_offset=-6;gop.intra_period=0;gop.min_intra_period=1;gop.idr_period=1;rc.flags=0x200400;gop.minigop_size=8;rc.qp_delta[0]=5;rc.qp_delta[1]=6;rc.qp_delta[2]=7;rc.qp_delta[3]=8;rc.qp_delta[4]=8;dyn_params.default_complexity=17;dyn_params.qp_modulation_scale=50;\" -smk \"com.cyvonex.jpegmini = Optimized By JPEGmini {6};\" -preview \"file={7};period=0.3;notify=1;\" -service -log \"level=1;infolevel=2;\" -notitle", compressVideo.Path, InternalHelpers.DecoderOptions(this), compressVideo.TempPath, licenseFilePath, network,compressVideo.Vb, ProductInfo.CurrentVersion,compressVideo.PreviewTempPath),
                                 UseShellExecute = false,
                                 RedirectStandardOutput = true,
                                 RedirectStandardError = true,
@@ -705,7 +706,7 @@ namespace aq
                             StartInfo = new ProcessStartInfo
                             {
                                 FileName = TranscoderExe,
-                                Arguments = string.Format("-i \"file={0};container.strict.enable=1;{1}decoder.*.mode=strict\" -o \"{2}\" -sm \"license.file ={3};reporting.user_send={4}; \"  -v h264 -vbm CABR -vb {5} -vs 2 -pi -vsc 0 -tfs  \"video.cabr.monitor.infolevel=4;video.cabr.monitor.mode=advanced;video.cabr.monitor.hrd=1;video.cabr.monitor.save=2.5;video.preserve_frame_types=All;video.populate_source_xps=1;\" -vasd \"chroma_qp_offset=-4;weighted_pred_flag=1;weighted_bipred_idc=2;frext.transform_8x8=1;rc.mb_update=0;sym_mode=1;rc.max_kbps=800000;\" -smk \"com.cyvonex.jpegmini = Optimized By JPEGmini {6};\" -preview \"file={7};period=0.3;notify=1;\" -service -log \"level=1;infolevel=2;\" -notitle", compressVideo.Path, dc.att(this), compressVideo.TempPath, licenseFilePath, network, compressVideo.Vb, al.kw.CurrentVersion, compressVideo.PreviewTempPath),
+                                Arguments = string.Format("-i \"file={0};container.strict.enable=1;{1}decoder.*.mode=strict\" -o \"{2}\" -sm \"license.file ={3};reporting.user_send={4}; \"  -v h264 -vbm CABR -vb {5} -vs 2 -pi -vsc 0 -tfs  \"video.cabr.monitor.infolevel=4;video.cabr.monitor.mode=advanced;video.cabr.monitor.hrd=1;video.cabr.monitor.save=2.5;video.preserve_frame_types=All;video.populate_source_xps=1;\" -vasd \"chroma_qp_offset=-4;weighted_pred_flag=1;weighted_bipred_idc=2;frext.transform_8x8=1;rc.mb_update=0;sym_mode=1;rc.max_kbps=800000;\" -smk \"com.cyvonex.jpegmini = Optimized By JPEGmini {6};\" -preview \"file={7};period=0.3;notify=1;\" -service -log \"level=1;infolevel=2;\" -notitle", compressVideo.Path, InternalHelpers.DecoderOptions(this), compressVideo.TempPath, licenseFilePath, network, compressVideo.Vb, ProductInfo.CurrentVersion, compressVideo.PreviewTempPath),
                                 UseShellExecute = false,
                                 RedirectStandardOutput = true,
                                 RedirectStandardError = true,
@@ -714,53 +715,53 @@ namespace aq
                         };
                         break;
                     default:
-                        dc.ayc(LoggerService.Current, "Unsupported codec");
+                        LoggerService.Current.Error("Unsupported codec");
                         if (ErrorsProcessor != null)
-                            dc.ayr(ErrorsProcessor, ErrorsProcessor.CurrentType.InvalidFormatFile, compressVideo.Path);
+                            ErrorsProcessor.Add(ErrorsProcessor.CurrentType.InvalidFormatFile, compressVideo.Path);
                         return false;
                 }
 
 
 
-                dc.bah(LoggerService.Current, "Video codec compress call :  " + CurrentVideoProc.StartInfo.Arguments);
+                LoggerService.Current.Info("Video codec compress call :  " + CurrentVideoProc.StartInfo.Arguments);
 
-                CurrentVideoProc.OutputDataReceived += (a, b) =>
+                CurrentVideoProc.OutputDataReceived += (sender, e) =>
                 {
                     if (!AbortRequired && !SkipThisVideo)
                     {
-                        previewStored = dc.akd(previewStored, b.Data, compressVideo, this);
+                        previewStored = InternalHelpers.ReadTranscoderOutputLine(previewStored, e.Data, compressVideo, this);
                     }
                     else
                     {
                         if (compressVideoProcessEnded && ErrorsProcessor != null)
-                            dc.ayr(ErrorsProcessor, ErrorsProcessor.CurrentType.CompressionTerminatedByUser, compressVideo.Path);
+                            ErrorsProcessor.Add(ErrorsProcessor.CurrentType.CompressionTerminatedByUser, compressVideo.Path);
                         compressVideoProcessEnded = false;
                         if (!CurrentVideoProc.HasExited)
                             CurrentVideoProc?.Kill();
                     }
                 };
 
-                CurrentVideoProc.ErrorDataReceived += (a, b) =>
+                CurrentVideoProc.ErrorDataReceived += (sender, e) =>
                 {
-                    if (b.Data == null)
+                    if (e.Data == null)
                         return;
 
-                    dc.bah(LoggerService.Current, b.Data);
+                    LoggerService.Current.Info(e.Data);
 
-                    if (Enum.TryParse(b.Data, out av.mp.mq result))
+                    if (Enum.TryParse(e.Data, out TranscoderResult result))
                     {
-                        dc.ayc(LoggerService.Current, "Video codec error :  " + b.Data);
+                        LoggerService.Current.Error("Video codec error :  " + e.Data);
                         // Stores the numeric code from stderr; a non-zero exit code later
                         // overwrites it with the exit code.
                         analyticsEvent.Transe = ((int)result).ToString();
                         if (ErrorsProcessor != null)
-                            dc.ayr(ErrorsProcessor, dc.atj(result), compressVideo.Path);
+                            ErrorsProcessor.Add(InternalHelpers.ToErrorType(result), compressVideo.Path);
                     }
                 };
 
                 CurrentVideoProc.Start();
                 started = true;
-                dc.aul(CurrentVideoProc);
+                InternalHelpers.SetTranscoderPriority(CurrentVideoProc);
                 CurrentVideoProc.BeginOutputReadLine();
                 CurrentVideoProc.BeginErrorReadLine();
 
@@ -769,9 +770,9 @@ namespace aq
             }
             catch (Exception ex)
             {
-                dc.ayc(LoggerService.Current, "Error compressing video file validation : " + ex.Message);
+                LoggerService.Current.Error("Error compressing video file validation : " + ex.Message);
                 if (ErrorsProcessor != null)
-                    dc.ayr(ErrorsProcessor, ErrorsProcessor.CurrentType.UnknownVideo, compressVideo.Path);
+                    ErrorsProcessor.Add(ErrorsProcessor.CurrentType.UnknownVideo, compressVideo.Path);
                 compressVideoProcessEnded = false;
             }
             finally
@@ -792,24 +793,24 @@ namespace aq
             if (CurrentVideoProc?.ExitCode == RaceToEndExitCode)
             {
                 analyticsEvent.Transe = CurrentVideoProc?.ExitCode.ToString();
-                dc.ayc(LoggerService.Current, $"Transcoder exit code : {CurrentVideoProc?.ExitCode}");
+                LoggerService.Current.Error($"Transcoder exit code : {CurrentVideoProc?.ExitCode}");
                 if (ErrorsProcessor != null)
-                    dc.ayr(ErrorsProcessor, ErrorsProcessor.CurrentType.VideoFileRaceToEnd, compressVideo.Path);
+                    ErrorsProcessor.Add(ErrorsProcessor.CurrentType.VideoFileRaceToEnd, compressVideo.Path);
                 compressVideoProcessEnded = false;
             }
             else if (CurrentVideoProc?.ExitCode != SuccessExitCode && !SkipThisVideo && !AbortRequired)
             {
                 analyticsEvent.Transe = CurrentVideoProc?.ExitCode.ToString();
-                dc.ayc(LoggerService.Current, $"Transcoder exit code : {CurrentVideoProc?.ExitCode}");
+                LoggerService.Current.Error($"Transcoder exit code : {CurrentVideoProc?.ExitCode}");
                 if (ErrorsProcessor != null)
-                    dc.ayr(ErrorsProcessor, dc.atj((av.mp.mq)CurrentVideoProc.ExitCode), compressVideo.Path);
+                    ErrorsProcessor.Add(InternalHelpers.ToErrorType((TranscoderResult)CurrentVideoProc.ExitCode), compressVideo.Path);
                 compressVideoProcessEnded = false;
             }
             else if (compressVideoProcessEnded)
             {
-                dc.bah(LoggerService.Current, $"The video file  {compressVideo.Path} has been successfully optimized");
+                LoggerService.Current.Info($"The video file  {compressVideo.Path} has been successfully optimized");
                 // Not reached when a skip or abort has ended the process.
-                dc.azf("1", k.md.Current);
+                OptimizationSession.Current.VideosOptimized++;
 
             }
 
@@ -826,7 +827,7 @@ namespace aq
             {
                 if (!File.Exists(compressVideo.TempPath))
                 {
-                    dc.ayc(LoggerService.Current, "Save file: Video temporary file is missing");
+                    LoggerService.Current.Error("Save file: Video temporary file is missing");
                     return;
                 }
 
@@ -837,16 +838,16 @@ namespace aq
                 }
                 catch (Exception err)
                 {
-                    dc.ayc(LoggerService.Current, $"Failed to create folder [{folder}]. Error: [{err}]");
+                    LoggerService.Current.Error($"Failed to create folder [{folder}]. Error: [{err}]");
                     if (ErrorsProcessor != null)
-                        dc.ayr(ErrorsProcessor, ErrorsProcessor.CurrentType.ErrorSavingFile, compressVideo.Path);
+                        ErrorsProcessor.Add(ErrorsProcessor.CurrentType.ErrorSavingFile, compressVideo.Path);
                     // This is the only failure that is thrown to the caller; copy and access
                     // failures are reported and swallowed.
-                    throw new am.gt();
+                    throw new ExportFolderException();
                 }
 
                 // The single-file case replaces the original in place and ignores folder.
-                var nameGen = isMoreThanOneFile ? dc.bdn(folder, compressVideo.Path.Name) : compressVideo.Path.FullName;
+                var nameGen = isMoreThanOneFile ? InternalHelpers.UniqueFilePath(folder, compressVideo.Path.Name) : compressVideo.Path.FullName;
 
                 try
                 {
@@ -854,7 +855,7 @@ namespace aq
                     // afterwards.
                     var tmpFileSize = new FileInfo(compressVideo.TempPath).Length;
                     
-                    dc.bah(LoggerService.Current, "Video Processed result: " + compressVideo.Path.Name + "," +
+                    LoggerService.Current.Info("Video Processed result: " + compressVideo.Path.Name + "," +
                                                                                                                $" in: {compressVideo.Path.Length}, out: {tmpFileSize}," +
                                                                                                                $" saved: {compressVideo.Path.Length - tmpFileSize}," +
                                                                                                                $" duration: {(DateTime.Now - compressStartTime).TotalSeconds}"
@@ -886,19 +887,19 @@ namespace aq
                 }
                 catch (UnauthorizedAccessException err)
                 {
-                    dc.ayc(LoggerService.Current, $"Failed copy file [{folder}]. Error: [{err}]");
+                    LoggerService.Current.Error($"Failed copy file [{folder}]. Error: [{err}]");
                     if (ErrorsProcessor != null)
-                        dc.ayr(ErrorsProcessor, ErrorsProcessor.CurrentType.ErrorAccessFile, compressVideo.Path);
+                        ErrorsProcessor.Add(ErrorsProcessor.CurrentType.ErrorAccessFile, compressVideo.Path);
                 }
                 catch (Exception err)
                 {
-                    dc.ayc(LoggerService.Current, $"Failed copy file [{folder}]. Error: [{err}]");
+                    LoggerService.Current.Error($"Failed copy file [{folder}]. Error: [{err}]");
                     if (ErrorsProcessor != null)
-                        dc.ayr(ErrorsProcessor, ErrorsProcessor.CurrentType.ErrorCopyingFile, compressVideo.Path);
+                        ErrorsProcessor.Add(ErrorsProcessor.CurrentType.ErrorCopyingFile, compressVideo.Path);
                 }
                 return;
             }
-            dc.ayc(LoggerService.Current, "Save file: Video settings are missing or temporary file");
+            LoggerService.Current.Error("Save file: Video settings are missing or temporary file");
 
         }
 
@@ -916,7 +917,7 @@ namespace aq
 
             CurrentVideoProc?.Dispose();
 
-            dc.asx(this, currentVideoSettings);
+            InternalHelpers.DeleteTemporaryFiles(this, currentVideoSettings);
         }
     }
 }

@@ -1,13 +1,12 @@
 using JALRIVIO.JPEGMini.Common.GoogleAnalytics;
-using JALRIVIO.JPEGMini.Common.GoogleAnalytics.GA4;
 using static JALRIVIO.JPEGMini.Common.GoogleAnalytics.GA4.GA4Parameters;
 
-namespace q
+namespace JALRIVIO.JPEGMini.Common.GoogleAnalytics.GA4
 {
     /// <summary>
     /// Holds session-level values as strings so they can be written unchanged as parameters.
     /// </summary>
-    public class GA4AggregateData
+    public sealed class GA4AggregateData
     {
         /// <summary>
         /// The three tier fields start as "unknown" so an unset tier is still reported with a

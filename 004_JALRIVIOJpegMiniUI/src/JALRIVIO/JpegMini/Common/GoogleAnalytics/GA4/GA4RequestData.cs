@@ -1,13 +1,12 @@
 using System.Collections.Specialized;
-using JALRIVIO.JPEGMini.Common.GoogleAnalytics.GA4;
+using JALRIVIO.JpegMini.UI.AppStates;
 using JALRIVIO.JPEGMini.Common.GoogleAnalytics;
 using static JALRIVIO.JPEGMini.Common.GoogleAnalytics.GA4.GA4Parameters;
 
-namespace q
+namespace JALRIVIO.JPEGMini.Common.GoogleAnalytics.GA4
 {
     /// <summary>
-    /// Holds the base parameters of one request; extra pairs are added to data by the helpers in
-    /// dc.
+    /// Holds the base parameters of one request; extra pairs are added to data by GA4.
     /// </summary>
     internal sealed class GA4RequestData
     {
@@ -37,20 +36,10 @@ namespace q
         /// </summary>
         internal GA4RequestData()
         {
-            var key = dc.alw(ParameterKind.None, RequestParams.v);
-            // Literal matches ProtocolVersion; both must change together.
-            var str = "2";
-            dc.alv(key, str, this);
-            key = dc.alw(ParameterKind.None, RequestParams.tid);
-            str = dc.amp();
-            dc.alv(key, str, this);
-            key = dc.alw(ParameterKind.None, RequestParams.cid);
-            str = dc.awb();
-            dc.alv(key, str, this);
-            key = dc.alw(ParameterKind.None, RequestParams._et);
-            // Literal matches EnabledValue.
-            str = "1";
-            dc.alv(key, str, this);
+            data.Set(InternalHelpers.ParameterKey(ParameterKind.None, RequestParams.v), ProtocolVersion);
+            data.Set(InternalHelpers.ParameterKey(ParameterKind.None, RequestParams.tid), InternalHelpers.MeasurementId());
+            data.Set(InternalHelpers.ParameterKey(ParameterKind.None, RequestParams.cid), FullApplicationState.CurrentState.ClientId);
+            data.Set(InternalHelpers.ParameterKey(ParameterKind.None, RequestParams._et), EnabledValue);
         }
     }
 }
