@@ -3,6 +3,7 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
 using JALRIVIO.JpegMini.UI.ViewModels;
+using JALRIVIO.JpegMini.UI.ViewModels.Preferences;
 using JALRIVIO.JpegMini.Common.Entities;
 using JALRIVIO.JpegMini.UI.ViewModels.SendLogs;
 using JALRIVIO.JpegMini.UI.Views.SendLogs;
@@ -75,25 +76,25 @@ namespace JALRIVIO.JpegMini.UI.Views
         {
             if (String.IsNullOrEmpty(SizeTB.Text))
             {
-                SizeTB.Text = 1200.ToString();
+                SizeTB.Text = ExportOptionsControlViewModel.DefaultSize.ToString();
                 return;
             }
 
-            int d;
-            if (!int.TryParse(SizeTB.Text, out d))
+            int size;
+            if (!int.TryParse(SizeTB.Text, out size))
             {                
-                SizeTB.Text = 1200.ToString();
+                SizeTB.Text = ExportOptionsControlViewModel.DefaultSize.ToString();
                 return;
             }
 
-            if (d < 32)
+            if (size < ExportOptionsControlViewModel.MinimalSize)
             {
-                SizeTB.Text = 32.ToString();
+                SizeTB.Text = ExportOptionsControlViewModel.MinimalSize.ToString();
                 return;
             }
-            if (d > 10080)
+            if (size > ExportOptionsControlViewModel.MaximalSize)
             {
-                SizeTB.Text = 10080.ToString();
+                SizeTB.Text = ExportOptionsControlViewModel.MaximalSize.ToString();
                 return;
             }
         }
@@ -108,25 +109,25 @@ namespace JALRIVIO.JpegMini.UI.Views
 
             if (String.IsNullOrEmpty(textBox.Text))
             {
-                textBox.Text = 1200.ToString();
+                textBox.Text = ExportOptionsControlViewModel.DefaultSize.ToString();
                 return;
             }
 
-            int d;
-            if (!int.TryParse(textBox.Text, out d))
+            int size;
+            if (!int.TryParse(textBox.Text, out size))
             {
-                textBox.Text = 1200.ToString();
+                textBox.Text = ExportOptionsControlViewModel.DefaultSize.ToString();
                 return;
             }
 
-            if (d < 32)
+            if (size < ExportOptionsControlViewModel.MinimalSize)
             {
-                textBox.Text = 32.ToString();
+                textBox.Text = ExportOptionsControlViewModel.MinimalSize.ToString();
                 return;
             }
-            if (d > 10080)
+            if (size > ExportOptionsControlViewModel.MaximalSize)
             {
-                textBox.Text = 10080.ToString();
+                textBox.Text = ExportOptionsControlViewModel.MaximalSize.ToString();
                 return;
             }
         }

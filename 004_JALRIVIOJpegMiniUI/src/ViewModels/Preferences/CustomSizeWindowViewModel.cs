@@ -177,8 +177,8 @@ namespace JALRIVIO.JpegMini.UI.ViewModels.Preferences
                                 Id = GenerateNewId(),
                                 CurrentType = ExportOptionsConstants.ExportOptionsEnum.MaxWidth,
                                 // Default size everywhere
-                                Value = 1200.ToString(),
-                                AdditionalValue = 1200.ToString()
+                                Value = ExportOptionsControlViewModel.DefaultSize.ToString(),
+                                AdditionalValue = ExportOptionsControlViewModel.DefaultSize.ToString()
                             },
                             SelectItem = SetEnabledElement,
                             IsSelected = isSelected
@@ -653,8 +653,8 @@ namespace JALRIVIO.JpegMini.UI.ViewModels.Preferences
                 ResizeModeIndex = 0;
                 SettingsAreEnabled = false;
                 CurrentFolderName = string.Empty;
-                Size = 1200.ToString();
-                Size2 = 1200.ToString();
+                Size = ExportOptionsControlViewModel.DefaultSize.ToString();
+                Size2 = ExportOptionsControlViewModel.DefaultSize.ToString();
             }
         }
 

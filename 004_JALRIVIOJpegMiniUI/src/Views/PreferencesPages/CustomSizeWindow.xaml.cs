@@ -28,22 +28,22 @@ namespace JALRIVIO.JpegMini.UI.Views.PreferencesPages
       // e.g. 5 becomes 32 and 20000 becomes 10080.
       if (string.IsNullOrEmpty(textBox.Text))
       {
-        textBox.Text = 1200.ToString();
+        textBox.Text = ExportOptionsControlViewModel.DefaultSize.ToString();
         return;
       }
       if (!int.TryParse(textBox.Text, out var val))
       {
-        textBox.Text = 1200.ToString();
+        textBox.Text = ExportOptionsControlViewModel.DefaultSize.ToString();
         return;
       }
-      if (val < 32)
+      if (val < ExportOptionsControlViewModel.MinimalSize)
       {
-        textBox.Text = 32.ToString();
+        textBox.Text = ExportOptionsControlViewModel.MinimalSize.ToString();
         return;
       }
-      if (val > 10080)
+      if (val > ExportOptionsControlViewModel.MaximalSize)
       {
-        textBox.Text = 10080.ToString();
+        textBox.Text = ExportOptionsControlViewModel.MaximalSize.ToString();
       }
     }
 

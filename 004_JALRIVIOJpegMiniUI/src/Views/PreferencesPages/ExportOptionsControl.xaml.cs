@@ -19,12 +19,12 @@ namespace JALRIVIO.JpegMini.UI.Views.PreferencesPages
 			// Empty or unparsable text falls back to 1200.
 			if (string.IsNullOrEmpty(SizeTB.Text))
 			{
-				SizeTB.Text = 1200.ToString();
+				SizeTB.Text = ExportOptionsControlViewModel.DefaultSize.ToString();
 				return;
 			}
 			if (!int.TryParse(SizeTB.Text, out var val))
 			{
-				SizeTB.Text = 1200.ToString();
+				SizeTB.Text = ExportOptionsControlViewModel.DefaultSize.ToString();
 				return;
 			}
 
@@ -32,8 +32,8 @@ namespace JALRIVIO.JpegMini.UI.Views.PreferencesPages
 			// e.g. 101 becomes 102.
 			if (((ExportOptionsControlViewModel)DataContext).IsVideoOptions)
 			{
-				if (val < 64)
-					SizeTB.Text = 64.ToString();
+				if (val < ExportOptionsControlViewModel.VideoMinimalSize)
+					SizeTB.Text = ExportOptionsControlViewModel.VideoMinimalSize.ToString();
 				else if (val % 2 > 0)
 				{
 					SizeTB.Text = (val + 1).ToString();
@@ -42,15 +42,15 @@ namespace JALRIVIO.JpegMini.UI.Views.PreferencesPages
 			}
 
 			// Image sizes are clamped to 32..10080.
-			if (val < 32)
+			if (val < ExportOptionsControlViewModel.MinimalSize)
 			{
-				SizeTB.Text = 32.ToString();
+				SizeTB.Text = ExportOptionsControlViewModel.MinimalSize.ToString();
 				return;
 			}
 
-			if (val > 10080)
+			if (val > ExportOptionsControlViewModel.MaximalSize)
 			{
-				SizeTB.Text = 10080.ToString();
+				SizeTB.Text = ExportOptionsControlViewModel.MaximalSize.ToString();
 			}
 		}
 		#endregion Event SizeTB_LostFocus
