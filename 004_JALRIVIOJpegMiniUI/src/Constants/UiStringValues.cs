@@ -83,9 +83,8 @@ namespace JALRIVIO.JpegMini.UI.Constants
         {
             var currentAssembly = Assembly.GetExecutingAssembly();
             var assemblyName = currentAssembly.GetName();
-            var result = string.Format("client={0}&version={1}",
+            return string.Format("client={0}&version={1}",
                 assemblyName.Name, SharedServices.SharedServices.CurrentVersion);
-            return result;
         }
     }
 }

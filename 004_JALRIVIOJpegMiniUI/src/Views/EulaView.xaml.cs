@@ -20,8 +20,7 @@ namespace JALRIVIO.JpegMini.UI.Views
             using (Stream stream = Application.GetResourceStream(new System.Uri(EulaViewModel.EulaUrl, System.UriKind.Relative)).Stream)
             using (StreamReader sr = new StreamReader(stream))
             {
-                var txt = sr.ReadToEnd();
-                webBrowser.NavigateToString(txt);
+                webBrowser.NavigateToString(sr.ReadToEnd());
 
                 // Hooked after the initial NavigateToString, so any later navigation to an address,
                 // such as a clicked link, is cancelled and the agreement stays on screen.
@@ -59,8 +58,7 @@ namespace JALRIVIO.JpegMini.UI.Views
         {
             using (StreamReader sr = new StreamReader(EulaViewModel.EulaUrl))
             {
-                var txt = sr.ReadToEnd();
-                webBrowser.NavigateToString(txt);
+                webBrowser.NavigateToString(sr.ReadToEnd());
             }
        
         }

@@ -162,9 +162,7 @@ namespace JALRIVIO.JpegMini.UI.Views
 
             // The trimmed result, not the original, is written to TextBlock.Text, while the
             // attached Text keeps the full string for later re-trimming.
-            string candidate = TrimText(textBlock, originalString);
-
-            d.SetValue(TextBlock.TextProperty, candidate);
+            d.SetValue(TextBlock.TextProperty, TrimText(textBlock, originalString));
         }
 
         /// <summary>
@@ -182,9 +180,7 @@ namespace JALRIVIO.JpegMini.UI.Views
             // Unlike the text handler, empty text leaves TextBlock.Text untouched here.
             if (String.IsNullOrEmpty(originalString)) return;
 
-            string candidate = TrimText(textBlock, originalString);
-
-            d.SetValue(TextBlock.TextProperty, candidate);
+            d.SetValue(TextBlock.TextProperty, TrimText(textBlock, originalString));
         }
 
         #endregion

@@ -470,7 +470,7 @@ namespace JALRIVIO.JpegMini.UI.ViewModels.Preferences
             }
             
             // 3.3  添加“当前自定义模式”（如果存在）
-            if (currentOption != null && currentOption.IsCustom == true &&
+            if (currentOption != null && currentOption.IsCustom &&
                 YarlsPreferences.CurrentState.YarlsPreferences.CustomOptionsCollection.All(element => element.Id != currentOption.Id) &&
                 YarlsPreferences.CurrentState.YarlsPreferences.CustomDefaultOptionsCollection.All(element => element.Id != currentOption.Id))
             {
