@@ -229,7 +229,7 @@ namespace JPEGmini.Tests
 
             Assert.Equal(5 * gigabyte, ValuesHelper.GetNextRatingNagCount(gigabyte));
             Assert.Equal(200 * gigabyte, ValuesHelper.GetNextRatingNagCount(150 * gigabyte));
-            Assert.Equal("1.5", ValuesHelper.GetRatingImagePath(gigabyte * 3 / 2));
+            Assert.Equal("1.5", ValuesHelper.GetSavedGigabytesText(gigabyte * 3 / 2));
             Assert.Equal("512 KB", UnitConvertor.FormatBytes(512 * 1024, true));
             Assert.Equal("1.20", UnitConvertor.FormatBytes(gigabyte * 12 / 10, false));
             Assert.Equal("GB", UnitConvertor.GetDimension(gigabyte * 12 / 10));

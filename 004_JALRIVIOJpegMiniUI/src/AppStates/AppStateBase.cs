@@ -101,7 +101,7 @@ namespace JALRIVIO.JpegMini.UI.AppStates
                 FullApplicationState.CurrentState.NextRatingNagCount = ValuesHelper.GetNextRatingNagCount(FullApplicationState.CurrentState.TotalSpaceSaved);
                 ValuesHelper.RemoteSettingsApi.BeginRefreshConfigTask();
 
-                Shell.DoRatingsNag(ValuesHelper.GetRatingImagePath(FullApplicationState.CurrentState.TotalSpaceSaved), (hasRated) =>
+                Shell.DoRatingsNag(ValuesHelper.GetSavedGigabytesText(FullApplicationState.CurrentState.TotalSpaceSaved), (hasRated) =>
                 {
                     GA4Parameters.EventType eventType;
 
@@ -157,12 +157,12 @@ namespace JALRIVIO.JpegMini.UI.AppStates
             var preferences = FullApplicationState.CurrentState.YarlsPreferences;
             // SaveAsNewFiles chooses between export mode and the originals texts; export mode
             // applies only when ExportToOriginalFolder is false.
-            var replaceOriginals = preferences.SaveAsNewFiles;
-            var exportToFolder = preferences.ExportToOriginalFolder;
-            Shell.IndicatorText = !replaceOriginals || exportToFolder ? "ORIGINALS" : "EXPORT";
-            Shell.ReplaceLabelText = !replaceOriginals || exportToFolder ? "OPTIMIZE ORIGINALS" : "EXPORT TO: ...\\" + GetLastDirNameFromPath(preferences.OutputFolder);
+            var saveAsNewFiles = preferences.SaveAsNewFiles;
+            var exportToOriginalFolder = preferences.ExportToOriginalFolder;
+            Shell.IndicatorText = !saveAsNewFiles || exportToOriginalFolder ? "ORIGINALS" : "EXPORT";
+            Shell.ReplaceLabelText = !saveAsNewFiles || exportToOriginalFolder ? "OPTIMIZE ORIGINALS" : "EXPORT TO: ...\\" + GetLastDirNameFromPath(preferences.OutputFolder);
 
-            Shell.ResizeText = replaceOriginals ? "RESIZE: " + GetResizeText() : "RESIZE: NONE";
+            Shell.ResizeText = saveAsNewFiles ? "RESIZE: " + GetResizeText() : "RESIZE: NONE";
             _photoManager.OnSettingsChanged();
         }
 

@@ -203,11 +203,11 @@ namespace JALRIVIO.JpegMini.UI.Views
 
         private void EnterBoard_OnCompleted(object sender, EventArgs e)
         {
-            var window = (MainWindowViewModel)DataContext;
+            var viewModel = (MainWindowViewModel)DataContext;
 
             // Fires when the half-second fade-in ends, so the session counter updates after the
             // window is fully shown.
-            App.Current.Dispatcher.BeginInvoke(new Action(() => window.UpdatePhotosSessionCounter()));
+            App.Current.Dispatcher.BeginInvoke(new Action(() => viewModel.UpdatePhotosSessionCounter()));
         }
     }
 }

@@ -19,7 +19,7 @@ namespace JALRIVIO.JpegMini.UI.Views
      
 
             this.DataContext = vm;
-            this.Loaded += ActivationControl_Loaded;
+            this.Loaded += PartialActivationControl_Loaded;
 
             // Moves focus between the four code blocks whenever the view model reports a new
             // active block.
@@ -79,7 +79,7 @@ namespace JALRIVIO.JpegMini.UI.Views
         /// Drop onto the main window is turned off while activation is open and turned back on when
         /// this window closes.
         /// </summary>
-        void ActivationControl_Loaded(object sender, RoutedEventArgs e)
+        void PartialActivationControl_Loaded(object sender, RoutedEventArgs e)
         {
             Keyboard.Focus(ActivationInputP1);
 

@@ -14,8 +14,8 @@ namespace JALRIVIO.JpegMini.UI.Controls.CircularProgressBar
         /// </summary>
         public object Convert(object value, Type targetType, object parameter, System.Globalization.CultureInfo culture)
         {
-            var singleValue = (double)value;
-            return new Point(singleValue, singleValue);
+            var radius = (double)value;
+            return new Point(radius, radius);
         }
 
         public object ConvertBack(object value, Type targetType, object parameter, System.Globalization.CultureInfo culture)

@@ -15,9 +15,9 @@ namespace JALRIVIO.JpegMini.UI.Controls.CircularProgressBar
         public object Convert(object[] values, Type targetType, object parameter, System.Globalization.CultureInfo culture)
         {
             var radius = (double)values[0];
-            var strokeTreshold = (double)values[1];
+            var strokeThickness = (double)values[1];
 
-            return new Size(radius - strokeTreshold / 2, radius - strokeTreshold / 2);
+            return new Size(radius - strokeThickness / 2, radius - strokeThickness / 2);
         }
 
         public object[] ConvertBack(object value, Type[] targetType, object parameter, System.Globalization.CultureInfo culture)

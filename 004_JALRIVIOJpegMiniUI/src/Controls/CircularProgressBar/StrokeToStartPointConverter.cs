@@ -9,15 +9,15 @@ namespace JALRIVIO.JpegMini.UI.Controls.CircularProgressBar
         #region IMultiValueConverter Members
 
         /// <summary>
-        /// Returns (stroke, radius / 2). For example, stroke 10 and radius 50 give (10, 25). Both
-        /// values must be doubles.
+        /// Returns (radius, stroke / 2), the top of the arc's circle. For example, radius 50 and
+        /// stroke 10 give (50, 5). Both values must be doubles.
         /// </summary>
         public object Convert(object[] values, Type targetType, object parameter, System.Globalization.CultureInfo culture)
         {
-            var strokeTreshold = (double)values[0];
-            var radius = (double)values[1];
+            var radius = (double)values[0];
+            var strokeThickness = (double)values[1];
 
-            return new Point(strokeTreshold, radius / 2);
+            return new Point(radius, strokeThickness / 2);
         }
 
         public object[] ConvertBack(object value, Type[] targetType, object parameter, System.Globalization.CultureInfo culture)

@@ -82,7 +82,7 @@ namespace JALRIVIO.JpegMini.UI.Controls.Previewer
         }
 
 
-        public static readonly DependencyProperty DisplayVideoProperty = DependencyProperty.Register("DisplayVideoProgress", typeof(bool),
+        public static readonly DependencyProperty DisplayVideoProgressProperty = DependencyProperty.Register("DisplayVideoProgress", typeof(bool),
                                                                                               typeof(ImagePresentor),
                                                                                               new PropertyMetadata(new PropertyChangedCallback(OnVideoStateChangedCallback)));
 
@@ -223,7 +223,7 @@ namespace JALRIVIO.JpegMini.UI.Controls.Previewer
             
         }
 
-        private void HandleComplete(ProcessResult obj)
+        private void HandleComplete(ProcessResult result)
         {
             Application.Current.Dispatcher.BeginInvoke(new Action(() =>
             {
@@ -300,8 +300,8 @@ namespace JALRIVIO.JpegMini.UI.Controls.Previewer
 
         public bool DisplayVideoProgress
         {
-            get { return (bool)GetValue(DisplayVideoProperty); }
-            set { SetValue(DisplayVideoProperty, value); }
+            get { return (bool)GetValue(DisplayVideoProgressProperty); }
+            set { SetValue(DisplayVideoProgressProperty, value); }
         }
 
         public BitmapSource BlankImage
@@ -389,10 +389,10 @@ namespace JALRIVIO.JpegMini.UI.Controls.Previewer
             frame.ItemFrameViewModel.LightAnimation.Begin();
             // Peek returns the new bottom frame. A frame still mid-fade, with opacity below 1, is
             // not faded out.
-            var topFrame = _frames.Peek();
-            if (topFrame.Opacity == 1)
+            var bottomFrame = _frames.Peek();
+            if (bottomFrame.Opacity == 1)
             {
-                topFrame.ItemFrameViewModel.FadeoutAnimation.Begin();
+                bottomFrame.ItemFrameViewModel.FadeoutAnimation.Begin();
 
             }
             

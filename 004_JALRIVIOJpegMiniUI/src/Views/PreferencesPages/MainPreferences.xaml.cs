@@ -39,7 +39,7 @@ namespace JALRIVIO.JpegMini.UI.Views.PreferencesPages
 			{
 				OptimizationViewModel =
 				{
-					SetApplyButtonStateAction = SettAplyState
+					SetApplyButtonStateAction = SetApplyState
 				}
 			};
 			optimizationTab.OptimizationViewModel.SetApplyButtonState();
@@ -52,7 +52,7 @@ namespace JALRIVIO.JpegMini.UI.Views.PreferencesPages
 			MainContent.Content = _controls.First(cnt => cnt is PreferenceOptimization);
     }
 
-		private void SettAplyState(bool state)
+		private void SetApplyState(bool state)
 		{
 			MainPreferencesViewModel.ApplyIsEnabled = state;
 		}

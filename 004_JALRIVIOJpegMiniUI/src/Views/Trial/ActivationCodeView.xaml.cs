@@ -55,7 +55,7 @@ namespace JALRIVIO.JpegMini.UI.Views.Trial
         /// </summary>
         /// <param name="sender">Object raising the event.</param>
         /// <param name="e">Routed event arguments</param>
-        private void ActivationInputP1_OnGotFocus(object sender, RoutedEventArgs e)
+        private void ActivationInput_OnGotFocus(object sender, RoutedEventArgs e)
         {
             // Shared by several inputs; anything other than a TextBox is ignored.
             TextBox tb = sender as TextBox;
@@ -68,7 +68,7 @@ namespace JALRIVIO.JpegMini.UI.Views.Trial
         /// </summary>
         /// <param name="sender">Object raising the event.</param>
         /// <param name="e">Routed event arguments</param>
-        private void ActivationInputP1_OnLostFocus(object sender, RoutedEventArgs e)
+        private void ActivationInput_OnLostFocus(object sender, RoutedEventArgs e)
         {
             TextBox tb = sender as TextBox;
             if (tb != null)

@@ -27,7 +27,7 @@ namespace JALRIVIO.JpegMini.UI.Views.Trial
         /// </summary>
         /// <param name="sender">Object raising the event.</param>
         /// <param name="e">Mouse arguments.</param>
-        private void ServerErrorView_OnMouseLeftButtonDown(object sender, System.Windows.Input.MouseButtonEventArgs e)
+        private void ActivationNumberExceededError_OnMouseLeftButtonDown(object sender, System.Windows.Input.MouseButtonEventArgs e)
         {
             // Lets the user drag the window by any area that raises this event; it must only run
             // while the left button is held down.

@@ -38,7 +38,7 @@ namespace JALRIVIO.JpegMini.Common
         /// <summary>
         /// The savings in GB, one decimal, as the rating request shows them ("saved over 1.5GB").
         /// </summary>
-        public static string GetRatingImagePath(long totalSaved)
+        public static string GetSavedGigabytesText(long totalSaved)
         {
             return (Math.Floor(totalSaved * 10.0 / Gigabyte) / 10).ToString("0.#", CultureInfo.InvariantCulture);
         }

@@ -28,7 +28,7 @@ namespace JALRIVIO.JpegMini.UI.Versions.Version4.ViewModels.Hover_Panel.Rating
         {
             get
             {
-                return "You have saved over " + ValuesHelper.GetRatingImagePath(FullApplicationState.CurrentState.TotalSpaceSaved) +
+                return "You have saved over " + ValuesHelper.GetSavedGigabytesText(FullApplicationState.CurrentState.TotalSpaceSaved) +
                        "GB with JPEGmini! Would you rate us?";
             }
         }

@@ -199,11 +199,11 @@ namespace JALRIVIO.IxriNix.UI.Versions.Version4.Utils.Variables
                 LogWriter.WriteDebug("request.GetResponse");
                 var webResponse = (HttpWebResponse)request.GetResponse();
                 LogWriter.WriteDebug("request.GetResponseStream");
-                var dataStream1 = webResponse.GetResponseStream();
+                var responseStream = webResponse.GetResponseStream();
 
-                if (dataStream1 != null)
+                if (responseStream != null)
                 {
-                    var reader = new System.IO.StreamReader(dataStream1);
+                    var reader = new System.IO.StreamReader(responseStream);
                     string responseFromServer = reader.ReadToEnd();
                     LogWriter.WriteDebug("Submit email response: " + responseFromServer);
                 }
@@ -227,10 +227,9 @@ namespace JALRIVIO.IxriNix.UI.Versions.Version4.Utils.Variables
         private string GetCurrentUri()
         {
             // TconfManager.IsStaging selects the staging endpoint instead of BaseUrl.
-            var uri = (TconfManager.IsStaging)
+            return TconfManager.IsStaging
                 ? stagingUrl
                 : BaseUrl;
-            return uri;
         }
 
         public void Dispose()
