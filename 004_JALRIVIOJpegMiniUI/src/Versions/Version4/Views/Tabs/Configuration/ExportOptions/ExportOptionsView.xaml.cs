@@ -24,13 +24,13 @@ namespace JALRIVIO.JpegMini.UI.Versions.Version4.Views.Tabs.Configuration.Export
         {
             if (string.IsNullOrEmpty(this.SizeTB.Text))
             {
-                this.SizeTB.Text = 1200.ToString();
+                this.SizeTB.Text = ExportOptionsControlViewModel.DefaultSize.ToString();
                 return;
 
             }
             if (!int.TryParse(this.SizeTB.Text, out int val))
             {
-                this.SizeTB.Text = 1200.ToString();
+                this.SizeTB.Text = ExportOptionsControlViewModel.DefaultSize.ToString();
                 return;
 
             }
@@ -38,9 +38,9 @@ namespace JALRIVIO.JpegMini.UI.Versions.Version4.Views.Tabs.Configuration.Export
             // becomes 102. There is no maximum.
             if (((ExportOptionsControlViewModel)this.DataContext).IsVideoOptions)
             {
-                if (val < 64)
+                if (val < ExportOptionsControlViewModel.VideoMinimalSize)
                 {
-                    this.SizeTB.Text = 64.ToString();
+                    this.SizeTB.Text = ExportOptionsControlViewModel.VideoMinimalSize.ToString();
                     return;
                 }
                 // The remainder is negative for negative input, but the check against 64 has
@@ -55,14 +55,14 @@ namespace JALRIVIO.JpegMini.UI.Versions.Version4.Views.Tabs.Configuration.Export
                 return;                  
             }
             // Photo sizes are clamped to the range 32 to 10080.
-            if (val < 32)
+            if (val < ExportOptionsControlViewModel.MinimalSize)
             {
-                this.SizeTB.Text = 32.ToString();
+                this.SizeTB.Text = ExportOptionsControlViewModel.MinimalSize.ToString();
                 return;          
             }
 
-            if (val > 10080)
-                this.SizeTB.Text = 10080.ToString();           
+            if (val > ExportOptionsControlViewModel.MaximalSize)
+                this.SizeTB.Text = ExportOptionsControlViewModel.MaximalSize.ToString();           
         }
 
 
@@ -78,7 +78,7 @@ namespace JALRIVIO.JpegMini.UI.Versions.Version4.Views.Tabs.Configuration.Export
                 e.Handled = true;
                 return;
             }
-            if (int.TryParse(e.Text,  out  int a))
+            if (int.TryParse(e.Text,  out _))
                 return;
 
             e.Handled = true;
