@@ -25,7 +25,7 @@ namespace JPEGmini.Tests
             Preferences.ShouldPreferenceTextChange = () => indicatorUpdates++;
             var tab = new HiddenOptionsViewModel();
             tab.InitData();
-            Assert.Equal(CPULimit.MaxPower, tab.CpUlimit);
+            Assert.Equal(CPULimit.MaxPower, tab.CpuLimit);
 
             tab.SetCurrentCpuLimit(CPULimit.QurterPower);
             Assert.Equal(CPULimit.MaxPower, Preferences.CpuLimit);
@@ -36,7 +36,7 @@ namespace JPEGmini.Tests
             Assert.Equal(CPULimit.QurterPower, Preferences.CpuLimit);
             var shownAgain = new HiddenOptionsViewModel();
             shownAgain.InitData();
-            Assert.Equal(CPULimit.QurterPower, shownAgain.CpUlimit);
+            Assert.Equal(CPULimit.QurterPower, shownAgain.CpuLimit);
         }
 
         [Fact]

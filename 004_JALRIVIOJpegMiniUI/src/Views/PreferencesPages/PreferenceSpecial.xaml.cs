@@ -18,7 +18,7 @@ namespace JALRIVIO.JpegMini.UI.Views.PreferencesPages
 		/// </summary>
 		private void InitData()
 		{
-			switch (PreferencesSpecialViewModel.CpUlimit)
+			switch (PreferencesSpecialViewModel.CpuLimit)
 			{
 				case CPULimit.HalfPower:
 					HalfCPU.IsChecked = true;

@@ -15,7 +15,7 @@ namespace JALRIVIO.JpegMini.UI.Versions.Version4.Views.Hover_panel.Update
         /// <summary>
         /// Init runs first so that AdvertizeUrl is read only after the view model has prepared it.
         /// </summary>
-        private void UserControl_Loaded_1(object sender, RoutedEventArgs e)
+        private void UserControl_Loaded(object sender, RoutedEventArgs e)
         {
             ViewModel.Init();
             // Assigning Source makes the WebView2 control navigate, starting its runtime first if

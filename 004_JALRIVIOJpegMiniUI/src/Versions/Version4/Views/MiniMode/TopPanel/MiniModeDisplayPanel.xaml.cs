@@ -30,8 +30,8 @@ namespace JALRIVIO.JpegMini.UI.Versions.Version4.Views.MiniMode.TopPanel
 
             ViewModel.DisplayPanel = this;
             slideLeft = Resources["SlideLeft"] as System.Windows.Media.Animation.Storyboard;
-            // Presenter1 holds the gauge, the page shown first, so the first slide animates it out.
-            currentPresenter = Presenter1;
+            // The gauge is the page shown first, so the first slide animates it out.
+            currentPresenter = GaugePresenter;
 
             //default types
             _currentDisplayType = PageType.Gauge;//default is the Gauge.
@@ -52,17 +52,17 @@ namespace JALRIVIO.JpegMini.UI.Versions.Version4.Views.MiniMode.TopPanel
                         if (_currentDisplayType == PageType.Video)
                             return;
                         _currentDisplayType = PageType.Video;
-                        Presenter2.Visibility = Visibility.Visible;
-                        Presenter1.Visibility = Visibility.Collapsed;
-                        newPresenter = Presenter2;
+                        VideoPresenter.Visibility = Visibility.Visible;
+                        GaugePresenter.Visibility = Visibility.Collapsed;
+                        newPresenter = VideoPresenter;
                         break;
                     case PageType.Gauge:
                         if (_currentDisplayType == PageType.Gauge)
                             return;
                         _currentDisplayType = PageType.Gauge;
-                        newPresenter = Presenter1;
-                        Presenter1.Visibility = Visibility.Visible;
-                        Presenter2.Visibility = Visibility.Collapsed;
+                        newPresenter = GaugePresenter;
+                        GaugePresenter.Visibility = Visibility.Visible;
+                        VideoPresenter.Visibility = Visibility.Collapsed;
                         break;
                 }
                 // Any slide still running is jumped to its end before the targets are reassigned.
@@ -79,7 +79,7 @@ namespace JALRIVIO.JpegMini.UI.Versions.Version4.Views.MiniMode.TopPanel
         private void SlideLeft_Completed(object sender, EventArgs e)
         {
             // Resets the outgoing presenter's offset and stacking so it can slide in next time.
-            Panel.SetZIndex(Presenter1, currentPresenter == Presenter2 ? 1 : 0);
+            Panel.SetZIndex(GaugePresenter, currentPresenter == VideoPresenter ? 1 : 0);
             (currentPresenter.RenderTransform as System.Windows.Media.TranslateTransform).X = 0;
             currentPresenter = newPresenter;
         }

@@ -8,22 +8,22 @@ namespace JALRIVIO.JpegMini.UI.Versions.Version4.ViewModels.Tabs.Configuration.H
     /// </summary>
     public class HiddenOptionsViewModel
     {
-        public CPULimit CpUlimit { get; private set; }
+        public CPULimit CpuLimit { get; private set; }
 
         public void InitData()
         {
-            CpUlimit = FullApplicationState.CurrentState.YarlsPreferences.CpuLimit;
+            CpuLimit = FullApplicationState.CurrentState.YarlsPreferences.CpuLimit;
         }
 
         public void SetCurrentCpuLimit(CPULimit limit)
         {
-            CpUlimit = limit;
+            CpuLimit = limit;
         }
 
         public void Save()
         {
             var preferences = FullApplicationState.CurrentState.YarlsPreferences;
-            preferences.CpuLimit = CpUlimit;
+            preferences.CpuLimit = CpuLimit;
             JALRIVIO.JpegMini.UI.ViewModels.Preferences.Helpers.SavePreferences();
             preferences.ShouldPreferenceTextChange?.Invoke();
         }

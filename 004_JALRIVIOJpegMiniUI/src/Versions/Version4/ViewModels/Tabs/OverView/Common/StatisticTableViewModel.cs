@@ -66,7 +66,7 @@ namespace JALRIVIO.JpegMini.UI.Versions.Version4.ViewModels.Tabs.OverView.Common
 
         public Action SortByColumn;
 
-        private void HandleComplete(ProcessResult obj)
+        private void HandleComplete(ProcessResult result)
         {
             // Cleared before the final SetData pass so the polling loop stops touching rows once
             // the run ends.

@@ -18,12 +18,11 @@ namespace JALRIVIO.JpegMini.UI.Versions.Version4.Views.MainWindow.Tabs.OverView
         private void UserControl_Loaded(object sender, RoutedEventArgs e)
         {
             // Initialises the overview and each summary element on every load, then reports the
-            // view. Each element is given its own summary type; the video total goes through the
-            // element named TotalTotalVideos.
+            // view. Each element is given its own summary type.
             ViewModel.Init();
             TotalSavings.ViewModel.Init(SummaryElementViewModel.Type.TotalSavings);
             TotalPhotos.ViewModel.Init(SummaryElementViewModel.Type.TotalPhotos);
-            TotalTotalVideos.ViewModel.Init(SummaryElementViewModel.Type.TotalVideos);
+            TotalVideos.ViewModel.Init(SummaryElementViewModel.Type.TotalVideos);
             AvgSavings.ViewModel.Init(SummaryElementViewModel.Type.AvgReduction);
             GA.Current.SendEvent(GA4Parameters.EventType.overview_screen_viewed);
         }

@@ -17,7 +17,7 @@ namespace JALRIVIO.JpegMini.UI.Versions.Version4.Views.Tabs.Configuration.Hidden
 
         private void UserControl_Loaded(object sender, RoutedEventArgs e)
         {
-            // The view model must load first, because the radio buttons are set from its CpUlimit
+            // The view model must load first, because the radio buttons are set from its CpuLimit
             // value.
             this.ViewModel.InitData();
             this.InitData();
@@ -27,7 +27,7 @@ namespace JALRIVIO.JpegMini.UI.Versions.Version4.Views.Tabs.Configuration.Hidden
         {
             // Checking a button here also raises its Checked handler, which writes the same limit
             // back to the view model.
-            switch (this.ViewModel.CpUlimit)
+            switch (this.ViewModel.CpuLimit)
             {
                 case CPULimit.HalfPower:
                     this.HalfCPU.IsChecked = true;

@@ -33,7 +33,7 @@ namespace JALRIVIO.JpegMini.UI.Versions.Version4.Views.Tabs.OverView.Common
         /// Flips the clicked column's direction itself; an unsorted column (null) becomes
         /// Ascending.
         /// </summary>
-        private void DataGrid_Sorting_1(object sender, DataGridSortingEventArgs e)
+        private void DataGrid_Sorting(object sender, DataGridSortingEventArgs e)
         {
             this.ViewModel.SortCol = e.Column;
             DataGrid grid = (DataGrid) sender;
