@@ -94,7 +94,7 @@ namespace JALRIVIO.JpegMini.UI.Versions.Version4.ViewModels.Tabs.OverView.Common
             // added to here.
             Application.Current.Dispatcher.BeginInvoke(new Action(() =>
             {
-                var statistic = (object)UIAppSession.Current.CurrentState.AppStatistic.StatisticCollection.Where(key => key.InProgress) as OperationStatistic;
+                OperationStatistic statistic = null;
                 {
                     var inProgress = UIAppSession.Current.CurrentState.AppStatistic.StatisticCollection.Where(item => item.InProgress);
                     // Takes the first in-progress statistic; if none is in progress any more the
